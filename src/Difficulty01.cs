@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class Difficulty01 : MonoBehaviour
+{
+	public Image imageRenderer;
+	public Sprite sprite01;
+	public Sprite sprite02;
+	public Sprite sprite03;
+	public Sprite sprite04;
+	public Sprite sprite05;
+
+	// Use this for initialization
+	void Start()
+	{
+		bool True = true;
+		// Level 2 matches here and again below, so level 2 ends on sprite02. Other levels leave
+		// the sprite unchanged.
+		if (Level1Script.Level1Bool == True | Level2Script.Level2Bool == True)
+		{
+			imageRenderer.sprite = sprite01;
+
+		}
+		if (Level2Script.Level2Bool)
+		{
+			imageRenderer.sprite = sprite02;
+
+		}
+
+	}
+}
