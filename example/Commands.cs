@@ -1,4 +1,4 @@
-// The host's typed commands: scene, frames, call, type, key, mouse, click, show, prefs, pref, login, quit.
+// The host's typed commands: scene, frames, call, type, key, mouse, click, hold, release, show, prefs, pref, login, quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +49,8 @@ public class Commands
             case "key": Input.PressKey(p[1]); break;
             case "mouse": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); break;
             case "click": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); Input.PressMouse(0); break;
+            case "hold": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); Input.HoldMouse(0, true); break;
+            case "release": Input.HoldMouse(0, false); break;
             case "show": Show(); break;
             case "prefs":
                 foreach (KeyValuePair<string, string> pair in PlayerPrefs.All().OrderBy(x => x.Key, StringComparer.Ordinal)) output.WriteLine(pair.Key + " = " + pair.Value);
@@ -100,6 +102,8 @@ public class Commands
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.Parse(t, s, true);
         if (t == typeof(bool)) return bool.Parse(s);
+        // A result callback: the argument names the object whose Text shows the result.
+        if (t == typeof(Action<string>)) { Text shown = Find(s).GetComponent<Text>(); return (Action<string>)(result => shown.text = result); }
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 

@@ -33,8 +33,9 @@ public class EmailSystem : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        client = new SmtpClient(SERVER);
-        client.Port = PORT;
+        // The server is a setting (GAME_SMTP_HOST, GAME_SMTP_PORT), by default the host and port above.
+        client = new SmtpClient(Environment.GetEnvironmentVariable("GAME_SMTP_HOST") ?? SERVER);
+        client.Port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SMTP_PORT"), out int port) ? port : PORT;
         client.Credentials = new NetworkCredential(USERNAME, PASSWORD);
         client.EnableSsl = true;
         client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
@@ -114,9 +115,9 @@ public class EmailSystem : MonoBehaviour {
 
         if (e.Error != null)
         {
-            // Only an inner exception whose message contains "host" counts as a network failure.
-            // Everything else falls under OtherFailure.
-            if (e.Error.InnerException != null && e.Error.InnerException.Message.Contains("host"))
+            // A socket error (refused, unreachable, unknown host) or an inner exception whose message
+            // contains "host" counts as a network failure. Everything else falls under OtherFailure.
+            if (e.Error.InnerException is System.Net.Sockets.SocketException || (e.Error.InnerException != null && e.Error.InnerException.Message.Contains("host")))
             {
                 status = MailStatus.NetworkFailure;
             }
