@@ -61,6 +61,7 @@ public class Commands
                 else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) PlayerPrefs.SetFloat(p[1], f);
                 else PlayerPrefs.SetString(p[1], value);
                 break;
+            case "login": GameHost.Login(p[1], p[2], output); break;
             case "quit": Application.Quit(); break;
             default: output.WriteLine("unknown command: " + p[0]); break;
         }

@@ -41,9 +41,9 @@ public class DialogManager : ManagerBehaviour<DialogManager>
     }
 
     /// <summary>
-    /// Pass null for unused callbacks. The values stay until the next call.
+    /// Unused callbacks are null, passed or left out. The values stay until the next call.
     /// </summary>
-    public void SetDialogActions(Action confirmation, Action denial, Action acknowledgement)
+    public void SetDialogActions(Action confirmation, Action denial = null, Action acknowledgement = null)
     {
         confirmAction = confirmation;
         denyAction = denial;

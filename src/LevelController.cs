@@ -1757,7 +1757,7 @@ public class LevelController : MonoBehaviour
 
     public void ClearMusicLines()
     {
-        level.ClearMusicLines();
+        level.ClearMusicLines(false);
     }
 
     public void ExitLineGeneration()

@@ -29,7 +29,7 @@ public class SpriteSubmissionModal : MonoBehaviour
         heading.text = "Submit";
         statusMessage.text = "Submitting...";
         byte[] bytes = texture.EncodeToPNG();
-        //SUBMIT
+        ServerManager.Instance.SubmitSprite(spriteName, description, bytes, OnSubmitted);
     }
 
     private void OnSubmitted(bool success)

@@ -70,11 +70,11 @@ public class TSPlayer : MonoBehaviour
 
 	private bool boardMode = false;
 
-	public static bool isDead = false;
+	public static bool isDead { get { return DashPlayer.isDead; } set { DashPlayer.isDead = value; } }
 
-	public static bool inPractice = false;
+	public static bool inPractice { get { return DashPlayer.inPractice; } set { DashPlayer.inPractice = value; } }
 
-	public static bool secretKeyBool = false;
+	public static bool secretKeyBool { get { return DashPlayer.secretKeyBool; } set { DashPlayer.secretKeyBool = value; } }
 
 	private int counter = 0;
 
@@ -166,6 +166,7 @@ public class TSPlayer : MonoBehaviour
 			removeMainCanvas.SetActive(false);
 			moveParticle.Stop();
 			playerSpeed = 0f;
+			currentSpeed = playerSpeed;
 			showLevelComplete.SetActive(true);
 		}
 		if (c.tag == "EndLevel")
@@ -184,6 +185,7 @@ public class TSPlayer : MonoBehaviour
 			removeMainCanvas.SetActive(false);
 			moveParticle.Stop();
 			playerSpeed = 0f;
+			currentSpeed = playerSpeed;
 		}
 	}
 
@@ -259,6 +261,7 @@ public class TSPlayer : MonoBehaviour
 	private IEnumerator GameOver()
 	{
 		Time.timeScale = 0.5f;
+		DashPlayer.randomInt = Random.Range(0, 17);
 		AUDIOgameObject.GetComponent<PlayAudioDash>().PlayDeathSound();
 		isDead = true;
 		MUSICgameObject.GetComponent<MusicOff>().MusicTurnOff();

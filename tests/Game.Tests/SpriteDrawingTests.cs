@@ -1,11 +1,15 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Text.Json;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class SpriteDrawingTests : GameTest
 {
-    // Screen points on the drawing quad (64 x 64 texels over screen x 352..928, y 72..648).
+    // The drawing quad's 64 x 64 texels cover screen x 352..928, y 72..648.
     static readonly Color Black = new Color(0f, 0f, 0f, 1f), Red = new Color(1f, 0f, 0f, 1f);
 
     Texture2D Drawing() { return Find<SpriteDrawer>("Drawing").DrawingTexture; }
@@ -62,5 +66,32 @@ public class SpriteDrawingTests : GameTest
         Assert.Equal(Black, Drawing().GetPixel(15, 31));
         Assert.Equal(Red, Drawing().GetPixel(50, 10));
         Assert.Same(Drawing(), Find<MeshRenderer>("Drawing").material.mainTexture);
+    }
+
+    [Fact]
+    public void SubmitSendsTheDrawingToTheServer()
+    {
+        string dataFile = Path.Combine(dataDir, "server.json");
+        using (GameServerStandIn server = new GameServerStandIn(dataFile))
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            try
+            {
+                DrawLineAndFill();
+                Run("call Drawing SubmitTexture");
+                Assert.Equal("Submitting...", Find<Text>("SubmitStatus").text);
+                Stopwatch clock = Stopwatch.StartNew();
+                while (Find<Text>("SubmitStatus").text == "Submitting..." && clock.Elapsed < TimeSpan.FromSeconds(20)) { Thread.Sleep(20); Run("frames 1"); }
+                Assert.Equal("Sprite submitted!", Find<Text>("SubmitStatus").text);
+            }
+            finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); }
+        }
+        JsonElement sprite = Assert.Single(JsonDocument.Parse(File.ReadAllText(dataFile)).RootElement.GetProperty("Sprites").EnumerateArray());
+        Texture2D sent = new Texture2D(1, 1);
+        Assert.True(sent.LoadImage(Convert.FromBase64String(sprite.GetProperty("Png").GetString())));
+        Assert.Equal(Black, sent.GetPixel(15, 31));
+        Assert.Equal(Red, sent.GetPixel(50, 10));
+        Run("call CloseButton Press", "frames 1");
+        Assert.Null(GameObject.Find("SpriteSubmissionModal(Clone)"));
     }
 }

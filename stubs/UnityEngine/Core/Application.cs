@@ -46,5 +46,6 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Log(message?.ToString()); }
         public static void LogWarning(object message) { Engine.Log(message?.ToString()); }
         public static void LogError(object message) { Engine.Log(message?.ToString()); }
+        public static void LogError(object message, Object context) { LogError(message); }
     }
 }

@@ -69,6 +69,8 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, coroutine and timer: a fresh start of the player.</summary>
         public static void Reset()
         {
+            // Objects of the old run count as destroyed, so references kept in statics (managers) equal null.
+            foreach (GameObject go in objects) { foreach (Component c in go.components) c.OnDestroyed(); go.OnDestroyed(); }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadedScenes.Clear();
             pendingLoads.Clear(); touching.Clear(); prefabs.Clear(); Errors.Clear();
             Time.Reset(); Input.ResetAll();

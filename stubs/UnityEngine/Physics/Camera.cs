@@ -6,6 +6,8 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; } = true;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
         public Color backgroundColor { get; set; } = Color.black;
 
         public static Camera main

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// The player of a level. Its statics outlive the scene reloads that follow each death, so the
+/// scripts around the level read the run's state here: practice, death, the keys collected and the
+/// random death sound. TSPlayer, the built-in levels' controller, keeps its state in the same place.
+/// </summary>
+public class DashPlayer : MonoBehaviour
+{
+	/// <summary>
+	/// True during a practice run: hazards do not kill and keys are not collected. The level
+	/// loaders clear it when a normal run starts.
+	/// </summary>
+	public static bool inPractice = false;
+
+	/// <summary>
+	/// True from the moment the player dies until the scene reloads; the pause menu stays shut.
+	/// </summary>
+	public static bool isDead = false;
+
+	/// <summary>
+	/// While set, Escape and the B button do not open the pause menu.
+	/// </summary>
+	public static bool playBool = false;
+
+	/// <summary>
+	/// True while the player runs inside the level editor's playtest; leaving the editor clears it.
+	/// </summary>
+	public static bool isEditorPiece = false;
+
+	/// <summary>
+	/// Set by the secret keys on contact; the end-of-level screen reads and clears them.
+	/// </summary>
+	public static bool secretKeyBool = false;
+
+	public static bool secretDemonKeyBool = false;
+
+	/// <summary>
+	/// The death sound picked at random (0 to 16) when "CurrentDeathSound" is 17; rolled at each
+	/// death.
+	/// </summary>
+	public static int randomInt = 0;
+}
