@@ -40,4 +40,55 @@ public class DashPlayer : MonoBehaviour
 	/// death.
 	/// </summary>
 	public static int randomInt = 0;
+
+	// The vehicle set-up below is what DownloadedLevel calls when it builds a level; added by the
+	// level editor's helper, to merge with the player's own handling of its vehicles.
+
+	/// <summary>
+	/// Flappy vehicle: a tap teleports up instead of flapping.
+	/// </summary>
+	public static bool flappyTeleport = false;
+
+	/// <summary>
+	/// Board vehicle: the board may jump a second time in the air.
+	/// </summary>
+	public static bool doubleJump = false;
+
+	/// <summary>
+	/// The vehicles a level can give the player.
+	/// </summary>
+	public enum Vehicle { None, Board, Flappy, Spaceship, FlyingCar }
+
+	/// <summary>
+	/// True while the player runs without a vehicle.
+	/// </summary>
+	public bool normalMode = true;
+
+	public Vehicle vehicle = Vehicle.None;
+
+	public void boardFunc()
+	{
+		SetVehicle(Vehicle.Board);
+	}
+
+	public void flappyFunc()
+	{
+		SetVehicle(Vehicle.Flappy);
+	}
+
+	public void spaceshipFunc()
+	{
+		SetVehicle(Vehicle.Spaceship);
+	}
+
+	public void flyingcarFunc()
+	{
+		SetVehicle(Vehicle.FlyingCar);
+	}
+
+	private void SetVehicle(Vehicle choice)
+	{
+		vehicle = choice;
+		normalMode = choice == Vehicle.None;
+	}
 }

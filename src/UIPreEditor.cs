@@ -452,6 +452,8 @@ public class UIPreEditor : MonoBehaviour
 		detailsButton.interactable =
 		songButton.interactable =
 		createButton.interactable = false;
+		// Also when reached from the saved-level list, so that saving the new level counts it.
+		isCreatingLevel = true;
 
 		musicSelection.DisablePlaylistToggles();
 		// The new ID is one past the stored count, so the first level ever gets 1. The count

@@ -1,7 +1,8 @@
 // The built-in levels (build indexes 3 to 21, "Level1" to "Level19": the level number plus two), the
 // multiplayer waiting room that starts them, the trophy room, and the pause prefabs they open.
-// Every level has the same objects: a runner on a long floor, a secret key, a single-use power-up,
-// mode switches, one spike, the goal at the song's length, the HUD and the end-of-level screen.
+// Every level has the same objects: a runner on a long floor, a secret key, a demon key up in the
+// air (reached with a jump), a single-use power-up, mode switches, one spike, the goal at the song's
+// length, the HUD and the end-of-level screen.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -134,6 +135,13 @@ public static partial class GameHost
         GameObject keySprite = Obj("KeySprite", key.transform);
         keySprite.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("SecretKey");
         key.AddComponent<SecretKeyScript>().spriteGO = keySprite;
+
+        GameObject demonKey = Obj("SecretDemonKey");
+        demonKey.transform.position = new Vector3(8f, 2.5f, 0f);
+        Box2D(demonKey, true);
+        GameObject demonSprite = Obj("DemonKeySprite", demonKey.transform);
+        demonSprite.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("SecretDemonKey");
+        demonKey.AddComponent<SecretDemonKeyScript>().spriteGO = demonSprite;
 
         GameObject powerUp = Obj("PowerUp");
         powerUp.transform.position = new Vector3(15f, 0f, 0f);

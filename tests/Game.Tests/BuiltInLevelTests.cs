@@ -89,9 +89,11 @@ public class BuiltInLevelTests : GameTest
     }
 
     [Fact]
-    public void PickUpsSetTheKeyFlagAndUseThePowerUpOnce()
+    public void PickUpsSetTheKeyFlagsAndUseThePowerUpOnce()
     {
-        Run("scene Level1", "frames 200");
+        Run("scene Level1", "frames 100", "call Player PointerDown", "frames 100");
+        Assert.True(DashPlayer.secretDemonKeyBool);
+        Assert.Null(GameObject.Find("DemonKeySprite"));
         Assert.True(DashPlayer.secretKeyBool);
         Assert.Null(GameObject.Find("KeySprite"));
         Assert.Equal("PowerUp", Commands.Find("PowerUp").tag);

@@ -69,11 +69,13 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, coroutine and timer: a fresh start of the player.</summary>
         public static void Reset()
         {
-            // Objects of the old run count as destroyed, so references kept in statics (managers) equal null.
+            // The old run quits: its objects get OnDisable and OnDestroy and count as destroyed, so references
+            // kept in statics (managers) equal null.
+            foreach (GameObject go in RootObjects().ToArray()) DestroyNow(go);
             foreach (GameObject go in objects) { foreach (Component c in go.components) c.OnDestroyed(); go.OnDestroyed(); }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadedScenes.Clear();
             pendingLoads.Clear(); touching.Clear(); prefabs.Clear(); Errors.Clear();
-            Time.Reset(); Input.ResetAll();
+            Time.Reset(); Input.ResetAll(); AudioListener.pause = false;
             activeScene = default(Scene);
             QuitRequested = false;
         }
