@@ -371,6 +371,7 @@ namespace UnityEngine
                 Input.DispatchMouse();
                 Broadcast("Update");
                 RunInvokes();
+                Networking.WebFetch.WaitForPending(TimeSpan.FromSeconds(10));
                 RunCoroutines();
                 Broadcast("LateUpdate");
             }

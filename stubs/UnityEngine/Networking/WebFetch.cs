@@ -27,8 +27,22 @@ namespace UnityEngine.Networking
         {
             WebFetch fetch = new WebFetch();
             if (timeoutSeconds > 0) fetch.cancel.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-            Task.Run(() => fetch.Run(method, url, body, contentType));
+            Task task = Task.Run(() => fetch.Run(method, url, body, contentType));
+            lock (pending) pending.Add(task);
             return fetch;
+        }
+
+        static readonly System.Collections.Generic.List<Task> pending = new System.Collections.Generic.List<Task>();
+
+        /// <summary>
+        /// Lets the requests under way finish (up to a bound) before a frame resumes coroutines, so that an
+        /// answer from this machine arrives in the next frame whatever the speed of the frames.
+        /// </summary>
+        internal static void WaitForPending(TimeSpan bound)
+        {
+            Task[] tasks;
+            lock (pending) { pending.RemoveAll(t => t.IsCompleted); tasks = pending.ToArray(); }
+            if (tasks.Length > 0) Task.WaitAll(tasks, bound);
         }
 
         public void Abort()
