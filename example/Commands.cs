@@ -1,4 +1,4 @@
-// The host's typed commands: scene, frames, call, type, key, mouse, click, hold, release, show, prefs, pref, login, quit.
+// The host's typed commands: scene, frames, call, type, key, keys, mouse, click, hold, release, show, prefs, pref, login, quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +47,7 @@ public class Commands
             case "call": Call(p[1], p[2], p.Skip(3).ToArray()); break;
             case "type": Find(p[1]).GetComponent<InputField>().SubmitText(string.Join(" ", p.Skip(2))); break;
             case "key": Input.PressKey(p[1]); break;
+            case "keys": foreach (string k in p.Skip(1)) Input.PressKey(k); break;
             case "mouse": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); break;
             case "click": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); Input.PressMouse(0); break;
             case "hold": Input.SetMousePosition(new Vector3(F(p[1]), F(p[2]), 0f)); Input.HoldMouse(0, true); break;
@@ -125,6 +126,8 @@ public class Commands
         if (!t.gameObject.activeSelf) return;
         StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
         if (!(t is RectTransform)) line.Append(" pos=").Append(t.position);
+        if (!(t is RectTransform) && Mathf.Abs(t.eulerAngles.z) > 0.01f && Mathf.Abs(t.eulerAngles.z - 360f) > 0.01f) line.Append(" rot=").Append(t.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture));
+        if (!(t is RectTransform) && t.localScale != Vector3.one) line.Append(" scale=").Append(t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
         foreach (Component c in t.GetComponents<Component>())
         {
             switch (c)

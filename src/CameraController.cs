@@ -82,6 +82,20 @@ public class CameraController : MonoBehaviour
 		SetGridCameraPosition();
 	}
 
+	/// <summary>
+	/// The camera slider's change: 0 puts the view at the level's left end, 1 at its right end.
+	/// </summary>
+	public void ScrollLevelBySlider(float value)
+	{
+		if (followsPlayer)
+		{
+			return;
+		}
+		Vector3 position = transform.position;
+		position.x = minCameraX + (maxCameraX - minCameraX) * Mathf.Clamp(value, 0f, 1f);
+		transform.position = position;
+	}
+
 	public void ZoomIn()
 	{
 		Zoom(-zoomStep);

@@ -1706,7 +1706,6 @@ public class CustomLevel : MonoBehaviour
         {
             // instantiate the music line
             GameObject listenLine = Instantiate(this.musicLine);
-            listenLine.SetActive(false);
 
             // update the music line's position
             listenLine.transform.position = new Vector3(position.x, grid.transform.position.y + grid.GetCollider().offset.y, this.musicLine.transform.position.z);
@@ -1916,17 +1915,42 @@ public class CustomLevel : MonoBehaviour
         // if the index falls within the scope of the music lines and the music line exists, we can take action
         if (index > 0 && index < TotalMusicLines && musicLines[index] != null)
         {
+            // a removed player start goes back to the first line
+            bool wasPlayerStart = musicLines[index].GetPlayerStartFlag();
+
             // remove the references to the music lines
             Destroy(musicLines[index].gameObject);
             musicLines.RemoveAt(index);
             musicLineDurations.RemoveAt(index);
+            successRemoval = true;
+
+            // the lines after it move up one ID, and the next line's duration now spans the gap
+            for (int count = index; count < TotalMusicLines; count++)
+            {
+                musicLines[count].SetID(count + 1);
+            }
+            if (index < TotalMusicLines)
+            {
+                musicLineDurations[index] = musicLines[index].GetTimeSpawned() - musicLines[index - 1].GetTimeSpawned();
+                musicLines[index].SetDuration(musicLineDurations[index]);
+            }
+            if (wasPlayerStart)
+            {
+                SetDefaultPlayerStart();
+            }
 
             // specifically remove only one marker in the music timeline line container that reflects which line has been removed
             if (index < musicTimelineLineContainer.transform.childCount)
             {
-                // Only the timeline marker at the same index goes; it is detached first so the
-                // container's child count drops at once.
+                // The markers at the same index go; each is detached first so the container's
+                // child count drops at once.
                 GameObject child = musicTimelineLineContainer.transform.GetChild(index).gameObject;
+                child.transform.SetParent(null);
+                Destroy(child);
+            }
+            if (index < cameraSliderLineContainer.transform.childCount)
+            {
+                GameObject child = cameraSliderLineContainer.transform.GetChild(index).gameObject;
                 child.transform.SetParent(null);
                 Destroy(child);
             }

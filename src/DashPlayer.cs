@@ -41,6 +41,12 @@ public class DashPlayer : MonoBehaviour
 	/// </summary>
 	public static int randomInt = 0;
 
+	/// <summary>
+	/// Deaths in the current run of a level; the end-of-level screen sets it back to 0 when the player
+	/// leaves or restarts the level.
+	/// </summary>
+	public static int deathInt = 0;
+
 	// The vehicle set-up below is what DownloadedLevel calls when it builds a level; added by the
 	// level editor's helper, to merge with the player's own handling of its vehicles.
 
@@ -90,5 +96,57 @@ public class DashPlayer : MonoBehaviour
 	{
 		vehicle = choice;
 		normalMode = choice == Vehicle.None;
+	}
+
+	// The run below is what the level editor's playtest drives.
+
+	/// <summary>
+	/// World units run a second: the editor places music lines 5 units a song second apart, so the
+	/// player crosses each line as the song reaches it.
+	/// </summary>
+	[SerializeField] private float runSpeed = 5f;
+
+	private bool isRunning;
+
+	[Tooltip("Set on a level's own player, which runs from where it stands as the level starts; the editor's playtest starts and stops its runner itself")]
+	[SerializeField] private bool runFromStart;
+
+	private void Start()
+	{
+		if (runFromStart)
+		{
+			BeginRun(transform.position);
+		}
+	}
+
+	/// <summary>
+	/// Starts running to the right from the position.
+	/// </summary>
+	public void BeginRun(Vector3 start)
+	{
+		transform.position = start;
+		isDead = false;
+		isRunning = true;
+	}
+
+	public void EndRun()
+	{
+		isRunning = false;
+	}
+
+	public bool IsRunning()
+	{
+		return isRunning;
+	}
+
+	/// <summary>
+	/// Runs on scaled time, so a paused playtest holds the player.
+	/// </summary>
+	private void Update()
+	{
+		if (isRunning)
+		{
+			transform.position += Vector3.right * runSpeed * Time.deltaTime;
+		}
 	}
 }

@@ -113,6 +113,13 @@ public class DownloadedLevelCompleteScript : MonoBehaviour
         {
             LevelComplete.SetActive(true);
         }
+
+        // The run's results: the level played, how far the progress bar got, the mode, whether this
+        // was the first load of the level, and the keys collected.
+        LevelManager levelManager = ManagerBehaviour<LevelManager>.Instance;
+        LevelData levelData = levelManager.GetPlayingOtherUserLevelFlag() ? levelManager.GetActiveOtherDownloadedLevelData() : levelManager.GetActiveDownloadedLevelData();
+        StartCoroutine(EndDownloadedLevelEnum(levelData, DownloadedLevelProgressBarScript.percentComplete, !DashPlayer.inPractice, DashPlayer.inPractice,
+            !DashPlayer.inPractice && TriesCounter.countLoads < 2, DashPlayer.secretKeyBool, DashPlayer.secretDemonKeyBool));
     }
 
     public void ShareEveryplay()

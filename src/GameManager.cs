@@ -211,11 +211,6 @@ public class GameManager : ManagerBehaviour<GameManager>
 		return isCreatingLevel;
 	}
 
-	public void SetLevelCreationFlag(bool flag)
-	{
-		isCreatingLevel = flag;
-	}
-
 	//Return-routing flags
 	public bool GetLevelProfileReturnFlag()
 	{

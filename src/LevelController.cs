@@ -536,6 +536,7 @@ public class LevelController : MonoBehaviour
                     { "MultiRemove", true }
                 }));
             }
+            SetUndoRedoInteractability();
         }
 
         ReportObstacleCount();
@@ -577,7 +578,8 @@ public class LevelController : MonoBehaviour
                 // Copy group numbers
                 if (data.originalGroups != null)
                 {
-                    newObstacle.SetGroups(data.originalGroups);
+                    // A copy, so pastes of the same data keep groups of their own.
+                    newObstacle.SetGroups(new List<int>(data.originalGroups));
                 }
 
                 // Copy Teleporter Data
@@ -766,6 +768,18 @@ public class LevelController : MonoBehaviour
         if (copiedObstacleData.Count > 0 && level.TotalObstacles + copiedObstacleData.Count <= level.MAX_NUM_OBSTACLES)
         {
             DeselectObstacles();
+
+            // The IDs reserved at copy time may have been taken since (an earlier paste of this copy,
+            // or obstacles placed after copying), so the copy is renumbered from the level's count.
+            int idShift = level.GetTotalObstaclesCreated() - copiedObstacleData.Min(data => data.originalID);
+            foreach (ObstacleRecreationData data in copiedObstacleData)
+            {
+                data.originalID += idShift;
+                if (data.originalOtherTeleporterID >= 0)
+                {
+                    data.originalOtherTeleporterID += idShift;
+                }
+            }
 
             AddObstacle(copiedObstacleData, false, false);
             // Moves the level's running ID total past the IDs reserved at copy time, so the next
@@ -1727,7 +1741,7 @@ public class LevelController : MonoBehaviour
     }
 
     // Generates a music line
-    private void AddMusicLine()
+    public void AddMusicLine()
     {
         clickedWithinGrid = false;
         level.GenerateMusicLine();

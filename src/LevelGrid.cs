@@ -83,6 +83,19 @@ public class LevelGrid : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A click on a blank cell reaches the created level's controller, which starts a placement or a
+	/// selection from it.
+	/// </summary>
+	private void OnMouseDown()
+	{
+		CustomLevel level = ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel();
+		if (level != null)
+		{
+			level.GetLevelController().ClickOccurred();
+		}
+	}
+
+	/// <summary>
 	/// Shows or hides the grid lines; playtests hide them.
 	/// </summary>
 	public void ToggleGridAppearance(bool isVisible)

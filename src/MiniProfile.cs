@@ -116,9 +116,8 @@ public class MiniProfile : MonoBehaviour
     }
 
     /// <summary>
-    /// Stats come from the given account, but the four social links are read through
-    /// ServerManager's account info. A button stays non-interactable when its link is null or
-    /// empty.
+    /// Stats, cosmetics and the four social links come from the given account. A button stays
+    /// non-interactable when its link is null or empty.
     /// </summary>
     public void FillInProfileFields(AS_AccountInfo accountInfo)
     {
@@ -133,16 +132,16 @@ public class MiniProfile : MonoBehaviour
         levelsInSpotlightText.text = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "LevelsInSpotlight");
         ghostLevelsCompletedText.text = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "GhostLevelsCompleted");
 
-        twitchLink = ManagerBehaviour<ServerManager>.Instance.GetAccountInfoAtFieldValue("TwitchLink");
+        twitchLink = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "TwitchLink");
         twitchButton.interactable = !string.IsNullOrEmpty(twitchLink);
 
-        twitterLink = ManagerBehaviour<ServerManager>.Instance.GetAccountInfoAtFieldValue("TwitterLink");
+        twitterLink = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "TwitterLink");
         twitterButton.interactable = !string.IsNullOrEmpty(twitterLink);
 
-        youtubeLink = ManagerBehaviour<ServerManager>.Instance.GetAccountInfoAtFieldValue("YouTubeLink");
+        youtubeLink = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "YouTubeLink");
         youtubeButton.interactable = !string.IsNullOrEmpty(youtubeLink);
 
-        instagramLink = ManagerBehaviour<ServerManager>.Instance.GetAccountInfoAtFieldValue("InstagramLink");
+        instagramLink = AS_MySQLFieldMethods.GetFieldValue(accountInfo, "InstagramLink");
         instagramButton.interactable = !string.IsNullOrEmpty(instagramLink);
 
         character.overrideSprite = characterPref.GetCharacter(accountInfo.customInfo.characterChoice);

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// A section marker of a created level: a vertical line on the grid at the song time it stands for
 /// (5 units a second). It carries the effects that start at it (background, animations, particle
 /// colour, slow motion) as indexes into the ScriptableObjectController's organizers, and reports the
-/// player crossing it through the threshold action.
+/// player crossing it through the threshold action. In the editor's Edit mode a click on it removes
+/// it, picks it up to be moved, or opens its effects menu.
 /// </summary>
 [RequireComponent(typeof(BoxCollider2D))]
 public class MusicLine : MonoBehaviour
@@ -37,6 +38,8 @@ public class MusicLine : MonoBehaviour
 	private Color particleColor = Color.white;
 	private bool isSlowMo;
 	private ScriptableObjectController organizers;
+	private bool isDragging;
+	private float positionBeforeDrag;
 
 	public int GetID()
 	{
@@ -106,6 +109,68 @@ public class MusicLine : MonoBehaviour
 	public void SetThresholdAction(Action<MusicLine> action)
 	{
 		thresholdAction = action;
+	}
+
+	/// <summary>
+	/// A click on the line in Edit mode: in removal mode it removes the line, while the invalid
+	/// areas are shown it picks the line up to be moved, and otherwise it opens the line's effects
+	/// menu.
+	/// </summary>
+	private void OnMouseDown()
+	{
+		LevelManager levelManager = ManagerBehaviour<LevelManager>.Instance;
+		CustomLevel level = levelManager.GetActiveCreatedLevel();
+		if (level == null || !levelManager.CanProcessInteractiveInput() || level.GetLevelController().GetMode() != LevelController.Mode.Edit)
+		{
+			return;
+		}
+
+		if (level.GetLevelController().GetMusicLineRemovalFlag())
+		{
+			level.RemoveMusicLine(ID);
+		}
+		else if (invalidRect != null && invalidRect.activeSelf)
+		{
+			if (canMoveHorizontally)
+			{
+				isDragging = true;
+				positionBeforeDrag = transform.position.x;
+			}
+		}
+		else
+		{
+			level.SetCurrentMusicLine(ID);
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Music Line Effects", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		}
+	}
+
+	/// <summary>
+	/// A picked-up line follows the mouse across the grid; let go, it stays where the level accepts
+	/// it and goes back where it was otherwise.
+	/// </summary>
+	private void Update()
+	{
+		if (!isDragging)
+		{
+			return;
+		}
+		CustomLevel level = ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel();
+		float[] bounds = level.GetBoundaries();
+		Vector3 position = transform.position;
+		position.x = Mathf.Clamp(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, bounds[0], bounds[2]);
+		transform.position = position;
+
+		if (!Input.GetMouseButton(0))
+		{
+			isDragging = false;
+			if (!level.CheckValidLineMove(this))
+			{
+				position.x = positionBeforeDrag;
+				transform.position = position;
+			}
+			// the invalid areas follow the lines to their new places
+			level.DisplayMusicLineInvalRects();
+		}
 	}
 
 	private void OnTriggerEnter2D(Collider2D other)
@@ -209,6 +274,78 @@ public class MusicLine : MonoBehaviour
 	public bool GetSlowMoFlag()
 	{
 		return isSlowMo;
+	}
+
+	// The effects as organizer indexes, set by the music line effects menu.
+
+	public int GetBackgroundID()
+	{
+		return backgroundID;
+	}
+
+	public void SetBackgroundID(int id)
+	{
+		backgroundID = id;
+	}
+
+	public int GetBackgroundAnimationID()
+	{
+		return bgAnimationID;
+	}
+
+	public void SetBackgroundAnimationID(int id)
+	{
+		bgAnimationID = id;
+	}
+
+	public int GetWhiteBackgroundAnimationID()
+	{
+		return whiteBGAnimationID;
+	}
+
+	public void SetWhiteBackgroundAnimationID(int id)
+	{
+		whiteBGAnimationID = id;
+	}
+
+	public int GetCameraAnimationID()
+	{
+		return cameraAnimationID;
+	}
+
+	public void SetCameraAnimationID(int id)
+	{
+		cameraAnimationID = id;
+	}
+
+	public int GetTopSpikesAnimationID()
+	{
+		return topSpikeAnimationID;
+	}
+
+	public void SetTopSpikesAnimationID(int id)
+	{
+		topSpikeAnimationID = id;
+	}
+
+	public int GetBottomSpikesAnimationID()
+	{
+		return bottomSpikeAnimationID;
+	}
+
+	public void SetBottomSpikesAnimationID(int id)
+	{
+		bottomSpikeAnimationID = id;
+	}
+
+	public void SetParticleColor(Color color)
+	{
+		particleColor = color;
+	}
+
+	public void SetSlowMoFlag(bool value)
+	{
+		isSlowMo = value;
 	}
 
 	public MusicLineData GetData(ScriptableObjectController scriptableObjController)

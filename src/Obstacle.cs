@@ -183,6 +183,15 @@ public class Obstacle : MonoBehaviour
     //Unity's OnMouseDown function to listen for input on this object
     private void OnMouseDown()
     {
+        // A click on an obstacle in the editor is a click within the grid.
+        if (levelController == null && SceneManager.GetSceneByName("Level Editor").isLoaded)
+        {
+            levelController = LevelManager.Instance.GetActiveCreatedLevel().GetLevelController();
+        }
+        if (levelController != null)
+        {
+            levelController.ClickOccurred();
+        }
     }
 
     //Unity's OnValidate function that is called when any component value is changed in the inspector

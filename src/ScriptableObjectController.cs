@@ -27,6 +27,8 @@ public class ScriptableObjectController : MonoBehaviour
 	[SerializeField] private BottomSpikesAnimationOrganizer bottomSpikesAnimationOrganizer;
 	[Tooltip("Particle colours a music line can switch to")]
 	[SerializeField] private ParticleColorOrganizer particleColorOrganizer;
+	[Tooltip("Grounds a level can have")]
+	[SerializeField] private GroundOrganizer groundOrganizer;
 
 	public ObstacleCategorizer GetObstacleCategorizer()
 	{
@@ -76,5 +78,10 @@ public class ScriptableObjectController : MonoBehaviour
 	public ParticleColorOrganizer GetParticleColorOrganizer()
 	{
 		return particleColorOrganizer;
+	}
+
+	public GroundOrganizer GetGroundOrganizer()
+	{
+		return groundOrganizer;
 	}
 }

@@ -135,7 +135,7 @@ public class SearchMainMenu : MonoBehaviour {
                 DisplayParticularResultsPage();
                 if (userLevelflag)
                 {
-                    miniProfile.GetComponent<MiniProfile>().ResetUserLevelsDisplay(ID);
+                    chosenLevelEntry = miniProfile.GetComponent<MiniProfile>().ResetUserLevelsDisplay(ID);
                 }
                 // chosenLevelEntry stays null if the chosen level is not on the restored page.
                 OpenLevelProfile(ID, levelName, username, length, rating, description, songName, downloads, loves, version, featured, chosenLevelData, chosenLevelEntry);

@@ -296,9 +296,9 @@ public class SearchResultLevel : MonoBehaviour
         // text.
         newLengthText = lengthText.text;
 
-        // Uses the search menu's icon when it is set, otherwise the recently downloaded menu's,
-        // which must then be set.
-        difficultyImage.overrideSprite = searchMenu != null ? searchMenu.GetDifficultyIcon(rating) : recentlyDownloadedMenu.GetDifficultyIcon(rating);
+        // Uses the search menu's icon when it is set, otherwise the recently downloaded menu's, and
+        // for a row of a player's level list the mini profile's.
+        difficultyImage.overrideSprite = searchMenu != null ? searchMenu.GetDifficultyIcon(rating) : recentlyDownloadedMenu != null ? recentlyDownloadedMenu.GetDifficultyIcon(rating) : miniProfile.difficultyIcons[rating];
     }
 
     /// <summary>

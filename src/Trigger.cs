@@ -212,6 +212,14 @@ public class Trigger : MonoBehaviour
     public void OnPlay()
     {
         GetGroupObstacles();
+        // an appear trigger's group stays hidden until the trigger shows it
+        if (type == TriggerType.Appear)
+        {
+            foreach (Obstacle obstacle in groupObstacles)
+            {
+                obstacle.SetAlpha(0f);
+            }
+        }
         OnStartActivation();
     }
 
@@ -372,6 +380,10 @@ public class Trigger : MonoBehaviour
 
     private void OnAppearTriggerBegin()
     {
+        foreach (Obstacle obstacle in groupObstacles)
+        {
+            obstacle.SetAlpha(1f);
+        }
     }
 
     /// <summary>
@@ -423,6 +435,7 @@ public class Trigger : MonoBehaviour
         centerGroupID = triggerData.GetCenterGroupID();
         xDistance = distances[0];
         yDistance = distances[1];
+        appearanceMethod = triggerData.GetAppearanceMethod();
         letterText.text = groupID.ToString();
     }
 }

@@ -161,6 +161,8 @@ public class UIEditorMode : MonoBehaviour
         LevelManager.OnLevelCreated += SetLevelController;
         LevelManager.OnLineGenerationStart += HideEditorUI;
         LevelManager.OnMusicLineMenuClose += ShowEditorUI;
+        LevelManager.OnLineGenerationEnd += ReportMusicLineCount;
+        LevelManager.OnMusicLineEffectsMenuClose += ClearCurrentMusicLine;
         LevelManager.OnPlaytestStart += HideAllUI;
         LevelManager.OnPlaytestStop += ShowAllUI;
         LevelManager.OnVerificationStart += HidePlaytestButtonPanel;
@@ -239,6 +241,8 @@ public class UIEditorMode : MonoBehaviour
         LevelManager.OnLevelCreated -= SetLevelController;
         LevelManager.OnLineGenerationStart -= HideEditorUI;
         LevelManager.OnMusicLineMenuClose -= ShowEditorUI;
+        LevelManager.OnLineGenerationEnd -= ReportMusicLineCount;
+        LevelManager.OnMusicLineEffectsMenuClose -= ClearCurrentMusicLine;
         LevelManager.OnPlaytestStart -= HideAllUI;
         LevelManager.OnPlaytestStop -= ShowAllUI;
         LevelManager.OnVerificationStart -= HidePlaytestButtonPanel;
@@ -287,6 +291,22 @@ public class UIEditorMode : MonoBehaviour
         levelController.RestoreCurrentEditorSpecificMode();
 
         editorPool.SetActive(true);
+    }
+
+    /// <summary>
+    /// Runs when line generation ends: the counter shows the lines made against the song's length.
+    /// </summary>
+    void ReportMusicLineCount()
+    {
+        currentLevel.ReportMusicLineCount();
+    }
+
+    /// <summary>
+    /// Runs when the music line effects menu closes: no line is being edited any more.
+    /// </summary>
+    void ClearCurrentMusicLine()
+    {
+        currentLevel.SetCurrentMusicLine(0);
     }
 
     void HideEditorUI()

@@ -66,6 +66,61 @@ public class UIObstacleEditor : MonoBehaviour
 		levelController.Rotate(false, false, -90);
 	}
 
+	public void Copy()
+	{
+		levelController.SetCopyableObstacles();
+	}
+
+	public void Paste()
+	{
+		levelController.PasteObstacle();
+	}
+
+	public void ToggleSnapToCell()
+	{
+		levelController.ToggleSnapToCell();
+	}
+
+	public void ToggleFreeScale()
+	{
+		levelController.ToggleFreeScale();
+	}
+
+	/// <summary>
+	/// The free-scale slider's change: scales the one selected obstacle.
+	/// </summary>
+	public void Scale()
+	{
+		levelController.Scale();
+	}
+
+	public void ToggleColorModification()
+	{
+		levelController.ToggleColorModification();
+	}
+
+	/// <summary>
+	/// The colour picker's change: recolours the colourable obstacles of the selection.
+	/// </summary>
+	public void ChangeColor(Color color)
+	{
+		levelController.ChangeColor(false, false, color);
+	}
+
+	/// <summary>
+	/// Shows the selection's groups as chips.
+	/// </summary>
+	public void ShowGroups()
+	{
+		while (groupNumberDisplay.transform.childCount > 0)
+		{
+			GameObject chip = groupNumberDisplay.transform.GetChild(0).gameObject;
+			chip.transform.SetParent(null);
+			Destroy(chip);
+		}
+		levelController.DisplayGroupNumbers(groupNumberDisplay, groupButtonPrefab, this);
+	}
+
 	public void AddGroup(int group)
 	{
 		levelController.AddGroup(group, groupNumberDisplay, groupButtonPrefab, this);

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The playtest side of the editor, on the "UI Controller": the progress bar, the player shown at
-/// the start line, the effects a crossed music line brings, the level's extra options (spike design)
+/// the start line and run through a playtest, the effects a crossed music line brings, the goal
+/// after the last line, the level's extra options (spike design)
 /// applied to the playtest scenery, and the verification run's result.
 /// </summary>
 public class UIPlaytestMode : MonoBehaviour
@@ -24,25 +25,98 @@ public class UIPlaytestMode : MonoBehaviour
 	[SerializeField] private GameObject topSpikeContainer;
 	[Tooltip("Spike row along the bottom of the playtest scenery")]
 	[SerializeField] private GameObject bottomSpikeContainer;
+	[Tooltip("A point ahead of the player, on the camera; the goal appears there after the last line")]
+	[SerializeField] private GameObject obstacleSpawnPoint;
+	[Tooltip("The goal that ends a playtest when the player reaches it")]
+	[SerializeField] private GameObject endLevelPrefab;
 
 	private bool isVerifying;
 	private bool normalKeyCollected, demonKeyCollected;
 	private bool reachedLastLine;
 	private Color particleColor = Color.white;
+	private GameObject spawnedLevelEnd;
+	private Sprite editorBackground;
 
 	private void Awake()
 	{
 		LevelManager.OnVerificationStart += BeginVerification;
+		LevelManager.OnLevelCreated += HandOverPlaytestObjects;
+		LevelManager.OnPlaytestStart += BeginPlaytestRun;
+		LevelManager.OnPlaytestStop += EndPlaytestRun;
+		LevelManager.OnExtraOptionsSelected += ApplyExtraOptions;
 	}
 
 	private void OnDestroy()
 	{
 		LevelManager.OnVerificationStart -= BeginVerification;
+		LevelManager.OnLevelCreated -= HandOverPlaytestObjects;
+		LevelManager.OnPlaytestStart -= BeginPlaytestRun;
+		LevelManager.OnPlaytestStop -= EndPlaytestRun;
+		LevelManager.OnExtraOptionsSelected -= ApplyExtraOptions;
 	}
 
+	/// <summary>
+	/// The created level gets the player and the spawn point its playtests use.
+	/// </summary>
+	private void HandOverPlaytestObjects()
+	{
+		ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().SetPlaytestSpecificObjects(player.GetComponent<DashPlayer>(), obstacleSpawnPoint);
+	}
+
+	/// <summary>
+	/// The player runs from the player start (a verification run from the first line), under the
+	/// background the editor had.
+	/// </summary>
+	private void BeginPlaytestRun()
+	{
+		CustomLevel level = ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel();
+		MusicLine start = isVerifying ? level.GetMusicLines()[0] : level.GetPlayerStart();
+		editorBackground = background != null ? background.sprite : null;
+		player.SetActive(true);
+		Vector3 position = player.transform.position;
+		position.x = start.transform.position.x;
+		player.GetComponent<DashPlayer>().BeginRun(position);
+	}
+
+	/// <summary>
+	/// The run ends: the goal goes, the editor's background comes back and the player stands at
+	/// the player start again.
+	/// </summary>
+	private void EndPlaytestRun()
+	{
+		player.GetComponent<DashPlayer>().EndRun();
+		if (spawnedLevelEnd != null)
+		{
+			Destroy(spawnedLevelEnd);
+			spawnedLevelEnd = null;
+		}
+		if (background != null)
+		{
+			background.sprite = editorBackground;
+		}
+		TogglePlayerVisibility();
+	}
+
+	/// <summary>
+	/// During a playtest the bar follows the song.
+	/// </summary>
+	private void Update()
+	{
+		CustomLevel level = ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel();
+		if (level != null && level.IsPlaytesting)
+		{
+			progressBar.value = level.GetComponent<AudioSource>().time;
+		}
+	}
+
+	/// <summary>
+	/// A verification run starts with no keys collected and runs from the first line.
+	/// </summary>
 	private void BeginVerification(bool madeItToGoal, bool bothKeysCollected)
 	{
 		isVerifying = true;
+		ClearKeyVerificationFlags();
+		GetComponent<UIEditorMode>().StartPlaytesting();
 	}
 
 	/// <summary>
@@ -82,6 +156,13 @@ public class UIPlaytestMode : MonoBehaviour
 		PlayClip(cameraAnimator, cameraAnimation);
 		PlayClip(topSpikeContainer != null ? topSpikeContainer.GetComponent<Animation>() : null, topSpikesAnimation);
 		PlayClip(bottomSpikeContainer != null ? bottomSpikeContainer.GetComponent<Animation>() : null, bottomSpikesAnimation);
+
+		// after the last line the goal appears ahead of the player
+		if (isLastLine && spawnedLevelEnd == null && endLevelPrefab != null)
+		{
+			spawnedLevelEnd = Instantiate(endLevelPrefab);
+			spawnedLevelEnd.transform.position = new Vector3(obstacleSpawnPoint.transform.position.x, 0f, 0f);
+		}
 	}
 
 	private static void PlayClip(Animation animator, AnimationClip clip)
@@ -137,13 +218,16 @@ public class UIPlaytestMode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends a verification run: the result goes to LevelManager's verification end.
+	/// Ends a verification run: the result, with the keys the player touched, goes to LevelManager's
+	/// verification end.
 	/// </summary>
 	public void EvaluateVerificationResults(bool madeItToGoal)
 	{
 		if (isVerifying)
 		{
 			isVerifying = false;
+			normalKeyCollected = DashPlayer.secretKeyBool;
+			demonKeyCollected = DashPlayer.secretDemonKeyBool;
 			ManagerBehaviour<LevelManager>.Instance.ProcessLevelVerificationEnd(madeItToGoal, normalKeyCollected && demonKeyCollected);
 		}
 	}
@@ -157,5 +241,6 @@ public class UIPlaytestMode : MonoBehaviour
 	public void ClearKeyVerificationFlags()
 	{
 		normalKeyCollected = demonKeyCollected = false;
+		DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
 	}
 }

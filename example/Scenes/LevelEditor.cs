@@ -46,6 +46,7 @@ public static partial class GameHost
         Set(databases, "obstacleCategorizer", categorizer);
         Set(databases, "spikesColorOrganizer", spikes);
         Set(databases, "musicOrganizer", EditorMusic());
+        EditorEffectDatabases(databases);
 
         // the grid the level is built on
         LevelGrid grid = Obj("Grid", null, typeof(BoxCollider2D), typeof(LevelGrid)).GetComponent<LevelGrid>();
@@ -59,7 +60,8 @@ public static partial class GameHost
         GameObject topSpikes = SpikeRow("ClassicTopSpikes");
         GameObject bottomSpikes = SpikeRow("ClassicBottomSpikes");
         Transform canvas = Add<Canvas>("EditorCanvas").transform;
-        GameObject ui = Obj("UI Controller", canvas);
+        // beside the editor canvas, not in it: a playtest hides that canvas, and the UI scripts here stay subscribed
+        GameObject ui = Obj("UI Controller");
         // UIObstacleEditor first: on level creation it hands the edit panel to the level before UIEditorMode switches to Build mode.
         UIObstacleEditor obstacleEditor = ui.AddComponent<UIObstacleEditor>();
         UIEditorMode editorMode = ui.AddComponent<UIEditorMode>();
@@ -174,12 +176,12 @@ public static partial class GameHost
         Set(musicSelection, "previewSource", ui.GetComponent<AudioSource>());
 
         // ----- the editor UI -----
-        GameObject playtestCanvas = Obj("PlaytestButtons", canvas);
+        GameObject playtestCanvas = Obj("PlaytestButtons", Add<Canvas>("PlaytestCanvas").transform);
         GameObject playtestPanel = Obj("PlaytestPanel", playtestCanvas.transform);
         MenuButton("PlayButton", playtestPanel.transform, editorMode.StartPlaytesting);
         MenuButton("PauseButton", playtestPanel.transform, editorMode.PausePlaytest);
         MenuButton("StopButton", playtestPanel.transform, () => editorMode.StopPlaytesting(false));
-        GameObject verificationCanvas = Obj("VerificationButtons", canvas);
+        GameObject verificationCanvas = Obj("VerificationButtons", playtestCanvas.transform.parent);
         GameObject verificationPanel = Obj("VerificationPanel", verificationCanvas.transform);
         MenuButton("VerificationStopButton", verificationPanel.transform, () => editorMode.StopPlaytesting(false));
         verificationCanvas.SetActive(false);
@@ -187,12 +189,34 @@ public static partial class GameHost
         GameObject editUI = Obj("EditUI", canvas);
         foreach (string name in new[] { "Rotate", "Delete", "Scale", "MoveToFront", "MoveToBack", "CopyPaste", "Group", "Ungroup", "Data" })
             MenuButton(name, editUI.transform, null);
+        // the edit tools, after the nine option buttons (UIObstacleEditor hands them to the level's controller)
+        Set(obstacleEditor, "copyButton", MenuButton("CopyButton", editUI.transform, obstacleEditor.Copy));
+        Set(obstacleEditor, "pasteButton", MenuButton("PasteButton", editUI.transform, obstacleEditor.Paste));
+        Set(obstacleEditor, "deleteButton", MenuButton("RemoveButton", editUI.transform, editorMode.Remove));
+        Set(obstacleEditor, "snapButton", MenuButton("SnapButton", editUI.transform, obstacleEditor.ToggleSnapToCell));
+        Set(obstacleEditor, "freeScaleButton", MenuButton("FreeScaleButton", editUI.transform, obstacleEditor.ToggleFreeScale));
+        Set(obstacleEditor, "colorModButton", MenuButton("ColorButton", editUI.transform, obstacleEditor.ToggleColorModification));
+        Set(obstacleEditor, "setGroupButton", MenuButton("SetGroupButton", editUI.transform, obstacleEditor.ShowGroups));
+        Set(obstacleEditor, "rotateLeftButton", MenuButton("RotateLeftButton", editUI.transform, obstacleEditor.RotateLeft));
+        Set(obstacleEditor, "rotateRightButton", MenuButton("RotateRightButton", editUI.transform, obstacleEditor.RotateRight));
+        MenuButton("ClearAllButton", editUI.transform, editorMode.Restart);
+        GameObject groupChips = Obj("GroupChips", editUI.transform);
+        Set(obstacleEditor, "groupNumberDisplay", groupChips);
+        Set(obstacleEditor, "groupButtonPrefab", Engine.BuildPrefab(() =>
+        {
+            UIGroupButton chip = Obj("GroupChip", null, typeof(RectTransform), typeof(UIGroupButton)).GetComponent<UIGroupButton>();
+            Set(chip, "groupText", Label("Number", chip.transform));
+            Button("RemoveGroupButton", chip.transform, chip.RemoveGroup);
+            return chip.gameObject;
+        }));
         GameObject otherUI = Obj("OtherUI", canvas);
         MenuButton("SaveMenuButton", otherUI.transform, preEditor.DisplaySaveMenu);
         MenuButton("SongMenuButton", otherUI.transform, preEditor.DisplayMusicSelectionMenu);
         MenuButton("ExitButton", otherUI.transform, preEditor.ExitLevelEditor);
         MenuButton("BuildModeButton", otherUI.transform, editorMode.BuildMode);
         MenuButton("EditModeButton", otherUI.transform, editorMode.EditMode);
+        Set(obstacleEditor, "undoButton", MenuButton("UndoButton", otherUI.transform, editorMode.Undo));
+        Set(obstacleEditor, "redoButton", MenuButton("RedoButton", otherUI.transform, editorMode.Redo));
         Slider lineSlider = Add<Slider>("MusicLineSlider", canvas);
         RectTransform slideArea = Obj("SlideArea", lineSlider.transform, typeof(RectTransform)).GetComponent<RectTransform>();
         slideArea.sizeDelta = new Vector2(1000f, 20f);
@@ -203,6 +227,13 @@ public static partial class GameHost
         RectTransform cameraArea = Obj("CameraSlideArea", cameraSlider.transform, typeof(RectTransform)).GetComponent<RectTransform>();
         cameraArea.sizeDelta = new Vector2(1000f, 20f);
         GameObject cameraMarkers = Obj("CameraSliderMarkers", cameraArea);
+        // the camera slider moves the view along the level; its slow-scroll buttons nudge it
+        UICameraSlider cameraSliderUI = cameraSlider.gameObject.AddComponent<UICameraSlider>();
+        Set(cameraSliderUI, "leftSlowScrollButton", MenuButton("ScrollLeftButton", cameraSlider.transform, cameraSliderUI.ScrollLeftSlowly));
+        Set(cameraSliderUI, "rightSlowScrollButton", MenuButton("ScrollRightButton", cameraSlider.transform, cameraSliderUI.ScrollRightSlowly));
+        Set(cameraSliderUI, "editorModeUI", editorMode);
+        cameraSlider.onValueChanged.AddListener(camera.GetComponent<CameraController>().ScrollLevelBySlider);
+        cameraSlider.onValueChanged.AddListener(value => cameraSliderUI.SetButtonInteractability());
         Image interactionPanel = Add<Image>("InteractionPanel", canvas);
         GameObject editorPool = Obj("EditorPool", canvas);
 
@@ -228,12 +259,24 @@ public static partial class GameHost
         Set(editorMode, "sizeAdditive", 0.25f);
         Set(editorMode, "musicLineCounter", Label("MusicLineCounter", canvas));
         editorMode.defaultSizeAnim = Add<Animation>("DefaultSizeAnimation", canvas);
+        // the mobile camera-swipe toggle (hidden on desktop): its icon shows the state
+        Button swipeToggle = MenuButton("CameraSwipeToggle", otherUI.transform, editorMode.ToggleMobileCameraControlPanel);
+        swipeToggle.transform.GetChild(0).SetSiblingIndex(1);
+        Add<Image>("Icon", swipeToggle.transform).transform.SetSiblingIndex(0);
+        Set(editorMode, "mobileCameraToggleButton", swipeToggle.gameObject);
+        Set(editorMode, "cameraPanelOnIcon", Resources.Load<Sprite>("CameraPanelOn"));
+        Set(editorMode, "cameraPanelOffIcon", Resources.Load<Sprite>("CameraPanelOff"));
         FillBlanks(editorMode, blanks);
 
         Set(obstacleEditor, "obstacleCounter", Label("ObstacleCounter", canvas));
         Set(obstacleEditor, "selectedColor", new Color(1f, 0.92f, 0.016f));
         GameObject scalePanel = Obj("FreeScalePanel", canvas);
-        Set(obstacleEditor, "freeScaleSlider", Add<Slider>("FreeScaleSlider", scalePanel.transform));
+        Slider freeScaleSlider = Add<Slider>("FreeScaleSlider", scalePanel.transform);
+        freeScaleSlider.minValue = 0.5f;
+        freeScaleSlider.maxValue = 2f;
+        freeScaleSlider.onValueChanged.AddListener(value => obstacleEditor.Scale());
+        Set(obstacleEditor, "freeScaleSlider", freeScaleSlider);
+        Set(obstacleEditor, "scaleReporter", Label("ScaleReporter", scalePanel.transform));
         scalePanel.SetActive(false);
         GameObject picker = Obj("ColorPicker", canvas, typeof(uCPf.ColorPicker));
         picker.SetActive(false);
@@ -248,8 +291,23 @@ public static partial class GameHost
         Set(obstacleSelection, "buildPalette", palette);
         Set(obstacleSelection, "editPanel", Obj("EditPanel", editUI.transform));
         Set(obstacleSelection, "defaultScaleText", Label("DefaultScale", buildUI.transform, "x1.00"));
+        // a tab a category: the palette shows its choices
+        GameObject categoryTabs = Obj("CategoryTabs", buildUI.transform);
+        foreach (ObstacleCategoryKey key in Enum.GetValues(typeof(ObstacleCategoryKey)))
+        {
+            Button tab = MenuButton(key + "Tab", categoryTabs.transform, null);
+            ObstacleCategoryUI categoryUI = tab.gameObject.AddComponent<ObstacleCategoryUI>();
+            Set(categoryUI, "obstacleCategoryKey", key);
+            Set(categoryUI, "obstacleSelectionUI", obstacleSelection);
+            tab.onClick.AddListener(categoryUI.SelectObstacleCategory);
+        }
 
         extras.IDmoveButton = MenuButton("IDMoveButton", otherUI.transform, extras.IDMoveToggle);
+        extras.IDvisibleImage = MenuButton("IDVisibleButton", otherUI.transform, extras.IDVisibleToggle).GetComponent<Image>();
+        extras.lineAddImage = MenuButton("LineAddButton", otherUI.transform, extras.ToggleMusicLineAdditionMode).GetComponent<Image>();
+        extras.lineRemovalImage = MenuButton("LineRemoveButton", otherUI.transform, extras.ToggleMusicLineRemovalMode).GetComponent<Image>();
+        MenuButton("ExtraOptionsButton", otherUI.transform, editorMode.OpenExtraEditorOptionsMenu);
+        MenuButton("TriggerMenuButton", otherUI.transform, editorMode.EditTrigger);
         FillBlanks(extras, blanks);
 
         Set(playtestMode, "progressBar", Add<Slider>("ProgressBar", playtestCanvas.transform));
@@ -258,6 +316,7 @@ public static partial class GameHost
         Set(playtestMode, "background", Add<SpriteRenderer>("Background", scenery));
         Set(playtestMode, "topSpikeContainer", Place(topSpikes, scenery, new Vector3(0f, 8f, 0f)));
         Set(playtestMode, "bottomSpikeContainer", Place(bottomSpikes, scenery, new Vector3(0f, -1f, 0f)));
+        PlaytestParts(playtestMode, camera, editorPlayer);
         FillBlanks(playtestMode, blanks);
     }
 
@@ -307,9 +366,9 @@ public static partial class GameHost
         string[][] byCategory = new string[Enum.GetValues(typeof(ObstacleCategoryKey)).Length][];
         byCategory[(int)ObstacleCategoryKey.Platforms] = new[] { "Block", "Platform", "Spike" };
         byCategory[(int)ObstacleCategoryKey.Animated] = new[] { "Saw" };
-        byCategory[(int)ObstacleCategoryKey.PowerUps] = new[] { "SpeedGate" };
+        byCategory[(int)ObstacleCategoryKey.PowerUps] = new[] { "SpeedGate", "Teleporter" };
         byCategory[(int)ObstacleCategoryKey.Vehicles] = new[] { "Board" };
-        byCategory[(int)ObstacleCategoryKey.Triggers] = new string[0];
+        byCategory[(int)ObstacleCategoryKey.Triggers] = new[] { "MoveTrigger", "RotateTrigger", "FlashTrigger", "AppearTrigger" };
         byCategory[(int)ObstacleCategoryKey.Keys] = new[] { "NormalKey", "DemonKey" };
         ObstacleCategory[] categories = new ObstacleCategory[byCategory.Length];
         for (int c = 0; c < categories.Length; c++)
@@ -323,6 +382,7 @@ public static partial class GameHost
                 choices[i] = new ObstacleChoice();
                 Set(choices[i], "obstacle", prefab);
                 Set(choices[i], "icon", Resources.Load<Sprite>(name));
+                Set(choices[i], "isDecoration", name == "Block");
             }
             categories[c] = new ObstacleCategory();
             Set(categories[c], "obstacleChoices", choices);
@@ -337,24 +397,50 @@ public static partial class GameHost
         Obstacle obstacle = go.GetComponent<Obstacle>();
         SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
         sprite.sprite = Resources.Load<Sprite>(name);
+        // the click area (the root, for OnMouseDown), the editor's selection bounds on the Obstacle layer (child 0,
+        // a little behind so clicks reach the root) and the play collider (off in the editor)
+        BoxCollider2D clickArea = go.AddComponent<BoxCollider2D>();
+        clickArea.size = CustomLevel.GridSize;
+        clickArea.isTrigger = true;
         GameObject bounds = Obj("Bounds", go.transform, typeof(BoxCollider2D));
         bounds.layer = LayerMask.NameToLayer("Obstacle");
+        bounds.transform.localPosition = new Vector3(0f, 0f, 0.1f);
         BoxCollider2D collider = bounds.GetComponent<BoxCollider2D>();
         collider.size = CustomLevel.GridSize;
-        collider.enabled = false;
+        BoxCollider2D body = Obj("Body", go.transform, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+        body.size = CustomLevel.GridSize;
+        body.enabled = false;
         Set(obstacle, "spriteRenderer", sprite);
         Set(obstacle, "obstacleCategory", category);
-        Set(obstacle, "boxColliders", new List<BoxCollider2D> { collider });
+        Set(obstacle, "boxColliders", new List<BoxCollider2D> { body });
         Set(obstacle, "actualBounds", collider);
         Set(obstacle, "singleSelector", Obj("Selector", go.transform));
+        if (name.Contains("Teleport"))
+        {
+            Teleporter portal = Obj("Portal", go.transform, typeof(SpriteRenderer), typeof(Teleporter)).GetComponent<Teleporter>();
+            Set(portal, "portalRenderer", portal.GetComponent<SpriteRenderer>());
+            Set(portal, "entranceSprite", Resources.Load<Sprite>("TeleporterEntrance"));
+            Set(portal, "exitSprite", Resources.Load<Sprite>("TeleporterExit"));
+            Set(obstacle, "teleporter", portal);
+        }
+        if (category == ObstacleCategoryKey.Triggers) TriggerParts(go, obstacle, name);
         bool isKey = category == ObstacleCategoryKey.Keys;
         Set(obstacle, "isPermanent", isKey);
         Set(obstacle, "canRotate", !isKey);
         Set(obstacle, "canBeScaled", !isKey);
         Set(obstacle, "canBeColored", category == ObstacleCategoryKey.Platforms);
+        if (isKey)
+        {
+            // a key's play collider is the trigger the player collects it through; the normal key's shine goes when it is taken
+            body.isTrigger = true;
+            if (name == "NormalKey") body.gameObject.AddComponent<SecretKeyScript>().spriteGO = Obj("KeyShine", go.transform, typeof(SpriteRenderer));
+            else body.gameObject.AddComponent<SecretDemonKeyScript>().spriteGO = go;
+        }
         if (name.Contains("Speed"))
         {
-            go.AddComponent<SpeedInfluencer>();
+            SpeedInfluencer speed = go.AddComponent<SpeedInfluencer>();
+            Set(speed, "normalSpeed", 2f);
+            Set(speed, "fastSpeed", 2f);
             go.transform.GetChild(0).tag = "SpeedGate";
         }
         return go;
@@ -368,6 +454,7 @@ public static partial class GameHost
         GameObject cell = Obj("SelectedCell", level.transform, typeof(SpriteRenderer));
         cell.SetActive(false);
         Set(level.GetComponent<LevelController>(), "selectedCellIcon", cell);
+        LineGenerationPanel(level);
         CustomLevel custom = level.GetComponent<CustomLevel>();
         custom.musicLine = MusicLinePrefab();
         Set(custom, "musicLineMarker", Engine.BuildPrefab(() => Obj("LineMarker", null, typeof(RectTransform), typeof(Image))));
@@ -388,6 +475,7 @@ public static partial class GameHost
         {
             GameObject line = Obj("MusicLine", null, typeof(BoxCollider2D), typeof(MusicLine));
             line.GetComponent<BoxCollider2D>().isTrigger = true;
+            line.GetComponent<BoxCollider2D>().size = new Vector2(0.2f, 12 * 0.76f);
             MusicLine musicLine = line.GetComponent<MusicLine>();
             Set(musicLine, "lineImage", Add<Image>("Line", line.transform));
             Set(musicLine, "idLabel", Label("ID", line.transform));

@@ -1,6 +1,6 @@
 // Scene 1 "MainMenu": the managers that last the whole game (GameManager with the bundled music, and
 // DialogManager), and ShowChartboostAd, which opens the canvas chosen by GameManager's return flags.
-// The canvases it opens come from Resources: plain canvases until their scripts build.
+// The canvases it opens come from Resources: the main canvas is a plain one with the way to the online menus.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,16 +17,14 @@ public static partial class GameHost
             Set(managers.GetComponent<GameManager>(), "musicOrganizer", BundledMusic());
             Obj("ShowChartboostAd", null, typeof(ShowChartboostAd));
         });
-        foreach (string canvas in new[] { "mainlandscapecanvas", "featuredcanvas", "searchcanvas", "recentlydownloadedcanvas", "leveleditormainmenu" })
+        // The online menus ("leveleditormainmenu" and the canvases it leads to) are in OnlineLevels.cs.
+        Engine.RegisterPrefab("mainlandscapecanvas", () =>
         {
-            string name = canvas;
-            Engine.RegisterPrefab(name, () =>
-            {
-                GameObject menu = Obj(name, null, typeof(Canvas));
-                Label("Title", menu.transform, name);
-                return menu;
-            });
-        }
+            GameObject menu = Obj("mainlandscapecanvas", null, typeof(Canvas));
+            Label("Title", menu.transform, "mainlandscapecanvas");
+            SwitchButton("OnlineLevelsButton", menu, "leveleditormainmenu");
+            return menu;
+        });
     }
 
     /// <summary>The game's own songs (playlist 0), as blank clips of a minute each.</summary>

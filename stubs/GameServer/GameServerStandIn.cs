@@ -142,6 +142,18 @@ public sealed class GameServerStandIn : IDisposable
     }
 
     // ---------- accounts ----------
+    /// <summary>Adds an account (the next free ID) unless one of that name exists; false when it did.</summary>
+    public bool AddUser(string username, string password)
+    {
+        lock (gate)
+        {
+            if (string.IsNullOrEmpty(username) || data.Users.Any(u => Same(u.Username, username))) return false;
+            data.Users.Add(new UserRecord { ID = data.Users.Count == 0 ? 1 : data.Users.Max(u => u.ID) + 1, Username = username, PasswordHash = Hash(password ?? "") });
+            Save();
+            return true;
+        }
+    }
+
     object Login(string username, string password)
     {
         UserRecord user = data.Users.FirstOrDefault(u => Same(u.Username, username));

@@ -82,6 +82,8 @@ public class ManagersTests : GameTest
             ("SetProfileFromFeaturedCanvasFlag", "featuredcanvas"),
             ("SetProfileFromRDCanvasFlag", "recentlydownloadedcanvas"),
         };
+        // A return always comes from a level profile, which left its level active.
+        ManagerBehaviour<LevelManager>.Instance.SetActiveDownloadedLevelData(new LevelData(0, 7, "Short Hop", "", 1, 0, 0, 0, new List<ObstacleData>(), new List<MusicLineData>(), new List<float[]>(), 0, 0, 0, 0, 0, 0, "Song 1", "bob", 0, 0, 1, 200, 10, true, false, false));
         foreach (var (flag, canvas) in cases)
         {
             Run("call Managers SetProfileFromSearchCanvasFlag false", "call Managers SetProfileFromFeaturedCanvasFlag false",
@@ -125,5 +127,44 @@ public class ManagersTests : GameTest
         Assert.False(manager.HasDownloadedLevel(7));
         Assert.Null(manager.GetDownloadedLevelDatum(7));
         Assert.False(manager.GetLevelProfileReturnFlag());
+    }
+
+    [Fact]
+    public void SavedLevelComesBackUnchanged()
+    {
+        TriggerData trigger = new TriggerData(Trigger.TriggerType.Rotate, 2, true, false, 1.5f, 0.1f, true, false, true, false, 3, 4, 0.3f, -2.75f, 1);
+        List<ObstacleData> obstacles = new List<ObstacleData>
+        {
+            new ObstacleData(new Vector3(1.1f, 2.2f, 0f), 0.7f, new Quaternion(0f, 0f, 0.3826834f, 0.9238795f), new Color(0.1f, 0.2f, 0.3f, 1f), 3, 7, 11, new List<int> { 1, 2 }, trigger, -1, true, false),
+            new ObstacleData(new Vector3(5f, -1f, 0f), 1f, Quaternion.identity, Color.white, 1, 2, 12, null, null, 15, false, true),
+        };
+        List<MusicLineData> lines = new List<MusicLineData>
+        {
+            new MusicLineData(new Vector3(10f, 0f, 0f), 1, 2, 3, 4, 5, 6, 7, new Color(1f, 0.5f, 0f, 1f), true, 1f / 3f, 12.25f),
+        };
+        LevelData level = new LevelData(4, 99, "Night \"Run\"", "two\nlines", 2, 0, 1, 2, obstacles, lines,
+            new List<float[]> { new float[] { 0.1f, 123.456f } }, 1, 2, 3, 4, 5, (int)LevelLength.Small, "Song", "maker", 10, 5, 2, 40, 12, true, false, true);
+
+        // Kept as LevelManager.SaveLevel keeps it, read back as UIPreEditor reads it after a restart.
+        string saved = ConversionUtility.SerializeToString<LevelData>(level);
+        PlayerPrefs.SetString("LevelData4", saved);
+        PlayerPrefs.Reload();
+        LevelData loaded = PlayerPrefs.GetString("LevelData4").DeserializeFromString<LevelData>();
+
+        Assert.Equal(saved, ConversionUtility.SerializeToString(loaded));
+        Assert.Equal("Night \"Run\"", loaded.GetName());
+        Assert.Equal(new[] { 40, 12 }, loaded.GetGridSize());
+        ObstacleData first = loaded.GetObstacleData()[0];
+        Assert.Equal(new Vector3(1.1f, 2.2f, 0f), first.GetPosition());
+        Assert.Equal(0.9238795f, first.GetRotation().w);
+        Assert.Equal(new List<int> { 1, 2 }, first.GetGroups());
+        Assert.Equal(Trigger.TriggerType.Rotate, first.GetTriggerData().GetTriggerType());
+        Assert.Equal(-2.75f, first.GetTriggerData().GetDistances()[1]);
+        Assert.Null(loaded.GetObstacleData()[1].GetTriggerData());
+        Assert.Equal(15, loaded.GetObstacleData()[1].GetOtherTeleporterID());
+        Assert.Equal(1f / 3f, loaded.GetMusicLineData()[0].GetTimeSpawned());
+        Assert.Equal(new Color(1f, 0.5f, 0f, 1f), loaded.GetMusicLineData()[0].GetParticleColor());
+        Assert.Equal(123.456f, loaded.GetMusicLineMarkerPositions()[0][1]);
+        Assert.True(loaded.GetServerFlag() && loaded.GetSpeedBoosterFixFlag() && !loaded.GetFeaturedFlag());
     }
 }

@@ -71,14 +71,8 @@ namespace UnityEngine
             mousePosition = nextMousePosition;
         }
 
-        /// <summary>A click that starts this frame reaches the collider under the mouse as OnMouseDown.</summary>
-        internal static void DispatchMouse()
-        {
-            if (!GetMouseButtonDown(0) || Camera.main == null) return;
-            Vector2 world = Camera.main.ScreenToWorldPoint(mousePosition);
-            Collider2D hit = Physics2D.OverlapPoint(world);
-            if (hit != null) Engine.SendMouseDown(hit.gameObject);
-        }
+        /// <summary>A click that starts this frame reaches the collider under the mouse as OnMouseDown; pointer events follow (MouseEvents).</summary>
+        internal static void DispatchMouse() { MouseEvents.Dispatch(); }
 
         internal static void ResetAll()
         {

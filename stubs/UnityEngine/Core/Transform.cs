@@ -86,7 +86,13 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = Unit(value); } }
+        /// <summary>The engine keeps rotations normalised; a zero quaternion (new Quaternion()) becomes the identity.</summary>
+        static Quaternion Unit(Quaternion q)
+        {
+            float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+        }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
         public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
@@ -98,7 +104,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parent != null ? parent.rotation * localRot : localRot; }
-            set { localRot = parent != null ? Quaternion.Inverse(parent.rotation) * value : value; }
+            set { localRot = Unit(parent != null ? Quaternion.Inverse(parent.rotation) * value : value); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale

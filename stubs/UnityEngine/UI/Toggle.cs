@@ -22,5 +22,13 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        /// <summary>For the host: a click on the toggle flips it. Returns false when it can't be clicked.</summary>
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !IsInteractable()) return false;
+            isOn = !isOn;
+            return true;
+        }
     }
 }

@@ -1,0 +1,61 @@
+using UnityEngine;
+//this script attaches to a text object
+using UnityEngine.UI;
+
+/// <summary>
+/// The "Mini" length label in the player's language. The level profile's length text carries this and
+/// the three other length labels, and the profile calls Translate on the one that fits the level, so
+/// there is no Start here: four Starts on one text would overwrite each other's label.
+/// </summary>
+public class TranslateMini : MonoBehaviour
+{
+	public Text txt;
+
+	/// <summary>
+	/// The index runs from 0 to 9, and a missing key reads 0. Values outside that range leave the
+	/// text unchanged.
+	/// </summary>
+	public void Translate()
+	{
+		if (PlayerPrefs.GetInt("English") == 0)
+		{
+			txt.text = "Mini";
+		}
+		else if (PlayerPrefs.GetInt("English") == 1)
+		{
+			txt.text = "Minúsculo";
+		}
+		else if (PlayerPrefs.GetInt("English") == 2)
+		{
+			txt.text = "Minuscule";
+		}
+		else if (PlayerPrefs.GetInt("English") == 3)
+		{
+			txt.text = "Piccolo";
+		}
+		else if (PlayerPrefs.GetInt("English") == 4)
+		{
+			txt.text = "Minúsculo";
+		}
+		else if (PlayerPrefs.GetInt("English") == 5)
+		{
+			txt.text = "I Vockël";
+		}
+		else if (PlayerPrefs.GetInt("English") == 6)
+		{
+			txt.text = "Minúsculo";
+		}
+		else if (PlayerPrefs.GetInt("English") == 7)
+		{
+			txt.text = "крошечный";
+		}
+		else if (PlayerPrefs.GetInt("English") == 8)
+		{
+			txt.text = "작은";
+		}
+		else if (PlayerPrefs.GetInt("English") == 9)
+		{
+			txt.text = "小";
+		}
+	}
+}

@@ -1,0 +1,132 @@
+// Verifying and submitting a level to the game's server (the stand-in, started here on a free loopback
+// port with a fresh data file), and the refusals before it.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServerTests : GameTest
+{
+    readonly string serverFile;
+    GameServerStandIn server;
+
+    public ServerTests()
+    {
+        serverFile = Path.Combine(dataDir, "server.json");
+        server = new GameServerStandIn(serverFile);
+        server.AddUser("alice", "secret");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+    }
+
+    public override void Dispose()
+    {
+        server.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Run("scene NewMainMenu", "frames 1");
+        base.Dispose();
+    }
+
+    static string Notification { get { return Find<Text>("Notification").text; } }
+
+    /// <summary>Creates and saves level 1, then gives its save three music lines, as a line-generation pass would have left it.
+    /// The keys start on the bottom row, under the playtest player's run; a designer may drag them up one row onto it.</summary>
+    void SaveLevelWithLines(string name, bool keysOnThePath = true)
+    {
+        Run("scene \"Level Editor\"", "frames 2", "call NewLevelButton Press", "type NameField " + name, "call Song1 Press", "call CreateButton Press", "frames 3",
+            "call EditModeButton Press", "frames 1");
+        foreach (Obstacle key in keysOnThePath ? ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().GetLevelObstacles().ToArray() : new Obstacle[0])
+        {
+            string from = At(key.transform.position), to = At(key.transform.position + new Vector3(0f, 0.76f, 0f));
+            Run("click " + from, "frames 2", "hold " + from, "frames 1", "hold " + to, "frames 1", "release", "frames 1");
+        }
+        Run("call SaveMenuButton Press", "call SaveButton Press", "frames 1", "call AcknowledgeButton Press", "frames 1");
+        LevelData saved = PlayerPrefs.GetString("LevelData1").DeserializeFromString<LevelData>();
+        for (int i = 0; i < 3; i++)
+        {
+            float time = i * 2f;
+            saved.GetMusicLineData().Add(new MusicLineData(new Vector3(5f * time, 0f, 0f), i + 1, 0, 0, 0, 0, 0, 0, Color.white, false, time, i == 0 ? 0f : 2f));
+            saved.GetMusicLineMarkerPositions().Add(new[] { 5f * time, 0f, 0f });
+        }
+        PlayerPrefs.SetString("LevelData1", ConversionUtility.SerializeToString(saved));
+    }
+
+    /// <summary>Opens level 1 and goes through verification: the run ends at the goal with both keys.</summary>
+    void VerifyAndSubmit()
+    {
+        Run("scene \"Level Editor\"", "frames 2", "call \"SavedLevel(Clone)\" Press", "call OpenButton Press", "frames 3",
+            "call SaveMenuButton Press", "call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.LevelVerificationFunc(), Notification);
+        Run("call ConfirmButton Press", "frames 1");
+        Run("frames 400");
+        foreach (Obstacle o in ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().GetLevelObstacles()) Console.WriteLine("OBS " + o.name + " " + o.transform.position + DashPlayer.secretKeyBool + DashPlayer.secretDemonKeyBool);
+        Assert.Equal(StatusMessages.SubmissionConfirmationFunc(), Notification);
+        Run("call ConfirmButton Press", "frames 3");
+    }
+
+    static string At(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
+    }
+
+    static JsonElement ServerLevels(string file)
+    {
+        return JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("Levels");
+    }
+
+    [Fact]
+    public void AVerifiedLevelIsStoredOnTheServerThenUpdatedUnderItsID()
+    {
+        SaveLevelWithLines("Canyon");
+        Assert.Equal("Signed in as alice (ID 1)", Run("login alice secret").Trim());
+
+        VerifyAndSubmit();
+        Assert.Equal(StatusMessages.SuccessfulLevelSubmissionFunc(), Notification);
+        JsonElement stored = Assert.Single(ServerLevels(serverFile).EnumerateArray());
+        Assert.Equal(1, stored.GetProperty("ID").GetInt32());
+        Assert.Equal("Canyon", stored.GetProperty("Name").GetString());
+        Assert.Equal("alice", stored.GetProperty("Username").GetString());
+        Assert.Equal(3, stored.GetProperty("LevelData").GetString().DeserializeFromString<LevelData>().GetMusicLineData().Count);
+        LevelData local = PlayerPrefs.GetString("LevelData1").DeserializeFromString<LevelData>();
+        Assert.True(local.GetServerFlag());
+        Assert.Equal(1, local.GetServerID());
+
+        VerifyAndSubmit();
+        stored = Assert.Single(ServerLevels(serverFile).EnumerateArray());
+        Assert.Equal(1, stored.GetProperty("ID").GetInt32());
+        Assert.Equal(2, stored.GetProperty("Version").GetInt32());
+
+        server.Dispose();
+        VerifyAndSubmit();
+        Assert.Equal(StatusMessages.NoServerConnectionFunc(), Notification);
+    }
+
+    [Fact]
+    public void TheVerificationPromptRefusesWithoutAccountConnectionNameOrLines()
+    {
+        Run("scene \"Level Editor\"", "frames 2", "call NewLevelButton Press", "type NameField Plain", "call Song0 Press", "call CreateButton Press", "frames 3",
+            "call SaveMenuButton Press", "call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.AccountRequiredFunc(), Notification);
+        Assert.StartsWith("Sign-in failed", Run("call AcknowledgeButton Press", "frames 1", "login alice wrong"));
+        Run("call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.AccountRequiredFunc(), Notification);
+
+        Run("call AcknowledgeButton Press", "frames 1", "login alice secret");
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Run("call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.NoServerConnectionFunc(), Notification);
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Run("call AcknowledgeButton Press", "frames 1", "type NameField \"\"", "call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.NameRequiredFunc(), Notification);
+
+        Run("call AcknowledgeButton Press", "frames 1", "type NameField Plain", "call SubmitButton Press", "frames 1");
+        Assert.Equal(StatusMessages.LinesRequiredFunc(), Notification);
+        Assert.Empty(ServerLevels(serverFile).EnumerateArray());
+    }
+}
