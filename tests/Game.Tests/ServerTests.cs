@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -55,15 +56,19 @@ public class ServerTests : GameTest
         PlayerPrefs.SetString("LevelData1", ConversionUtility.SerializeToString(saved));
     }
 
-    /// <summary>Opens level 1 and goes through verification: the run ends at the goal with both keys.</summary>
-    void VerifyAndSubmit()
+    /// <summary>Opens level 1 and confirms the verification prompt: the player runs the level from the first line to the goal.</summary>
+    void Verify()
     {
         Run("scene \"Level Editor\"", "frames 2", "call \"SavedLevel(Clone)\" Press", "call OpenButton Press", "frames 3",
             "call SaveMenuButton Press", "call SubmitButton Press", "frames 1");
         Assert.Equal(StatusMessages.LevelVerificationFunc(), Notification);
-        Run("call ConfirmButton Press", "frames 1");
-        Run("frames 400");
-        foreach (Obstacle o in ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().GetLevelObstacles()) Console.WriteLine("OBS " + o.name + " " + o.transform.position + DashPlayer.secretKeyBool + DashPlayer.secretDemonKeyBool);
+        Run("call ConfirmButton Press", "frames 400");
+    }
+
+    /// <summary>Verifies level 1, collecting both keys on the way, and submits it.</summary>
+    void VerifyAndSubmit()
+    {
+        Verify();
         Assert.Equal(StatusMessages.SubmissionConfirmationFunc(), Notification);
         Run("call ConfirmButton Press", "frames 3");
     }
@@ -104,6 +109,20 @@ public class ServerTests : GameTest
         server.Dispose();
         VerifyAndSubmit();
         Assert.Equal(StatusMessages.NoServerConnectionFunc(), Notification);
+    }
+
+    [Fact]
+    public void ARunThatMissesTheKeysAsksForThemAndRunsAgain()
+    {
+        SaveLevelWithLines("Canyon", false);
+        Run("login alice secret");
+        Verify();
+        Assert.Equal(StatusMessages.KeyCollectionRequiredFunc(), Notification);
+        Run("call AcknowledgeButton Press", "frames 30");
+        Assert.True(ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().IsPlaytesting);
+        Run("call VerificationStopButton Press", "frames 1");
+        Assert.False(SceneManager.GetSceneByName("DialogBox").isLoaded);
+        Assert.Empty(ServerLevels(serverFile).EnumerateArray());
     }
 
     [Fact]
