@@ -58,7 +58,7 @@ public class DownloadedLevelTests : GameTest
         File.Copy(Path.Combine(AppContext.BaseDirectory, "sample-data.json"), Path.Combine(dataDir, "server.json"));
         server = new GameServerStandIn(Path.Combine(dataDir, "server.json"));
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-        // Level 6 has three lines, 5 s apart; its song comes from the server.
+        // Level 6 has three lines, at 0, 5 and 10 s; its song comes from the server.
         Run("pref showprogressbar 1", "scene MainMenu", "frames 1", "call OnlineLevelsButton Press", "frames 1", "call SearchButton Press", "frames 2",
             "type SearchInput Extreme", "call SearchLevelsButton Press", "frames 2", "call ActionButton Press", "frames 1", "call ActionButton Press", "frames 3",
             "call PlayButton Press", "frames 62");
@@ -71,19 +71,18 @@ public class DownloadedLevelTests : GameTest
         Assert.Equal(DashPlayer.Vehicle.Board, player.vehicle);
         Assert.False(player.normalMode);
         Assert.Equal(new[] { 0f, 10f, 20f }, UnityEngine.Object.FindObjectsOfType<MusicLine>().Select(l => l.transform.position.x).OrderBy(x => x));
-        Assert.Equal("BlueBackground", Shown("Background"));
-
-        Run("frames 330");
         Assert.Equal("RedBackground", Shown("Background"));
-        Assert.Equal("50%", TextOf("ProgressText"));
+
         Run("frames 300");
         Assert.Equal("GreenBackground", Shown("Background"));
-        Assert.Equal("100%", TextOf("ProgressText"));
+        Assert.Equal("50%", TextOf("ProgressText"));
         Assert.Null(GameObject.Find("LevelEnd(Clone)"));
         Run("frames 300");
         Assert.Equal("BlueBackground", Shown("Background"));
         Transform end = GameObject.Find("LevelEnd(Clone)").transform;
         Assert.InRange(end.position.x - player.transform.position.x, 5f, 10f);
+        Run("frames 60");
+        Assert.Equal("100%", TextOf("ProgressText"));
         Assert.Null(GameObject.Find("AttemptsCanvas"));
         Assert.True(song.volume < 1f);
     }
