@@ -183,6 +183,28 @@ public class ServerManager : ManagerBehaviour<ServerManager>
 
 	IEnumerator RequestLevels(string path, bool keepAsSearchResults, Action<Dictionary<int, ServerLevelData>> callback)
 	{
+		return Search<LevelList>(path, answer =>
+		{
+			Dictionary<int, ServerLevelData> results = null;
+			if (answer != null)
+			{
+				results = new Dictionary<int, ServerLevelData>();
+				foreach (ServerLevelData level in answer.levels ?? new ServerLevelData[0])
+				{
+					results[level.ID] = level;
+				}
+				if (keepAsSearchResults)
+				{
+					levelSearchResults = results;
+				}
+			}
+			callback(results);
+		});
+	}
+
+	/// <summary>Sends a search and hands its parsed answer (null on failure) on, unless StopSearching came first.</summary>
+	IEnumerator Search<T>(string path, Action<T> handleAnswer) where T : class
+	{
 		int generation = searchGeneration;
 		UnityWebRequest request = Get(path);
 		searchRequests.Add(request);
@@ -193,22 +215,9 @@ public class ServerManager : ManagerBehaviour<ServerManager>
 			yield break;
 		}
 
-		Dictionary<int, ServerLevelData> results = null;
-		LevelList answer = request.result == UnityWebRequest.Result.Success ? Parse<LevelList>(request) : null;
+		T answer = request.result == UnityWebRequest.Result.Success ? Parse<T>(request) : null;
 		request.Dispose();
-		if (answer != null)
-		{
-			results = new Dictionary<int, ServerLevelData>();
-			foreach (ServerLevelData level in answer.levels ?? new ServerLevelData[0])
-			{
-				results[level.ID] = level;
-			}
-			if (keepAsSearchResults)
-			{
-				levelSearchResults = results;
-			}
-		}
-		callback(results);
+		handleAnswer(answer);
 	}
 	#endregion
 
@@ -227,31 +236,22 @@ public class ServerManager : ManagerBehaviour<ServerManager>
 
 	IEnumerator RequestUsers(string path, Action<Dictionary<int, AS_AccountInfo>> callback)
 	{
-		int generation = searchGeneration;
-		UnityWebRequest request = Get(path);
-		searchRequests.Add(request);
-		yield return request.SendWebRequest();
-		searchRequests.Remove(request);
-		if (generation != searchGeneration)
+		return Search<UserList>(path, answer =>
 		{
-			yield break;
-		}
-
-		Dictionary<int, AS_AccountInfo> results = null;
-		UserList answer = request.result == UnityWebRequest.Result.Success ? Parse<UserList>(request) : null;
-		request.Dispose();
-		if (answer != null)
-		{
-			results = new Dictionary<int, AS_AccountInfo>();
-			foreach (AS_AccountInfo account in answer.users ?? new AS_AccountInfo[0])
+			Dictionary<int, AS_AccountInfo> results = null;
+			if (answer != null)
 			{
-				int accountID;
-				int.TryParse(AS_MySQLFieldMethods.GetFieldValue(account, "ID"), out accountID);
-				results[accountID] = account;
+				results = new Dictionary<int, AS_AccountInfo>();
+				foreach (AS_AccountInfo account in answer.users ?? new AS_AccountInfo[0])
+				{
+					int accountID;
+					int.TryParse(AS_MySQLFieldMethods.GetFieldValue(account, "ID"), out accountID);
+					results[accountID] = account;
+				}
+				userSearchResults = results;
 			}
-			userSearchResults = results;
-		}
-		callback(results);
+			callback(results);
+		});
 	}
 	#endregion
 
