@@ -152,7 +152,7 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        internal T GetComponentInChildren<T>(bool includeInactive)
+        internal new T GetComponentInChildren<T>(bool includeInactive)
         {
             if (!includeInactive && !gameObject.activeInHierarchy) return default(T);
             T own = gameObject.GetComponent<T>();
@@ -165,7 +165,7 @@ namespace UnityEngine
             }
             return default(T);
         }
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal new T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
             AddComponentsInChildren(list, includeInactive);
@@ -177,7 +177,7 @@ namespace UnityEngine
             list.AddRange(gameObject.GetComponents<T>());
             foreach (Transform c in children) if (!c.destroyed) c.AddComponentsInChildren(list, includeInactive);
         }
-        internal T GetComponentInParent<T>()
+        internal new T GetComponentInParent<T>()
         {
             for (Transform t = this; t != null; t = t.parent)
             {
