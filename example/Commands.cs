@@ -57,6 +57,8 @@ public class Commands
                 foreach (KeyValuePair<string, string> pair in PlayerPrefs.All().OrderBy(x => x.Key, StringComparer.Ordinal)) output.WriteLine(pair.Key + " = " + pair.Value);
                 break;
             case "pref":
+                // The sign-in state is left only by a real sign-in (`login`), never set by hand.
+                if (p[1] == "AccountState") { output.WriteLine("AccountState is set by login"); break; }
                 string value = string.Join(" ", p.Skip(2));
                 if (int.TryParse(value, out int i)) PlayerPrefs.SetInt(p[1], i);
                 else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) PlayerPrefs.SetFloat(p[1], f);
