@@ -47,8 +47,7 @@ public class DashPlayer : MonoBehaviour
 	/// </summary>
 	public static int deathInt = 0;
 
-	// The vehicle set-up below is what DownloadedLevel calls when it builds a level; added by the
-	// level editor's helper, to merge with the player's own handling of its vehicles.
+	// The vehicle set-up below is what DownloadedLevel calls when it builds a level.
 
 	/// <summary>
 	/// Flappy vehicle: a tap teleports up instead of flapping.
@@ -132,11 +131,6 @@ public class DashPlayer : MonoBehaviour
 	public void EndRun()
 	{
 		isRunning = false;
-	}
-
-	public bool IsRunning()
-	{
-		return isRunning;
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -7,9 +6,6 @@ using UnityEngine;
 /// </summary>
 public class FadeInOutSprite : MonoBehaviour
 {
-	[Tooltip("Seconds a fade-in takes")]
-	[SerializeField] private float fadeTime = 0.5f;
-
 	private bool isFading;
 	private float alpha = 1f;
 
@@ -21,10 +17,6 @@ public class FadeInOutSprite : MonoBehaviour
 	public void SetFadingFlag(bool value)
 	{
 		isFading = value;
-		if (!isFading)
-		{
-			StopCoroutine("FadeIn");
-		}
 	}
 
 	public float GetAlpha()
@@ -43,26 +35,6 @@ public class FadeInOutSprite : MonoBehaviour
 			Color color = sprite.color;
 			color.a = alpha;
 			sprite.color = color;
-		}
-	}
-
-	/// <summary>
-	/// Starts raising the alpha to 1, only while the fading flag is set.
-	/// </summary>
-	public void StartFadingIn()
-	{
-		if (isFading)
-		{
-			StartCoroutine("FadeIn");
-		}
-	}
-
-	private IEnumerator FadeIn()
-	{
-		while (alpha < 1f)
-		{
-			SetAlpha(alpha + Time.deltaTime / fadeTime);
-			yield return null;
 		}
 	}
 }

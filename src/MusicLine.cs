@@ -98,11 +98,6 @@ public class MusicLine : MonoBehaviour
 		canMoveHorizontally = false;
 	}
 
-	public bool CanMoveHorizontally()
-	{
-		return canMoveHorizontally;
-	}
-
 	/// <summary>
 	/// Called with this line when the player crosses it.
 	/// </summary>

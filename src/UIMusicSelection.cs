@@ -71,11 +71,6 @@ public class UIMusicSelection : MonoBehaviour
 		}
 	}
 
-	public int GetSelectedSong()
-	{
-		return selectedSong;
-	}
-
 	/// <summary>
 	/// Gives the chosen song to the active created level and starts its analysis. With
 	/// generateLines the level starts line generation when the song is ready; otherwise it closes

@@ -7,13 +7,6 @@ public class BuiltInLevelTests : GameTest
 {
     public BuiltInLevelTests()
     {
-        // The game's statics outlive scene loads, and so they outlive a test: start each from none set.
-        for (int n = 1; n <= 20; n++)
-            typeof(Level1Script).Assembly.GetType("Level" + n + "Script").GetField("Level" + n + "Bool").SetValue(null, false);
-        DashPlayer.inPractice = DashPlayer.isDead = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
-        TriesCounter.countLoads = 0;
-        EndTrophyRoom.trophyBool = false;
-        AudioListener.pause = false;
         PlayerPrefs.SetInt("showprogressbar", 1);
         PlayerPrefs.SetInt("orientation", 1);
     }

@@ -17,13 +17,6 @@ public class DownloadedLevelTests : GameTest
     readonly ServerData sample = JsonSerializer.Deserialize<ServerData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-data.json")));
     GameServerStandIn server;
 
-    public DownloadedLevelTests()
-    {
-        // The run's statics outlive scene loads, and so they outlive a test: start each as a fresh game does.
-        DashPlayer.inPractice = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
-        TriesCounter.countLoads = 0;
-    }
-
     public override void Dispose()
     {
         if (server != null) server.Dispose();

@@ -18,10 +18,27 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(dataDir);
         Environment.SetEnvironmentVariable("GAME_DATA", dataDir);
         Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(dataDir, "PlayerPrefs.json"));
+        // No server answers unless a test starts the stand-in and points the game at it.
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ClosedPort());
         PlayerPrefs.Reload();
         Engine.Reset();
+        // The game's statics outlive scene loads, and so they outlive a test: start each as a fresh game does.
+        for (int n = 1; n <= 20; n++)
+            typeof(Level1Script).Assembly.GetType("Level" + n + "Script").GetField("Level" + n + "Bool").SetValue(null, false);
+        DashPlayer.inPractice = DashPlayer.isDead = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
+        TriesCounter.countLoads = 0;
+        EndTrophyRoom.trophyBool = false;
         GameHost.Register();
         host = new Commands(output);
+    }
+
+    static int ClosedPort()
+    {
+        System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     /// <summary>Runs host commands, one a line, and returns what they printed.</summary>

@@ -75,7 +75,8 @@ namespace UnityEngine
             foreach (GameObject go in objects) { foreach (Component c in go.components) c.OnDestroyed(); go.OnDestroyed(); }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadedScenes.Clear();
             pendingLoads.Clear(); touching.Clear(); prefabs.Clear(); Errors.Clear();
-            Time.Reset(); Input.ResetAll(); AudioListener.pause = false;
+            Time.Reset(); Input.ResetAll(); Input.ReleaseAll(); AudioListener.pause = false;
+            fixedAccumulator = 0f;
             activeScene = default(Scene);
             QuitRequested = false;
         }

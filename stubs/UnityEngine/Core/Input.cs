@@ -74,6 +74,13 @@ namespace UnityEngine
         /// <summary>A click that starts this frame reaches the collider under the mouse as OnMouseDown; pointer events follow (MouseEvents).</summary>
         internal static void DispatchMouse() { MouseEvents.Dispatch(); }
 
+        /// <summary>Lets go of held keys and buttons and puts the mouse back at the corner.</summary>
+        internal static void ReleaseAll()
+        {
+            held.Clear(); heldMouse.Clear();
+            nextMousePosition = mousePosition = Vector3.zero;
+        }
+
         internal static void ResetAll()
         {
             nextKeys.Clear(); keys.Clear(); lastKeys.Clear(); nextButtons.Clear(); buttons.Clear();

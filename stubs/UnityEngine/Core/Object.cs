@@ -163,6 +163,8 @@ namespace UnityEngine
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
             }
             dst.destroyed = false;
+            // A copy is a new object: it gets its own Awake, OnEnable and Start.
+            if (dst is Behaviour b) b.awoken = b.started = b.enabledCalled = false;
         }
 
         internal static object CopyValue(object value, Dictionary<Object, Object> map)
