@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Moves its object by an amount and stops it on solid ground: any other enabled, non-trigger
-/// Collider below it. The object's own BoxCollider gives its size. grounded tells whether the last
-/// move ended standing on something.
+/// Collider or Collider2D below it. The object's own BoxCollider gives its size. grounded tells
+/// whether the last move ended standing on something.
 /// </summary>
 [RequireComponent(typeof(BoxCollider))]
 public class RunPhysics : MonoBehaviour
@@ -30,13 +31,23 @@ public class RunPhysics : MonoBehaviour
 		float deltaY = moveAmount.y;
 		Bounds me = box.bounds;
 		grounded = false;
+		List<Bounds> solids = new List<Bounds>();
 		foreach (Collider solid in FindObjectsOfType<Collider>())
 		{
-			if (solid.gameObject == gameObject || solid.isTrigger || !solid.enabled)
+			if (solid.gameObject != gameObject && !solid.isTrigger && solid.enabled)
 			{
-				continue;
+				solids.Add(solid.bounds);
 			}
-			Bounds b = solid.bounds;
+		}
+		foreach (Collider2D solid in FindObjectsOfType<Collider2D>())
+		{
+			if (solid.gameObject != gameObject && !solid.isTrigger && solid.enabled)
+			{
+				solids.Add(solid.bounds);
+			}
+		}
+		foreach (Bounds b in solids)
+		{
 			bool acrossX = me.max.x > b.min.x && me.min.x < b.max.x;
 			bool acrossY = me.max.y > b.min.y && me.min.y < b.max.y;
 			if (deltaY <= 0f && acrossX && b.max.y <= me.min.y + skin && b.max.y >= me.min.y + deltaY - skin)

@@ -73,6 +73,7 @@ public class UIPlaytestMode : MonoBehaviour
 		MusicLine start = isVerifying ? level.GetMusicLines()[0] : level.GetPlayerStart();
 		editorBackground = background != null ? background.sprite : null;
 		player.SetActive(true);
+		DashPlayer.isEditorPiece = true;
 		Vector3 position = player.transform.position;
 		position.x = start.transform.position.x;
 		player.GetComponent<DashPlayer>().BeginRun(position);

@@ -99,6 +99,15 @@ public static partial class GameHost
         return go;
     }
 
+    /// <summary>The sound effects: a PlayAudioDash with a blank clip for each of its sounds.</summary>
+    static PlayAudioDash Sounds(string name, Transform parent)
+    {
+        PlayAudioDash sounds = Obj(name, parent, typeof(AudioSource)).AddComponent<PlayAudioDash>();
+        foreach (FieldInfo f in typeof(PlayAudioDash).GetFields())
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(sounds, Clip(f.Name, 1f));
+        return sounds;
+    }
+
     static AudioClip Clip(string name, float seconds)
     {
         return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
@@ -119,10 +128,7 @@ public static partial class GameHost
         song.clip = Clip("Level" + n + "Song", seconds);
         music.AddComponent<MusicOff>();
         music.AddComponent<FadeSoundBegin>().musicPlayer = song;
-        GameObject audio = Obj("Audio", null, typeof(AudioSource));
-        PlayAudioDash sounds = audio.AddComponent<PlayAudioDash>();
-        foreach (FieldInfo f in typeof(PlayAudioDash).GetFields())
-            if (f.FieldType == typeof(AudioClip)) f.SetValue(sounds, Clip(f.Name, 1f));
+        GameObject audio = Sounds("Audio", null).gameObject;
 
         // The floor, and what lies along the run.
         GameObject floor = Obj("Floor");

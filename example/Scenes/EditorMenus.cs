@@ -164,14 +164,17 @@ public static partial class GameHost
     }
 
     /// <summary>
-    /// The playtest's runner (tagged Player, one row above the grid's floor), the spawn point ahead of it on the
-    /// camera's right edge, and the goal that appears there after the last line.
+    /// The playtest's runner (tagged Player, standing on the ground under the grid's bottom row), the spawn point
+    /// ahead of it on the camera's right edge, and the goal that appears there after the last line.
     /// </summary>
     static void PlaytestParts(UIPlaytestMode playtestMode, Camera camera, GameObject player)
     {
-        player.AddComponent<DashPlayer>();
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
-        player.transform.position = new Vector3(0f, 1.5f * 0.76f, 0f);
+        Box(player, new Vector3(0.6f, 0.6f, 1f), false);
+        player.AddComponent<RunPhysics>();
+        Set(player.AddComponent<DashPlayer>(), "audioDash", Sounds("Sounds", null));
+        player.transform.position = new Vector3(0f, 0.3f, 0f);
+        Ground();
         GameObject spawnPoint = Obj("ObstacleSpawnPoint", camera.transform);
         spawnPoint.transform.localPosition = new Vector3(9f, 0f, 10f);
         Set(playtestMode, "obstacleSpawnPoint", spawnPoint);

@@ -330,6 +330,14 @@ public static partial class GameHost
         return button;
     }
 
+    /// <summary>The ground the runner stands on: its top at y 0, the grid's bottom edge.</summary>
+    static void Ground()
+    {
+        GameObject ground = Obj("Ground");
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        Box(ground, new Vector3(100000f, 1f, 1f), false);
+    }
+
     static GameObject Place(GameObject row, Transform parent, Vector3 position)
     {
         GameObject placed = UnityEngine.Object.Instantiate(row);
@@ -407,9 +415,16 @@ public static partial class GameHost
         bounds.transform.localPosition = new Vector3(0f, 0f, 0.1f);
         BoxCollider2D collider = bounds.GetComponent<BoxCollider2D>();
         collider.size = CustomLevel.GridSize;
+        collider.isTrigger = true;
         BoxCollider2D body = Obj("Body", go.transform, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
         body.size = CustomLevel.GridSize;
         body.enabled = false;
+        // hazards: the player dies on touching them
+        if (name == "Spike" || name == "Saw")
+        {
+            body.isTrigger = true;
+            body.tag = "Respawn";
+        }
         Set(obstacle, "spriteRenderer", sprite);
         Set(obstacle, "obstacleCategory", category);
         Set(obstacle, "boxColliders", new List<BoxCollider2D> { body });

@@ -44,14 +44,18 @@ public static partial class GameHost
         music.GetComponent<AudioSource>().playOnAwake = false;
         Set(music.AddComponent<PracticeMusic>(), "practiceMusic", Clip("PracticeSong", 60f));
 
-        // the runner: a 3D box for the end of the level, a 2D box for the keys and lines
+        // the runner, standing on the ground that the level's obstacles stand on: a 3D box for the end of the level and
+        // its physics, a 2D box for the keys, lines and hazards
         GameObject player = Obj("Player", null, typeof(SpriteRenderer));
         player.GetComponent<SpriteRenderer>().sprite = Art("Character0");
-        player.transform.position = new Vector3(0f, 1f, 0f);
+        player.transform.position = new Vector3(0f, 0.5f, 0f);
         Box(player, Vector3.one, false, "Player");
         Box2D(player, false);
+        player.AddComponent<RunPhysics>();
         DashPlayer runner = player.AddComponent<DashPlayer>();
         Set(runner, "runFromStart", true);
+        Set(runner, "audioDash", Sounds("Sounds", null));
+        Ground();
 
         // what follows the runner: the camera, the spike rows, the floor, the spawn point ahead and the particles
         GameObject hub = Obj("MainParent");
@@ -208,11 +212,7 @@ public static partial class GameHost
         complete.Y = Hidden("Y", r);
         complete.everyplayGameObject = Hidden("Everyplay", r);
         complete.LEVELCOMPLETEgameObject = screen;
-        GameObject sounds = Obj("EndSounds", r, typeof(AudioSource));
-        PlayAudioDash audio = sounds.AddComponent<PlayAudioDash>();
-        foreach (FieldInfo f in typeof(PlayAudioDash).GetFields())
-            if (f.FieldType == typeof(AudioClip)) f.SetValue(audio, Clip(f.Name, 1f));
-        complete.AUDIOgameObject = sounds;
+        complete.AUDIOgameObject = Sounds("EndSounds", r).gameObject;
         results.SetActive(false);
 
         GameObject buttons = Obj("ResultButtons", screen.transform);

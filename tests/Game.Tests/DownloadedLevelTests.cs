@@ -158,6 +158,28 @@ public class DownloadedLevelTests : GameTest
     }
 
     [Fact]
+    public void ASpikeKillsTheRunnerTheLevelReloadsAndAJumpClearsIt()
+    {
+        LevelData level = QuickLevel(8, false, 1);
+        // a spike on the runner's path: it runs into it about 1.3 s after the start
+        level.GetObstacleData().Add(new ObstacleData(new Vector3(7f, 1f, 0f), 1f, Quaternion.identity, Color.white, (int)ObstacleCategoryKey.Platforms, 2,
+            1, new List<int>(), null, -1, false, false));
+        PlayLevel(level);
+        Run("frames 80");
+        Assert.True(DashPlayer.isDead);
+        Assert.True(Find<DashPlayer>("Player").transform.position.x < 7f);
+        Run("frames 60");
+        Assert.False(DashPlayer.isDead);
+        Assert.Equal(2, TriesCounter.countLoads);
+
+        // a board jump a second into the second try clears it
+        Run("frames 60", "call Player PointerDown", "frames 1", "call Player PointerUp", "frames 1000");
+        Assert.Equal("It only took: \n2 attempt(s)!", TextOf("TriesText"));
+        Assert.Equal("Trophy1", Find<Image>("CompletionBadge").sprite.name);
+        Assert.Equal("LockedTrophy", Find<Image>("FirstAttemptBadge").sprite.name);
+    }
+
+    [Fact]
     public void SharingGrantsEachRewardOnceAndRestartPlaysTheLevelAfresh()
     {
         List<string> opened = new List<string>();

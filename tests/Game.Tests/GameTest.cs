@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
         // The game's statics outlive scene loads, and so they outlive a test: start each as a fresh game does.
         for (int n = 1; n <= 20; n++)
             typeof(Level1Script).Assembly.GetType("Level" + n + "Script").GetField("Level" + n + "Bool").SetValue(null, false);
-        DashPlayer.inPractice = DashPlayer.isDead = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
+        DashPlayer.inPractice = DashPlayer.isDead = DashPlayer.isEditorPiece = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
         TriesCounter.countLoads = 0;
         EndTrophyRoom.trophyBool = false;
         GameHost.Register();

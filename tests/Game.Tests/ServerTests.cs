@@ -35,12 +35,12 @@ public class ServerTests : GameTest
     static string Notification { get { return Find<Text>("Notification").text; } }
 
     /// <summary>Creates and saves level 1, then gives its save three music lines, as a line-generation pass would have left it.
-    /// The keys start on the bottom row, under the playtest player's run; a designer may drag them up one row onto it.</summary>
+    /// The keys start on the bottom row, on the playtest player's run; a designer may drag them up one row off it.</summary>
     void SaveLevelWithLines(string name, bool keysOnThePath = true)
     {
         Run("scene \"Level Editor\"", "frames 2", "call NewLevelButton Press", "type NameField " + name, "call Song1 Press", "call CreateButton Press", "frames 3",
             "call EditModeButton Press", "frames 1");
-        foreach (Obstacle key in keysOnThePath ? ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().GetLevelObstacles().ToArray() : new Obstacle[0])
+        foreach (Obstacle key in keysOnThePath ? new Obstacle[0] : ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().GetLevelObstacles().ToArray())
         {
             string from = At(key.transform.position), to = At(key.transform.position + new Vector3(0f, 0.76f, 0f));
             Run("click " + from, "frames 2", "hold " + from, "frames 1", "hold " + to, "frames 1", "release", "frames 1");
@@ -123,6 +123,34 @@ public class ServerTests : GameTest
         Run("call VerificationStopButton Press", "frames 1");
         Assert.False(SceneManager.GetSceneByName("DialogBox").isLoaded);
         Assert.Empty(ServerLevels(serverFile).EnumerateArray());
+    }
+
+    [Fact]
+    public void AVerificationRunThatDiesStartsAgainAndOnlyARunToTheGoalIsAccepted()
+    {
+        SaveLevelWithLines("Canyon");
+        // a spike on the bottom row, 8 units on: the runner meets it 1.5 s into the run
+        LevelData saved = PlayerPrefs.GetString("LevelData1").DeserializeFromString<LevelData>();
+        saved.GetObstacleData().Add(new ObstacleData(new Vector3(7.98f, 0.38f, 0f), 1f, Quaternion.identity, Color.white, (int)ObstacleCategoryKey.Platforms, 2,
+            3, new System.Collections.Generic.List<int>(), null, -1, false, false));
+        PlayerPrefs.SetString("LevelData1", ConversionUtility.SerializeToString(saved));
+        Run("login alice secret");
+        Run("scene \"Level Editor\"", "frames 2", "call \"SavedLevel(Clone)\" Press", "call OpenButton Press", "frames 3",
+            "call SaveMenuButton Press", "call SubmitButton Press", "frames 1", "call ConfirmButton Press", "frames 95");
+        Transform player = GameObject.Find("EditorPlayer").transform;
+        Assert.True(DashPlayer.isDead);
+        Assert.False(GameObject.Find("VerificationStopButton").GetComponent<CanvasGroup>().interactable);
+
+        // the run starts again from the first line, still verifying
+        Run("frames 60");
+        Assert.False(DashPlayer.isDead);
+        Assert.True(player.position.x < 1f);
+        Assert.False(SceneManager.GetSceneByName("DialogBox").isLoaded);
+        Assert.True(ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel().IsPlaytesting);
+
+        // a jump a second and a quarter in clears the spike; the run reaches the goal and the level may be submitted
+        Run("frames 75", "call EditorPlayer PointerDown", "frames 1", "call EditorPlayer PointerUp", "frames 400");
+        Assert.Equal(StatusMessages.SubmissionConfirmationFunc(), Notification);
     }
 
     [Fact]
