@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level10Script : MonoBehaviour
 {
-	public static bool Level10Bool = false;
+	public static bool Level10Bool { get { return TriesCounter.level == 10; } set { TriesCounter.level = value ? 10 : 0; TriesCounter.countLoads = 0; } }
 }

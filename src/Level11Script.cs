@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level11Script : MonoBehaviour
 {
-	public static bool Level11Bool = false;
+	public static bool Level11Bool { get { return TriesCounter.level == 11; } set { TriesCounter.level = value ? 11 : 0; TriesCounter.countLoads = 0; } }
 }

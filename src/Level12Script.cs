@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level12Script : MonoBehaviour
 {
-	public static bool Level12Bool = false;
+	public static bool Level12Bool { get { return TriesCounter.level == 12; } set { TriesCounter.level = value ? 12 : 0; TriesCounter.countLoads = 0; } }
 }

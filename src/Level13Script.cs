@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level13Script : MonoBehaviour
 {
-	public static bool Level13Bool = false;
+	public static bool Level13Bool { get { return TriesCounter.level == 13; } set { TriesCounter.level = value ? 13 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level14Script : MonoBehaviour
 {
-	public static bool Level14Bool = false;
+	public static bool Level14Bool { get { return TriesCounter.level == 14; } set { TriesCounter.level = value ? 14 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level15Script : MonoBehaviour
 {
-	public static bool Level15Bool = false;
+	public static bool Level15Bool { get { return TriesCounter.level == 15; } set { TriesCounter.level = value ? 15 : 0; TriesCounter.countLoads = 0; } }
 }

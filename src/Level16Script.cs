@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level16Script : MonoBehaviour
 {
-	public static bool Level16Bool = false;
+	public static bool Level16Bool { get { return TriesCounter.level == 16; } set { TriesCounter.level = value ? 16 : 0; TriesCounter.countLoads = 0; } }
 }

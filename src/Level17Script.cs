@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level17Script : MonoBehaviour
 {
-	public static bool Level17Bool = false;
+	public static bool Level17Bool { get { return TriesCounter.level == 17; } set { TriesCounter.level = value ? 17 : 0; TriesCounter.countLoads = 0; } }
 }

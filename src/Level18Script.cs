@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level18Script : MonoBehaviour
 {
-	public static bool Level18Bool = false;
+	public static bool Level18Bool { get { return TriesCounter.level == 18; } set { TriesCounter.level = value ? 18 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level19Script : MonoBehaviour
 {
-	public static bool Level19Bool = false;
+	public static bool Level19Bool { get { return TriesCounter.level == 19; } set { TriesCounter.level = value ? 19 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level1Script : MonoBehaviour
 {
-	public static bool Level1Bool = false;
+	public static bool Level1Bool { get { return TriesCounter.level == 1; } set { TriesCounter.level = value ? 1 : 0; TriesCounter.countLoads = 0; } }
 }

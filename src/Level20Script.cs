@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level20Script : MonoBehaviour
 {
-	public static bool Level20Bool = false;
+	public static bool Level20Bool { get { return TriesCounter.level == 20; } set { TriesCounter.level = value ? 20 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level2Script : MonoBehaviour
 {
-	public static bool Level2Bool = false;
+	public static bool Level2Bool { get { return TriesCounter.level == 2; } set { TriesCounter.level = value ? 2 : 0; TriesCounter.countLoads = 0; } }
 }

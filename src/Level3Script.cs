@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level3Script : MonoBehaviour
 {
-	public static bool Level3Bool = false;
+	public static bool Level3Bool { get { return TriesCounter.level == 3; } set { TriesCounter.level = value ? 3 : 0; TriesCounter.countLoads = 0; } }
 }

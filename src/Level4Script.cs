@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level4Script : MonoBehaviour
 {
-	public static bool Level4Bool = false;
+	public static bool Level4Bool { get { return TriesCounter.level == 4; } set { TriesCounter.level = value ? 4 : 0; TriesCounter.countLoads = 0; } }
 }

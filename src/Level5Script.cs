@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level5Script : MonoBehaviour
 {
-	public static bool Level5Bool = false;
+	public static bool Level5Bool { get { return TriesCounter.level == 5; } set { TriesCounter.level = value ? 5 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level6Script : MonoBehaviour
 {
-	public static bool Level6Bool = false;
+	public static bool Level6Bool { get { return TriesCounter.level == 6; } set { TriesCounter.level = value ? 6 : 0; TriesCounter.countLoads = 0; } }
 }

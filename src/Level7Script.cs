@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level7Script : MonoBehaviour
 {
-	public static bool Level7Bool = false;
+	public static bool Level7Bool { get { return TriesCounter.level == 7; } set { TriesCounter.level = value ? 7 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level8Script : MonoBehaviour
 {
-	public static bool Level8Bool = false;
+	public static bool Level8Bool { get { return TriesCounter.level == 8; } set { TriesCounter.level = value ? 8 : 0; TriesCounter.countLoads = 0; } }
 }

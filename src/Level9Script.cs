@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Level9Script : MonoBehaviour
 {
-	public static bool Level9Bool = false;
+	public static bool Level9Bool { get { return TriesCounter.level == 9; } set { TriesCounter.level = value ? 9 : 0; TriesCounter.countLoads = 0; } }
 }

@@ -148,4 +148,19 @@ public class BuiltInLevelTests : GameTest
         Run("call WaitingRoomButton Press", "frames 1");
         Assert.Equal("MultiplayerWaitingRoom", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void LevelAfterAnotherStartsAsItsOwnFirstTry()
+    {
+        Run("scene MultiplayerWaitingRoom", "call Level2Button Press", "frames 1");
+        Player.position = new Vector3(Commands.Find("Goal").transform.position.x - 2f, 0f, 0f);
+        Run("frames 600", "call WaitingRoomButton Press", "call Level1Button Press", "frames 1");
+        Assert.Equal(87f, Find<Slider>("ProgressBar").maxValue);
+        Player.position = new Vector3(Commands.Find("Goal").transform.position.x - 2f, 0f, 0f);
+        Run("frames 300");
+        Assert.Equal("Stereo Madness 2 by ForeverBound", Find<Text>("SongCredit").text);
+        Assert.Equal("Difficulty01", Find<Image>("Difficulty").sprite.name);
+        Assert.Equal("It only took: \n1 attempt(s)!", Find<Text>("Tries").text);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level1Attempt"));
+    }
 }

@@ -23,10 +23,8 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.Reload();
         Engine.Reset();
         // The game's statics outlive scene loads, and so they outlive a test: start each as a fresh game does.
-        for (int n = 1; n <= 20; n++)
-            typeof(Level1Script).Assembly.GetType("Level" + n + "Script").GetField("Level" + n + "Bool").SetValue(null, false);
         DashPlayer.inPractice = DashPlayer.isDead = DashPlayer.secretKeyBool = DashPlayer.secretDemonKeyBool = false;
-        TriesCounter.countLoads = 0;
+        TriesCounter.countLoads = TriesCounter.level = 0;
         EndTrophyRoom.trophyBool = false;
         GameHost.Register();
         host = new Commands(output);
