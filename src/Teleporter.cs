@@ -40,9 +40,13 @@ public class Teleporter : MonoBehaviour
 		isAboveOtherTeleporter = value;
 	}
 
+	/// <summary>
+	/// The linked partner's obstacle ID as it is now (a load renumbers the obstacles), or the kept ID
+	/// while unlinked.
+	/// </summary>
 	public int GetOtherTeleporterID()
 	{
-		return otherTeleporterID;
+		return otherTeleporter != null ? otherTeleporter.transform.parent.GetComponent<Obstacle>().GetID() : otherTeleporterID;
 	}
 
 	public void SetOtherTeleporterID(int id)
