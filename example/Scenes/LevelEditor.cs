@@ -279,6 +279,7 @@ public static partial class GameHost
         Set(obstacleEditor, "scaleReporter", Label("ScaleReporter", scalePanel.transform));
         scalePanel.SetActive(false);
         GameObject picker = Obj("ColorPicker", canvas, typeof(uCPf.ColorPicker));
+        picker.GetComponent<uCPf.ColorPicker>().onValueChanged.AddListener(obstacleEditor.ChangeColor);
         picker.SetActive(false);
         Set(obstacleEditor, "colorPicker", picker);
         Set(obstacleEditor, "mouseTracker", Obj("MouseTracker"));

@@ -258,12 +258,31 @@ public class ObstacleEditingTests : GameTest
 
         Run("key C", "frames 1");
         Assert.NotNull(GameObject.Find("ColorPicker"));
-        Find<UIObstacleEditor>("UI Controller").ChangeColor(Color.red);
+        Run("call ColorPicker Pick 1 0 0 1", "frames 1");
         Obstacle[] blocks = Placed("Block");
         Assert.Equal(1.5f, blocks[0].transform.lossyScale.x, 3);
         Assert.Equal(Color.red, blocks[0].GetColor());
         Assert.Equal(Color.black, blocks[1].GetColor());
         Assert.Equal(1f, blocks[1].transform.localScale.x);
+        Run("keys LeftControl Z", "frames 1");
+        Assert.Equal(Color.black, blocks[0].GetColor());
+    }
+
+    [Fact]
+    public void ATeleporterPairStaysLinkedThroughReopenedSavesAndIsRemovedAsOne()
+    {
+        CreateLevel();
+        Place("Platforms", "Block", Cell(5, 3));
+        Run("call UndoButton Press", "frames 1");
+        Place("PowerUps", "Teleporter", Cell(4, 2));
+        for (int round = 0; round < 3; round++)
+            Run("call SaveMenuButton Press", "call SaveButton Press", "frames 1", "call AcknowledgeButton Press", "frames 1",
+                "scene \"Level Editor\"", "frames 2", "call \"SavedLevel(Clone)\" Press", "call OpenButton Press", "frames 3");
+        Obstacle[] pair = Placed("Teleporter");
+        Assert.Same(pair[1].GetTeleporter(), pair[0].GetTeleporter().GetOtherTeleporter());
+
+        Run("call EditModeButton Press", "frames 1", "click " + At(pair[0].transform.position), "frames 2", "call RemoveButton Press", "frames 1");
+        Assert.Empty(Placed("Teleporter"));
     }
 
     [Fact]
