@@ -154,9 +154,12 @@ public sealed class GameServerStandIn : IDisposable
         }
     }
 
+    /// <summary>The account of that name, or null: levels and sprites are refused without one.</summary>
+    UserRecord Account(string username) { return data.Users.FirstOrDefault(u => Same(u.Username, username)); }
+
     object Login(string username, string password)
     {
-        UserRecord user = data.Users.FirstOrDefault(u => Same(u.Username, username));
+        UserRecord user = Account(username);
         if (user == null) return new { success = false, message = "No account named " + username };
         if (!string.Equals(user.PasswordHash, Hash(password ?? ""), StringComparison.OrdinalIgnoreCase)) return new { success = false, message = "Wrong password" };
         return new { success = true, message = "Signed in as " + user.Username, account = AccountInfo(user) };
@@ -233,7 +236,7 @@ public sealed class GameServerStandIn : IDisposable
     object Submit(NameValueCollection p)
     {
         string username = p["username"];
-        UserRecord user = data.Users.FirstOrDefault(u => Same(u.Username, username));
+        UserRecord user = Account(username);
         if (user == null) return new { message = "No account named " + username + "; sign in to submit levels", found = false, id = 0 };
         bool update = Int(p["serverFlag"]) != 0;
         int serverID = Int(p["serverID"]);
@@ -313,6 +316,8 @@ public sealed class GameServerStandIn : IDisposable
     // ---------- sprites ----------
     object AddSprite(NameValueCollection p)
     {
+        UserRecord user = Account(p["username"]);
+        if (user == null) return new { success = false, message = "No account named " + p["username"] + "; sign in to submit sprites" };
         string png = p["png"] ?? "";
         byte[] bytes;
         try { bytes = Convert.FromBase64String(png); }
@@ -324,7 +329,7 @@ public sealed class GameServerStandIn : IDisposable
             ID = data.Sprites.Count == 0 ? 1 : data.Sprites.Max(s => s.ID) + 1,
             Name = p["name"] ?? "",
             Description = p["description"] ?? "",
-            Username = p["username"] ?? "",
+            Username = user.Username,
             Png = png,
             Date = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
         };

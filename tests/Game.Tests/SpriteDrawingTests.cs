@@ -68,30 +68,47 @@ public class SpriteDrawingTests : GameTest
         Assert.Same(Drawing(), Find<MeshRenderer>("Drawing").material.mainTexture);
     }
 
-    [Fact]
-    public void SubmitSendsTheDrawingToTheServer()
+    /// <summary>Runs the given commands, then draws and submits to a server stand-in holding alice's account; the dialog's message once answered.</summary>
+    string SubmitToServer(string dataFile, params string[] first)
     {
-        string dataFile = Path.Combine(dataDir, "server.json");
         using (GameServerStandIn server = new GameServerStandIn(dataFile))
         {
+            server.AddUser("alice", "secret");
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
             try
             {
+                Run(first);
                 DrawLineAndFill();
                 Run("call Drawing SubmitTexture");
                 Assert.Equal("Submitting...", Find<Text>("SubmitStatus").text);
                 Stopwatch clock = Stopwatch.StartNew();
                 while (Find<Text>("SubmitStatus").text == "Submitting..." && clock.Elapsed < TimeSpan.FromSeconds(20)) { Thread.Sleep(20); Run("frames 1"); }
-                Assert.Equal("Sprite submitted!", Find<Text>("SubmitStatus").text);
+                return Find<Text>("SubmitStatus").text;
             }
             finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); }
         }
+    }
+
+    [Fact]
+    public void SubmitSendsTheDrawingToTheServer()
+    {
+        string dataFile = Path.Combine(dataDir, "server.json");
+        Assert.Equal("Sprite submitted!", SubmitToServer(dataFile, "login alice secret"));
         JsonElement sprite = Assert.Single(JsonDocument.Parse(File.ReadAllText(dataFile)).RootElement.GetProperty("Sprites").EnumerateArray());
+        Assert.Equal("alice", sprite.GetProperty("Username").GetString());
         Texture2D sent = new Texture2D(1, 1);
         Assert.True(sent.LoadImage(Convert.FromBase64String(sprite.GetProperty("Png").GetString())));
         Assert.Equal(Black, sent.GetPixel(15, 31));
         Assert.Equal(Red, sent.GetPixel(50, 10));
         Run("call CloseButton Press", "frames 1");
         Assert.Null(GameObject.Find("SpriteSubmissionModal(Clone)"));
+    }
+
+    [Fact]
+    public void SubmitSignedOutIsRefused()
+    {
+        string dataFile = Path.Combine(dataDir, "server.json");
+        Assert.Equal("Submission failed. Please try again later.", SubmitToServer(dataFile));
+        Assert.Empty(JsonDocument.Parse(File.ReadAllText(dataFile)).RootElement.GetProperty("Sprites").EnumerateArray());
     }
 }
