@@ -100,7 +100,8 @@ public class DashPlayer : MonoBehaviour
 		normalMode = choice == Vehicle.None;
 	}
 
-	// The run below is what the level editor's playtest drives.
+	// The run below: a level's own player runs from its start, and the level editor's playtest starts
+	// and stops its runner.
 
 	/// <summary>
 	/// World units run a second: the editor places music lines 5 units a song second apart, so the
@@ -118,7 +119,7 @@ public class DashPlayer : MonoBehaviour
 	// How far a flappy teleport tap moves the player up.
 	private float teleportHeight = 2f;
 
-	public Vector2 amountToMove;
+	private Vector2 amountToMove;
 
 	private RunPhysics playerPhysics;
 
