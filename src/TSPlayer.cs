@@ -224,7 +224,8 @@ public class TSPlayer : MonoBehaviour
 
 	/// <summary>
 	/// In normal mode, holding slows the runner to 0.01 per step until PointerUp restores
-	/// playerSpeed. Board jumps need the ground, so there is no mid-air jump.
+	/// playerSpeed. Board jumps need the ground, so there is no mid-air jump; the jetpack flaps on
+	/// every tap.
 	/// </summary>
 	public void PointerDown()
 	{
@@ -235,6 +236,10 @@ public class TSPlayer : MonoBehaviour
 		if (boardMode && playerPhysics.grounded)
 		{
 			Jump();
+		}
+		if (flappyMode)
+		{
+			Flap();
 		}
 	}
 

@@ -54,6 +54,19 @@ public class BuiltInLevelTests : GameTest
     }
 
     [Fact]
+    public void JetpackFlapsOnEachTapInTheAir()
+    {
+        Run("scene Level1", "frames 1");
+        Player.position = new Vector3(59f, 0f, 0f);
+        Run("frames 20");
+        Assert.True(GameObject.Find("Jetpack") != null, "in jetpack mode");
+        Run("call Player PointerDown", "frames 10");
+        Assert.True(Player.position.y > 1f, "flapped to " + Player.position.y);
+        Run("call Player PointerDown", "frames 1");
+        Assert.True(Find<TSPlayer>("Player").amountToMove.y > 9f, "a second flap in the air");
+    }
+
+    [Fact]
     public void SpikeKillsAndReloadsTheLevelAsANewAttempt()
     {
         PlayerPrefs.SetInt("CurrentDeathSound", 17);
@@ -154,7 +167,9 @@ public class BuiltInLevelTests : GameTest
     {
         Run("scene MultiplayerWaitingRoom", "call Level2Button Press", "frames 1");
         Player.position = new Vector3(Commands.Find("Goal").transform.position.x - 2f, 0f, 0f);
-        Run("frames 600", "call WaitingRoomButton Press", "call Level1Button Press", "frames 1");
+        Run("frames 600");
+        Assert.Equal(0f, TSPlayer.currentSpeed);
+        Run("call WaitingRoomButton Press", "call Level1Button Press", "frames 1");
         Assert.Equal(87f, Find<Slider>("ProgressBar").maxValue);
         Player.position = new Vector3(Commands.Find("Goal").transform.position.x - 2f, 0f, 0f);
         Run("frames 300");
