@@ -21,8 +21,6 @@ public class EmailSystem : MonoBehaviour {
 
     private const string SERVER = "smtp.gmail.com";
     private const int PORT = 587;
-    private const string USERNAME = "mailer@game.example";
-    private const string PASSWORD = "YOUR_SMTP_PASSWORD";
     
     private Action<string> sendingCallback;
 
@@ -36,7 +34,8 @@ public class EmailSystem : MonoBehaviour {
         // The server is a setting (GAME_SMTP_HOST, GAME_SMTP_PORT), by default the host and port above.
         client = new SmtpClient(Environment.GetEnvironmentVariable("GAME_SMTP_HOST") ?? SERVER);
         client.Port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SMTP_PORT"), out int port) ? port : PORT;
-        client.Credentials = new NetworkCredential(USERNAME, PASSWORD);
+        // The account is a setting too (GAME_SMTP_USER, GAME_SMTP_PASSWORD), never kept in the game.
+        client.Credentials = new NetworkCredential(Environment.GetEnvironmentVariable("GAME_SMTP_USER"), Environment.GetEnvironmentVariable("GAME_SMTP_PASSWORD"));
         client.EnableSsl = true;
         client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
        
@@ -74,7 +73,10 @@ public class EmailSystem : MonoBehaviour {
         }
     }
 
-    public void SendActivationEmail(string username, int ID, string email, Action<string> callback)
+    /// <summary>
+    /// Returns the hash put in the activation link, for the caller to keep with the account.
+    /// </summary>
+    public string SendActivationEmail(string username, int ID, string email, Action<string> callback)
     {
         string hash = CreateHash();
         string url = string.Format("http://www.game.example/verify.php?id={0}&hash={1}", ID, hash);
@@ -82,6 +84,7 @@ public class EmailSystem : MonoBehaviour {
         // The username is HTML-encoded because the body is sent as HTML.
         string body = string.Format("Hello {0},<br/><br/>Thanks for signing up for Dashy Square!<br/><br/>Click on the following link to activate your account: <a href={1}>{2}</a>", WebUtility.HtmlEncode(username), url, url);
         SendMail(email, subject, body, callback);
+        return hash;
     }
 
     public void SendPasswordRecoveryEmail(string username, string email, Action<string> callback)
@@ -134,6 +137,13 @@ public class EmailSystem : MonoBehaviour {
 
     private void SendMail(string email, string subject, string body, Action<string> callback)
     {
+        // A send still pending keeps its callback and its result; a second one fails at once.
+        if (sendingMail)
+        {
+            callback("3");
+            return;
+        }
+
         // Set before sending so Update starts watching. If building or starting the send throws,
         // the catch sets the status and Update still delivers it.
         sendingMail = true;

@@ -10,15 +10,23 @@ using Xunit;
 
 public class EmailTests : GameTest
 {
-    /// <summary>Sends through the host's `call` and runs frames until EmailSystem reports the code.</summary>
+    string hash;
+
+    /// <summary>Sends through the host's `call` (keeping the hash it hands back) and runs frames until EmailSystem reports the code.</summary>
     string SendActivation(int port)
     {
         Environment.SetEnvironmentVariable("GAME_SMTP_HOST", "127.0.0.1");
         Environment.SetEnvironmentVariable("GAME_SMTP_PORT", port.ToString());
-        Run("scene \"Account Emails\"", "frames 1", "call EmailSystem SendActivationEmail bob 42 bob@example.test EmailResult");
-        Stopwatch clock = Stopwatch.StartNew();
-        while (Find<Text>("EmailResult").text == "" && clock.Elapsed < TimeSpan.FromSeconds(20)) { Thread.Sleep(20); Run("frames 1"); }
+        Run("scene \"Account Emails\"", "frames 1");
+        hash = (string)host.Call("EmailSystem", "SendActivationEmail", new[] { "bob", "42", "bob@example.test", "EmailResult" });
+        RunUntil(() => Find<Text>("EmailResult").text != "");
         return Find<Text>("EmailResult").text;
+    }
+
+    void RunUntil(Func<bool> done)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20)) { Thread.Sleep(20); Run("frames 1"); }
     }
 
     [Fact]
@@ -31,6 +39,26 @@ public class EmailTests : GameTest
         // The HTML body comes quoted-printable: soft line breaks and =XX escapes undone.
         string body = Regex.Replace(mail.Replace("=\r\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         Assert.Matches("<a href=http://www\\.game\\.example/verify\\.php\\?id=42&hash=[0-9a-f]{32}>", body);
+        Assert.Contains("&hash=" + hash + ">", body);
+    }
+
+    [Fact]
+    public void ASecondSendWhileTheFirstIsPendingFailsAndEachSendGetsItsOwnResult()
+    {
+        using SmtpStandIn server = new SmtpStandIn(Path.Combine(dataDir, "mail"));
+        Environment.SetEnvironmentVariable("GAME_SMTP_HOST", "127.0.0.1");
+        Environment.SetEnvironmentVariable("GAME_SMTP_PORT", server.Port.ToString());
+        Run("scene \"Account Emails\"", "frames 1");
+        EmailSystem emails = Find<EmailSystem>("EmailSystem");
+        string first = null, second = null, third = null;
+        emails.SendActivationEmail("bob", 42, "bob@example.test", result => first = result);
+        emails.SendActivationEmail("carol", 43, "carol@example.test", result => second = result);
+        RunUntil(() => first != null);
+        Assert.Equal(("0", "3"), (first, second));
+        emails.SendActivationEmail("dave", 44, "dave@example.test", result => third = result);
+        RunUntil(() => third != null);
+        Assert.Equal("0", third);
+        Assert.Equal(2, server.Mails().Length);
     }
 
     [Fact]
