@@ -103,6 +103,8 @@ public class FeaturedMainMenu : MonoBehaviour
         if (userLevelsFlag == false)
         {
 			currentFeaturedLevel = 1;
+			// A fresh visit reopens no user's level, whatever profile was left open before.
+			ManagerBehaviour<GameManager>.Instance.SetProfileFromUserLevelsFlag(false);
         }
         else
         {

@@ -205,6 +205,7 @@ public class LevelProfile : MonoBehaviour
             }
             if (levelData.GetSongName() != songName)
             {
+                levelData.SetSongName(songName);
                 newEdits = true;
             }
             if (levelData.GetRating() != rating)
@@ -658,7 +659,10 @@ public class LevelProfile : MonoBehaviour
             }
 
             levelMusic = (AudioClip)request.asset;
+            // The clip stays loaded; the bundle is let go so the same bundle can be loaded again.
+            currentBundle.Unload(false);
         }
+        songDownload.Dispose();
 
         if (!errorOccurred)
         {

@@ -285,7 +285,7 @@ public class MiniProfile : MonoBehaviour
             // Paging indexes into this list, so its order is the dictionary's enumeration order.
             levelResults = userLevels.ToList();
 
-            int numLevelsToDisplay = numResultsPages > 1 ? 10 : totalNumResults;
+            int numLevelsToDisplay = numResultsPages > 1 ? numResultsPerPage : totalNumResults;
             for (int i = 0; i < numLevelsToDisplay; i++)
             {
                 KeyValuePair<int, ServerManager.ServerLevelData> kvp = levelResults[i];

@@ -373,8 +373,8 @@ public class SearchMainMenu : MonoBehaviour {
             rightButton.SetActive(numResultsPages > 1);
 
             levelResults = levelSearchResults.ToList();
-            // A single page shows every result; otherwise exactly ten are shown.
-            int resultsToShow = numResultsPages > 1 ? 10 : totalNumResults;
+            // A single page shows every result; otherwise a full page is shown.
+            int resultsToShow = numResultsPages > 1 ? numResultsPerPage : totalNumResults;
             for (int i = 0; i < resultsToShow; ++i) {
                 KeyValuePair<int, ServerManager.ServerLevelData> pair = levelResults[i];
                 ServerManager.ServerLevelData levelData = pair.Value;
@@ -418,7 +418,7 @@ public class SearchMainMenu : MonoBehaviour {
             rightButton.SetActive(numResultsPages > 1);
 
             userResults = userSearchResults.ToList();
-            int resultsToShow = numResultsPages > 1 ? 10 : totalNumResults;
+            int resultsToShow = numResultsPages > 1 ? numResultsPerPage : totalNumResults;
             for (int i = 0; i < resultsToShow; ++i) {
                 KeyValuePair<int, AS_AccountInfo> pair = userResults[i];
                 AS_AccountInfo userData = pair.Value;

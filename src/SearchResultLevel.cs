@@ -263,6 +263,8 @@ public class SearchResultLevel : MonoBehaviour
 
         this.length = length;
 
+        this.rating = rating;
+
         this.songName = songName;
         songText.text = songName;
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -148,6 +149,19 @@ public class OnlineLevelTests : GameTest
     }
 
     [Fact]
+    public void AFreshVisitToFeaturedShowsTheFeaturedLevelsAfterAPlayersLevelWasLeftOpen()
+    {
+        OpenMenu("FeaturedButton");
+        Run("call ProfileCreatorButton Press", "frames 2", "call UserLevelsButton Press", "frames 2");
+        Transform first = Rows("UserLevelsGrid")[0];
+        Press(first, "ActionButton");
+        Press(first, "ActionButton");
+        Run("frames 2", "call MenuBackButton Press", "frames 1", "call FeaturedButton Press", "frames 2");
+        Assert.Equal("Ghost Town", TextOf("ProfileLevelName"));
+        Assert.Equal("Spotlight", TextOf("SpotlightBanner"));
+    }
+
+    [Fact]
     public void FeaturedSaysComingSoonWhenNothingIsFeatured()
     {
         server.Dispose();
@@ -272,6 +286,39 @@ public class OnlineLevelTests : GameTest
         Assert.Equal("Spike Garden", ManagerBehaviour<LevelManager>.Instance.GetActiveOtherDownloadedLevelData().GetName());
         Run("call LoveButton Press", "frames 2");
         Assert.Equal("26", spike.Find("LevelLoves").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void APlayersLevelListPagesByTheMiniProfilesPageSize()
+    {
+        OpenDownloadedProfile("Neon Run");
+        Run("call ProfileCreatorButton Press", "frames 2");
+        Find<MiniProfile>("MiniProfile").numResultsPerPage = 1;
+        Run("call UserLevelsButton Press", "frames 2");
+        Assert.Equal(new[] { "Spike Garden" }, Rows("UserLevelsGrid").Select(Title));
+        Assert.Equal("1 / 2", TextOf("UserLevelsPage"));
+        Run("call UserLevelsNextPage Press", "frames 1");
+        Assert.Equal(new[] { "Neon Run" }, Rows("UserLevelsGrid").Select(Title));
+        Assert.Equal("2 / 2", TextOf("UserLevelsPage"));
+    }
+
+    [Fact]
+    public void AfterARefreshTheRowOpensItsProfileWithTheServersNewDifficulty()
+    {
+        Transform row = OpenDownloadedProfile("Neon Run");
+        server.Dispose();
+        JsonNode data = JsonNode.Parse(File.ReadAllText(serverFile));
+        data["Levels"].AsArray().First(l => (int)l["ID"] == 1)["Rating"] = 3;
+        File.WriteAllText(serverFile, data.ToJsonString());
+        StartServer(serverFile);
+        Run("call RefreshButton Press", "frames 2");
+        Assert.Equal("VeryHardFace", row.Find("LevelDifficulty").GetComponent<Image>().overrideSprite.name);
+
+        Run("call ProfileBackButton Press");
+        Press(row, "ActionButton");
+        Run("frames 2");
+        Assert.NotNull(GameObject.Find("VeryHardIcon"));
+        Assert.Equal(3, ManagerBehaviour<LevelManager>.Instance.GetActiveDownloadedLevelData().GetRating());
     }
 
     [Fact]
