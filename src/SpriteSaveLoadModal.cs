@@ -19,6 +19,8 @@ public class SpriteSaveLoadModal : MonoBehaviour
     private Transform contentObject;
     private InputField fileName;
     private Button saveLoadButton;
+    // The thumbnails' textures and sprites, released with the dialog.
+    private List<Object> thumbnails = new List<Object>();
 
     private void Awake()
     {
@@ -86,6 +88,14 @@ public class SpriteSaveLoadModal : MonoBehaviour
         Destroy(this.gameObject);
     }
 
+    private void OnDestroy()
+    {
+        foreach (Object thumbnail in thumbnails)
+        {
+            Destroy(thumbnail);
+        }
+    }
+
     private void GenerateThumbnails()
     {
         if(Directory.Exists(basePathForFiles))
@@ -106,12 +116,14 @@ public class SpriteSaveLoadModal : MonoBehaviour
                 Texture2D newTexture = new Texture2D(returnedTexture.width, returnedTexture.height);
                 newTexture.LoadImage(textureBytes);
                 Sprite newSprite = Sprite.Create(newTexture, new Rect(Vector2.zero, new Vector2(newTexture.width, newTexture.height)), new Vector2(0.5f, 0.5f));
+                thumbnails.Add(newTexture);
+                thumbnails.Add(newSprite);
 
                 GameObject newFileDisplay = Instantiate(fileDisplayButtonPrefab, contentObject);
                 newFileDisplay.transform.GetChild(0).GetComponent<Image>().sprite = newSprite;
-                // Only the text before the first dot is kept. For example, "a.b.png" becomes "a",
-                // so choosing it looks for "a.png".
-                string fileNameNoExtension = fN.Split('.')[0];
+                // Only the ".png" is dropped. For example, "a.b.png" becomes "a.b", so choosing it
+                // looks for "a.b.png".
+                string fileNameNoExtension = Path.GetFileNameWithoutExtension(fN);
                 // Clicking a thumbnail only fills in the name field. The action button still has
                 // to be pressed.
                 newFileDisplay.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => { fileName.text = fileNameNoExtension; });

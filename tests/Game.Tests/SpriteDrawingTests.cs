@@ -68,6 +68,18 @@ public class SpriteDrawingTests : GameTest
         Assert.Same(Drawing(), Find<MeshRenderer>("Drawing").material.mainTexture);
     }
 
+    [Fact]
+    public void ADrawingWhoseNameHasADotLoadsBackFromItsThumbnail()
+    {
+        DrawLineAndFill();
+        Run("call Drawing SaveTexture", "type FileName hero.v2", "call SaveLoadButton Press", "frames 1",
+            "call Drawing ClearTexture", "call Drawing LoadTexture", "frames 1");
+        Assert.Equal("hero.v2", Find<Text>("FileLabel").text);
+        Run("call Thumbnail Press", "call SaveLoadButton Press", "frames 1");
+        Assert.Equal(Black, Drawing().GetPixel(15, 31));
+        Assert.Equal(Red, Drawing().GetPixel(50, 10));
+    }
+
     /// <summary>Runs the given commands, then draws and submits to a server stand-in holding alice's account; the dialog's message once answered.</summary>
     string SubmitToServer(string dataFile, params string[] first)
     {
