@@ -27,7 +27,7 @@ public class StatusMessages {
 		if (PlayerPrefs.GetInt ("English") == 0) {
 			message = "Warning! Lines weren't saved! Close?";
 		} else if (PlayerPrefs.GetInt ("English") == 1) {
-			message = "Atención: ¡El nivel no se ha guardado! ¿Volver al menú de todas formas?";
+			message = "Atención: ¡Las líneas no se han guardado! ¿Cerrar de todas formas?";
 		} else if (PlayerPrefs.GetInt ("English") == 2) {
 			message = "Attention! Les lignes n'ont pas été sauvées! Fermer l'écran?";
 		} else if (PlayerPrefs.GetInt ("English") == 3) {
@@ -199,7 +199,7 @@ public class StatusMessages {
 		} else if (PlayerPrefs.GetInt ("English") == 8) {
 			message = "경고! 레벨이 저장되지 않았습니다! 돌아가요?";
 		} else if (PlayerPrefs.GetInt ("English") == 9) {
-			message = "警告：关卡会被永久删除！";
+			message = "警告：关卡没有保存！要返回吗？";
 		}
 		return message;
 	}
@@ -313,7 +313,7 @@ public class StatusMessages {
 		} else if (PlayerPrefs.GetInt ("English") == 4) {
 			message = "Não é possível estabelecer conexão com o servidor. Verifique se tens acesso a Internet e tente novamente!";
 		} else if (PlayerPrefs.GetInt ("English") == 5) {
-			message = "Leveli yt kërkon një emër!Nuk mund të gjindet një lidhje me serverin.Verifiko se ju keni akses në internet dhe provoni përsëri!";
+			message = "Nuk mund të gjindet një lidhje me serverin.Verifiko se ju keni akses në internet dhe provoni përsëri!";
 		} else if (PlayerPrefs.GetInt ("English") == 6) {
 			message = "No se ha podido establecer conexión con el servidor. Verifica tu conexión a Internet y vuelve a intentarlo.";
 		} else if (PlayerPrefs.GetInt ("English") == 7) {
@@ -623,7 +623,7 @@ public class StatusMessages {
 		} else if (PlayerPrefs.GetInt ("English") == 5) {
 			message = "Paraqitja e dates së nivelit tek serveri ...";
 		} else if (PlayerPrefs.GetInt ("English") == 6) {
-			message = "Debes iniciar sesión en una cuenta para compartir un nivel ...";
+			message = "Enviando los datos del nivel al servidor ...";
 		} else if (PlayerPrefs.GetInt ("English") == 7) {
 			message = "Загрузка данных уровня на сервер ...";
 		} else if (PlayerPrefs.GetInt ("English") == 8) {
@@ -685,7 +685,7 @@ public class StatusMessages {
 		} else if (PlayerPrefs.GetInt ("English") == 6) {
 			message = "Se ha enviado un correo electrónico de activación.";
 		} else if (PlayerPrefs.GetInt ("English") == 7) {
-			message = "Вы должны войти в аккаунт для подтверждения уровня.";
+			message = "Письмо для активации отправлено повторно!";
 		} else if (PlayerPrefs.GetInt ("English") == 8) {
 			message = "활성화 이메일이 전송되었습니다!";
 		} else if (PlayerPrefs.GetInt ("English") == 9) {

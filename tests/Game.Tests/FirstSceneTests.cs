@@ -51,6 +51,17 @@ public class FirstSceneTests : GameTest
     }
 
     [Fact]
+    public void MessagesSayInEachLanguageWhatTheOthersSay()
+    {
+        Run("pref English 9");
+        Assert.Equal("警告：关卡没有保存！要返回吗？", StatusMessages.UnsavedLevelChangesFunc());
+        Run("pref English 6");
+        Assert.Equal("Enviando los datos del nivel al servidor ...", StatusMessages.LevelSubmissionFunc());
+        Run("pref English 7");
+        Assert.Equal("Письмо для активации отправлено повторно!", StatusMessages.ActivationEmailResentFunc());
+    }
+
+    [Fact]
     public void QuitPromptYesEndsTheGameAndNoClosesIt()
     {
         Run("scene 0", "frames 1", "call ExitPrompt NoButton");
