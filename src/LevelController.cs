@@ -418,7 +418,8 @@ public class LevelController : MonoBehaviour
                 {
                     // Rule used by every edit: an action run as part of an undo pushes its inverse
                     // onto the redo stack. Any other action, fresh or redo, pushes its inverse
-                    // onto the undo stack, which keeps a redone edit undoable.
+                    // onto the undo stack, which keeps a redone edit undoable. A fresh action
+                    // also empties the redo stack, whose entries no longer fit the changed level.
                     if (isUndo)
                     {
                         redoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>()
@@ -432,6 +433,8 @@ public class LevelController : MonoBehaviour
                     }
                     else
                     {
+                        if (!isRedo)
+                            redoStack.Clear();
                         undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>()
                         {
                             {"ObstacleRecreationDatum", data },
@@ -528,6 +531,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleRecreationData", recreationData },
@@ -644,6 +649,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleRecreationData", obstacleData },
@@ -914,6 +921,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                 {
                     { "Obstacle", obstacle },
@@ -959,6 +968,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleData", recreationData },
@@ -1090,6 +1101,8 @@ public class LevelController : MonoBehaviour
                 }
                 else
                 {
+                    if (!isRedo)
+                        redoStack.Clear();
                     undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                     {
                         { "ObstacleData", recreationData },
@@ -1197,6 +1210,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
                 {
                     { "Indices", indices },
@@ -1289,6 +1304,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1350,6 +1367,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1426,6 +1445,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoScale, new Dictionary<string, object>
                 {
                     { "Indices", indices },
@@ -1468,6 +1489,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoScale, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1588,6 +1611,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRotate, new Dictionary<string, object>
                 {
                     { "IsUndo", true },
@@ -1631,6 +1656,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoRotate, new Dictionary<string, object>
             {
                 { "IsUndo", true },
@@ -2180,6 +2207,8 @@ public class LevelController : MonoBehaviour
                 }
                 else
                 {
+                    if (!isRedo)
+                        redoStack.Clear();
                     undoStack.Push(new EditorOperation(AutoChangeColor, new Dictionary<string, object>
                     {
                         { "IsUndo", true },
@@ -2227,6 +2256,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoChangeColor, new Dictionary<string, object>
                 {
                     { "IsUndo", true },
