@@ -157,17 +157,6 @@ public class UIEditorMode : MonoBehaviour
             Debug.LogError("A Canvas Renderer for Editing is required for " + this.name + "!", this.gameObject);
         }
 
-        // These handlers are added here and removed in OnDisable.
-        LevelManager.OnLevelCreated += SetLevelController;
-        LevelManager.OnLineGenerationStart += HideEditorUI;
-        LevelManager.OnMusicLineMenuClose += ShowEditorUI;
-        LevelManager.OnLineGenerationEnd += ReportMusicLineCount;
-        LevelManager.OnMusicLineEffectsMenuClose += ClearCurrentMusicLine;
-        LevelManager.OnPlaytestStart += HideAllUI;
-        LevelManager.OnPlaytestStop += ShowAllUI;
-        LevelManager.OnVerificationStart += HidePlaytestButtonPanel;
-        LevelManager.OnVerificationEnd += ShowPlaytestButtonPanel;
-
         canManipulateObjects = false;
 
 
@@ -234,6 +223,20 @@ public class UIEditorMode : MonoBehaviour
         }
 
 
+    }
+
+    private void OnEnable()
+    {
+        // These handlers are added here and removed in OnDisable, so each enable adds them again.
+        LevelManager.OnLevelCreated += SetLevelController;
+        LevelManager.OnLineGenerationStart += HideEditorUI;
+        LevelManager.OnMusicLineMenuClose += ShowEditorUI;
+        LevelManager.OnLineGenerationEnd += ReportMusicLineCount;
+        LevelManager.OnMusicLineEffectsMenuClose += ClearCurrentMusicLine;
+        LevelManager.OnPlaytestStart += HideAllUI;
+        LevelManager.OnPlaytestStop += ShowAllUI;
+        LevelManager.OnVerificationStart += HidePlaytestButtonPanel;
+        LevelManager.OnVerificationEnd += ShowPlaytestButtonPanel;
     }
 
     private void OnDisable()

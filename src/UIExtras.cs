@@ -32,7 +32,7 @@ public class UIExtras : MonoBehaviour {
     private CustomLevel level;
     private LevelController levelController;
 
-    private void Awake()
+    private void OnEnable()
     {
         LevelManager.OnLevelCreated += SetLevelController;
     }

@@ -98,9 +98,12 @@ public class UIPreEditor : MonoBehaviour
 		{
 			ShowViewMenu();
 		}
-		
+	}
+
+	private void OnEnable()
+	{
 		// The handler is removed in OnDisable so the static event stops calling into this menu
-		// once it is gone.
+		// once it is gone, and added here again each time the menu is enabled.
 		LevelManager.OnVerificationEnd += EvaluateVerificationResult;
 	}
 
