@@ -1268,6 +1268,14 @@ public class LevelController : MonoBehaviour
                         indices.Add(tp.GetOtherTeleporterID());
                     }
                 }
+                // A selected partner of a teleporter met earlier is already recorded, but is still
+                // snapped.
+                else if (snapToCell)
+                {
+                    obs.transform.SetParent(null);
+                    level.SnapToGrid(obs.transform.position, obs.transform);
+                    obs.transform.SetParent(selectionContainer.transform);
+                }
             }
         }
 
@@ -1580,7 +1588,7 @@ public class LevelController : MonoBehaviour
             // A half-size is kept from the grid edges on each axis. At 90 or 270 degrees the box's
             // width and height swap. Example: grid x from 0 to 20, half-size (3, 1), turned 90
             // degrees: the centre x is clamped to [1, 19].
-            if (selectionContainer.transform.rotation.eulerAngles.z == 0 || selectionContainer.transform.rotation.eulerAngles.z == 180)
+            if (Mathf.Round(selectionContainer.transform.rotation.eulerAngles.z / 90f) % 2 == 0)
             {
                 adjustedLeftBound = leftBound + newBounds.x;
                 adjustedRightBound = rightBound - newBounds.x;
@@ -1933,8 +1941,8 @@ public class LevelController : MonoBehaviour
         Vector3 scaleOfObstacle = obstacleBounds.size;
         // At 90 or 270 degrees the collider's width and height swap when its size is turned into
         // world units.
-        scaleOfObstacle.x = obstacleBounds.transform.rotation.eulerAngles.z == 0 || obstacleBounds.transform.rotation.eulerAngles.z == 180 ? scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x : scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y;
-        scaleOfObstacle.y = obstacleBounds.transform.rotation.eulerAngles.z == 0 || obstacleBounds.transform.rotation.eulerAngles.z == 180 ? scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y : scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x;
+        scaleOfObstacle.x = Mathf.Round(obstacleBounds.transform.rotation.eulerAngles.z / 90f) % 2 == 0 ? scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x : scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y;
+        scaleOfObstacle.y = Mathf.Round(obstacleBounds.transform.rotation.eulerAngles.z / 90f) % 2 == 0 ? scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y : scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x;
         Vector3 position = new Vector3();
         position = obstacleBounds.bounds.center;
         position.z = 1;

@@ -381,7 +381,6 @@ public class UIEditorMode : MonoBehaviour
         buildModeButton.SetActive(false);
 
         levelController.SetMode(LevelController.Mode.Build);
-        buildModeButton.SetActive(true);
     }
 
     public void EditMode()
