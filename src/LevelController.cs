@@ -418,7 +418,8 @@ public class LevelController : MonoBehaviour
                 {
                     // Rule used by every edit: an action run as part of an undo pushes its inverse
                     // onto the redo stack. Any other action, fresh or redo, pushes its inverse
-                    // onto the undo stack, which keeps a redone edit undoable.
+                    // onto the undo stack, which keeps a redone edit undoable. A fresh action
+                    // also empties the redo stack, whose entries no longer fit the changed level.
                     if (isUndo)
                     {
                         redoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>()
@@ -432,6 +433,8 @@ public class LevelController : MonoBehaviour
                     }
                     else
                     {
+                        if (!isRedo)
+                            redoStack.Clear();
                         undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>()
                         {
                             {"ObstacleRecreationDatum", data },
@@ -528,6 +531,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleRecreationData", recreationData },
@@ -644,6 +649,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRemoveObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleRecreationData", obstacleData },
@@ -914,6 +921,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                 {
                     { "Obstacle", obstacle },
@@ -959,6 +968,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                 {
                     { "ObstacleData", recreationData },
@@ -1090,6 +1101,8 @@ public class LevelController : MonoBehaviour
                 }
                 else
                 {
+                    if (!isRedo)
+                        redoStack.Clear();
                     undoStack.Push(new EditorOperation(AutoAddObstacle, new Dictionary<string, object>
                     {
                         { "ObstacleData", recreationData },
@@ -1197,6 +1210,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
                 {
                     { "Indices", indices },
@@ -1253,6 +1268,14 @@ public class LevelController : MonoBehaviour
                         indices.Add(tp.GetOtherTeleporterID());
                     }
                 }
+                // A selected partner of a teleporter met earlier is already recorded, but is still
+                // snapped.
+                else if (snapToCell)
+                {
+                    obs.transform.SetParent(null);
+                    level.SnapToGrid(obs.transform.position, obs.transform);
+                    obs.transform.SetParent(selectionContainer.transform);
+                }
             }
         }
 
@@ -1289,6 +1312,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1350,6 +1375,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoMove, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1426,6 +1453,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoScale, new Dictionary<string, object>
                 {
                     { "Indices", indices },
@@ -1468,6 +1497,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoScale, new Dictionary<string, object>
             {
                 { "Indices", indices },
@@ -1557,7 +1588,7 @@ public class LevelController : MonoBehaviour
             // A half-size is kept from the grid edges on each axis. At 90 or 270 degrees the box's
             // width and height swap. Example: grid x from 0 to 20, half-size (3, 1), turned 90
             // degrees: the centre x is clamped to [1, 19].
-            if (selectionContainer.transform.rotation.eulerAngles.z == 0 || selectionContainer.transform.rotation.eulerAngles.z == 180)
+            if (Mathf.Round(selectionContainer.transform.rotation.eulerAngles.z / 90f) % 2 == 0)
             {
                 adjustedLeftBound = leftBound + newBounds.x;
                 adjustedRightBound = rightBound - newBounds.x;
@@ -1588,6 +1619,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoRotate, new Dictionary<string, object>
                 {
                     { "IsUndo", true },
@@ -1631,6 +1664,8 @@ public class LevelController : MonoBehaviour
         }
         else
         {
+            if (!isRedo)
+                redoStack.Clear();
             undoStack.Push(new EditorOperation(AutoRotate, new Dictionary<string, object>
             {
                 { "IsUndo", true },
@@ -1906,8 +1941,8 @@ public class LevelController : MonoBehaviour
         Vector3 scaleOfObstacle = obstacleBounds.size;
         // At 90 or 270 degrees the collider's width and height swap when its size is turned into
         // world units.
-        scaleOfObstacle.x = obstacleBounds.transform.rotation.eulerAngles.z == 0 || obstacleBounds.transform.rotation.eulerAngles.z == 180 ? scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x : scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y;
-        scaleOfObstacle.y = obstacleBounds.transform.rotation.eulerAngles.z == 0 || obstacleBounds.transform.rotation.eulerAngles.z == 180 ? scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y : scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x;
+        scaleOfObstacle.x = Mathf.Round(obstacleBounds.transform.rotation.eulerAngles.z / 90f) % 2 == 0 ? scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x : scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y;
+        scaleOfObstacle.y = Mathf.Round(obstacleBounds.transform.rotation.eulerAngles.z / 90f) % 2 == 0 ? scaleOfObstacle.y * obstacleBounds.transform.lossyScale.y : scaleOfObstacle.x * obstacleBounds.transform.lossyScale.x;
         Vector3 position = new Vector3();
         position = obstacleBounds.bounds.center;
         position.z = 1;
@@ -2180,6 +2215,8 @@ public class LevelController : MonoBehaviour
                 }
                 else
                 {
+                    if (!isRedo)
+                        redoStack.Clear();
                     undoStack.Push(new EditorOperation(AutoChangeColor, new Dictionary<string, object>
                     {
                         { "IsUndo", true },
@@ -2227,6 +2264,8 @@ public class LevelController : MonoBehaviour
             }
             else
             {
+                if (!isRedo)
+                    redoStack.Clear();
                 undoStack.Push(new EditorOperation(AutoChangeColor, new Dictionary<string, object>
                 {
                     { "IsUndo", true },
