@@ -1102,7 +1102,7 @@ public class CustomLevel : MonoBehaviour
             AdjustMusicLines(uniqueInfluencers);
         }
 
-        hasUnsavedChanges = successfulRemoval;
+        hasUnsavedChanges |= successfulRemoval;
         return successfulRemoval;
     }
 
@@ -1160,7 +1160,7 @@ public class CustomLevel : MonoBehaviour
             AdjustMusicLines(uniqueInfluencers);
         }
 
-        hasUnsavedChanges = successfulRemoval;
+        hasUnsavedChanges |= successfulRemoval;
         return successfulRemoval;
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -309,6 +310,26 @@ public class ObstacleEditingTests : GameTest
         Assert.Null(GameObject.Find("SelectionContainer"));
         Run("call \"UI Controller\" ToggleMobileCameraControlPanel", "click " + At(Cell(5, 3)), "frames 2");
         Assert.NotNull(GameObject.Find("SelectionContainer"));
+    }
+
+    [Fact]
+    public void ARemovalThatRemovesNothingKeepsEarlierEditsUnsaved()
+    {
+        CreateLevel();
+        Run("call SaveMenuButton Press", "call SaveButton Press", "frames 1", "call AcknowledgeButton Press", "frames 1");
+        Place("Platforms", "Block", Cell(5, 3));
+        Assert.True(Level.GetUnsavedChangesFlag());
+
+        // the key is permanent: deleting it removes nothing, and the block is still unsaved
+        Run("call EditModeButton Press", "frames 1", "click " + At(Placed("NormalKey").Single().transform.position), "frames 2", "key Delete", "frames 1");
+        Assert.Single(Placed("NormalKey"));
+        Assert.True(Level.GetUnsavedChangesFlag());
+        Assert.False(Level.Remove(new List<ObstacleRecreationData> { new ObstacleRecreationData(null, null, 99, Color.white, -1, false, false) }));
+        Assert.True(Level.GetUnsavedChangesFlag());
+
+        // so leaving asks first
+        Run("call ExitButton Press", "frames 2");
+        Assert.Equal("Warning: Level was not saved! Go back?", Find<Text>("Notification").text);
     }
 
     [Fact]
