@@ -1408,7 +1408,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }
@@ -1555,7 +1555,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }
@@ -3934,7 +3934,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }

@@ -142,6 +142,38 @@ public class MusicLinePlaytestTests : GameTest
     }
 
     [Fact]
+    public void ObstaclesPastTheEdgeLeaveTheSceneWhenAShorterSongShrinksTheGrid()
+    {
+        Run("scene \"Level Editor\"", "frames 2", "call NewLevelButton Press", "type NameField Long", "call Song1 Press", "call CreateButton Press", "frames 3");
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(200f, 3f, 0f));
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(100f, 3f, 0f));
+
+        Run("call SongMenuButton Press", "call Song0 Press", "call GenerateLinesButton Press", "frames 2");
+        Assert.Equal(150f, Level.GetBoundaries()[2], 0);
+        Assert.Single(Level.GetLevelObstacles(), o => o.name == "Block(Clone)");
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Block(Clone)");
+    }
+
+    [Fact]
+    public void ObstaclesPastTheEdgeLeaveTheSceneWhenASpeedGateMoveShrinksTheGrid()
+    {
+        CreateLevelWithLines(600, 600);
+        // the gate (speed 2) carries the last line, at 20 s, past the song's end: the grid grows to reach it
+        Obstacle gate = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(2.66f, 1.9f, 0f));
+        float edge = Level.GetBoundaries()[2];
+        Assert.True(edge > 190f);
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(edge - 2f, 3f, 0f));
+
+        // the gate 5 units on brings the line 5 units back, and the grid shrinks past the block
+        Run("call EditModeButton Press");
+        Level.GetLevelController().SelectASingleObstacle(gate);
+        Run("keys LeftControl LeftShift D", "frames 1");
+        Assert.True(Level.GetBoundaries()[2] < edge - 4f);
+        Assert.DoesNotContain(Level.GetLevelObstacles(), o => o.name == "Block(Clone)");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Block(Clone)");
+    }
+
+    [Fact]
     public void ExtraOptionsAreKeptForTheSaveAndGiveThePlaytestItsSpikes()
     {
         CreateLevelWithLines(120);
