@@ -110,8 +110,8 @@ public class Obstacle : MonoBehaviour
         groups = new List<int>();
 
         // RestoreTransformData called before any CacheTransformData applies this placeholder:
-        // origin, unit scale and a default rotation.
-        cachedTransformInfo = new TransformInfo(Vector3.zero, Vector3.one, default(Quaternion));
+        // origin, unit scale and no rotation.
+        cachedTransformInfo = new TransformInfo(Vector3.zero, Vector3.one, Quaternion.identity);
 
         animator = GetComponent<Animator>();
 
@@ -277,7 +277,7 @@ public class Obstacle : MonoBehaviour
             obstacle1.transform.position.x < obstacle2.transform.position.x; 
     }
 
-    public static bool operator >(Obstacle obstacle1, Obstacle obstacle2) => !(obstacle1 < obstacle2);
+    public static bool operator >(Obstacle obstacle1, Obstacle obstacle2) => obstacle2 < obstacle1;
 
     public static bool operator !=(Obstacle obstacle1, Obstacle obstacle2) => !(obstacle1 == obstacle2);
 
@@ -371,7 +371,7 @@ public class Obstacle : MonoBehaviour
         bool isTeleporterBelow = teleporter == null ? false : teleporter.GetAboveOtherTeleporterFlag();
 
         // Only localScale.x is stored for scale.
-        return new ObstacleData(transform.position, transform.localScale.x, transform.rotation, spriteRenderer.color, (int)obstacleCategory, prefabIndex, ID, groups, triggerData, otherTeleporterID, isEntrance, isTeleporterBelow);
+        return new ObstacleData(transform.position, transform.localScale.x, transform.rotation, GetColor(), (int)obstacleCategory, prefabIndex, ID, groups, triggerData, otherTeleporterID, isEntrance, isTeleporterBelow);
     }
 
     public void CreateFromData(Obstacle prefab, ObstacleData data)
@@ -383,7 +383,7 @@ public class Obstacle : MonoBehaviour
         originalPosition = transform.position = data.GetPosition();
         transform.localScale = data.GetScale();
         transform.rotation = data.GetRotation();
-        spriteRenderer.color = data.GetColor();
+        SetColor(data.GetColor());
 
         ID = data.GetLevelID();
 
