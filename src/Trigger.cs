@@ -28,7 +28,8 @@ public class Trigger : MonoBehaviour
     private int appearanceMethod;
     /// <summary>
     /// Filled on play by GetGroupObstacles. Rotate and Flash activations narrow the list and
-    /// reassign it, so later activations see the narrowed list.
+    /// reassign it (a touched Flash only when some obstacle is left to flash), so later
+    /// activations see the narrowed list.
     /// </summary>
     private List<Obstacle> groupObstacles; // List of all Non---Trigger-Containing Obstacles In Group
     private bool inLevelEditor;
@@ -260,7 +261,7 @@ public class Trigger : MonoBehaviour
                     break;
                 case TriggerType.Flash:
                     // Already flashing obstacles are dropped. The flash coroutine sets that flag,
-                    // so a later activation finds an empty list and does not start a second flash
+                    // so a later activation finds none left and does not start a second flash
                     // loop.
                     groupObstacles = groupObstacles.Where(obstacle => !obstacle.GetFlashingFlag()).ToList();
                     if (groupObstacles.Count > 0)
@@ -289,16 +290,18 @@ public class Trigger : MonoBehaviour
                     StartCoroutine("OnMoveTriggerBegin");
                     break;
                 case TriggerType.Rotate:
-                    groupObstacles = groupObstacles.Where(obstacle => !obstacle.GetAlwaysRotatingFlag()).ToList();
+                    groupObstacles = groupObstacles.Where(obstacle => obstacle.CanBeRotated() && !obstacle.GetAlwaysRotatingFlag()).ToList();
                     if (groupObstacles.Count > 0)
                     {
                         StartCoroutine("OnRotateTriggerBegin");
                     }
                     break;
                 case TriggerType.Flash:
-                    groupObstacles = groupObstacles.Where(obstacle => !obstacle.GetFlashingFlag()).ToList();
-                    if (groupObstacles.Count > 0)
+                    // The list is kept when all are flashing, as a running flash loop still reads it.
+                    List<Obstacle> notFlashing = groupObstacles.Where(obstacle => !obstacle.GetFlashingFlag()).ToList();
+                    if (notFlashing.Count > 0)
                     {
+                        groupObstacles = notFlashing;
                         StartCoroutine("OnFlashTriggerBegin");
                     }
                     break;

@@ -174,6 +174,47 @@ public class MusicLinePlaytestTests : GameTest
     }
 
     [Fact]
+    public void AFlashTriggerTouchedWhileItsGroupFlashesKeepsItFlashing()
+    {
+        CreateLevelWithLines(120, 120);
+        Obstacle block = Place(ObstacleCategoryKey.Platforms, 0, new Vector3(12f, 3f, 0f));
+        block.SetGroups(new List<int> { 3 });
+        // on the bottom row in the runner's way, flashing its group from the start every quarter second
+        Obstacle trigger = Place(ObstacleCategoryKey.Triggers, 2, new Vector3(5f, 0.38f, 0f));
+        trigger.GetTrigger().SetGroupID(3);
+        trigger.GetTrigger().SetDuration(0.25f);
+        trigger.GetTrigger().SetStartActivationFlag(true);
+
+        Run("call PlayButton Press", "frames 90");
+        Assert.True(GameObject.Find("EditorPlayer").transform.position.x > trigger.transform.position.x + 1f);
+        List<float> alphas = new List<float>();
+        for (int i = 0; i < 4; i++) { Run("frames 15"); alphas.Add(block.GetAlpha()); }
+        Assert.Equal(new[] { 0.5f, 1f }, alphas.Distinct().OrderBy(a => a).ToArray());
+    }
+
+    [Fact]
+    public void ARotateTriggerTouchedByTheRunnerTurnsOnlyTheRotatableObstaclesOfItsGroup()
+    {
+        CreateLevelWithLines(120, 120);
+        Obstacle block = Place(ObstacleCategoryKey.Platforms, 0, new Vector3(12f, 3f, 0f));
+        Obstacle key = Level.GetLevelObstacles().First(o => o.name == "NormalKey(Clone)");
+        Assert.False(key.CanBeRotated());
+        block.SetGroups(new List<int> { 3 });
+        key.SetGroups(new List<int> { 3 });
+        // on the bottom row in the runner's way: each turns about itself for a second
+        Trigger trigger = Place(ObstacleCategoryKey.Triggers, 1, new Vector3(4.5f, 0.38f, 0f)).GetTrigger();
+        trigger.SetGroupID(3);
+        trigger.SetCenterGroupID(3);
+        trigger.SetSpeed(1f);
+        trigger.SetDuration(1f);
+
+        Run("call PlayButton Press", "frames 90");
+        Assert.True(GameObject.Find("EditorPlayer").transform.position.x > trigger.transform.position.x + 1f);
+        Assert.NotEqual(0f, block.transform.eulerAngles.z, 1);
+        Assert.Equal(0f, key.transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
     public void ExtraOptionsAreKeptForTheSaveAndGiveThePlaytestItsSpikes()
     {
         CreateLevelWithLines(120);
