@@ -3719,7 +3719,7 @@ public class CustomLevel : MonoBehaviour
 
                                         // otherwise, secondary influencers are present, so attempt to find any available speed boosters that may influence its speed
                                         influencersWithin = (from obs in betweenInfluencers
-                                                             where !influencerTag.Contains("Board") && influencerTag != "BoostForward"
+                                                             where !obs.transform.GetChild(0).tag.Contains("Board") && obs.transform.GetChild(0).tag != "BoostForward"
                                                              orderby obs.transform.position.x
                                                              select obs).ToList();
 

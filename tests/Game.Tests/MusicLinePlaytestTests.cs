@@ -215,6 +215,22 @@ public class MusicLinePlaytestTests : GameTest
     }
 
     [Fact]
+    public void AGateAfterAForwardBoostSetsTheSpeedFromTheBoostsImpulseOn()
+    {
+        CreateLevelWithLines(120, 120);
+        // a forward boost (speed 2: 0.6 units of impulse) and then a gate (speed 2), both before line 2
+        Obstacle boost = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(2.66f, 1.9f, 0f));
+        boost.transform.GetChild(0).tag = "BoostForward";
+        Obstacle gate = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(6.46f, 1.9f, 0f));
+
+        // to the boost at speed 1, 0.3 s of impulse, and from its end on at the gate's speed 2
+        MusicLine line = Level.GetMusicLines()[1];
+        float impulseEnd = boost.transform.position.x + 0.6f;
+        float reached = boost.transform.position.x / 5f + 0.3f + (gate.transform.position.x - impulseEnd) / 10f;
+        Assert.Equal(gate.transform.position.x + 10f * (line.GetTimeSpawned() - reached), line.transform.position.x, 3);
+    }
+
+    [Fact]
     public void ExtraOptionsAreKeptForTheSaveAndGiveThePlaytestItsSpikes()
     {
         CreateLevelWithLines(120);
