@@ -1102,7 +1102,7 @@ public class CustomLevel : MonoBehaviour
             AdjustMusicLines(uniqueInfluencers);
         }
 
-        hasUnsavedChanges = successfulRemoval;
+        hasUnsavedChanges |= successfulRemoval;
         return successfulRemoval;
     }
 
@@ -1160,7 +1160,7 @@ public class CustomLevel : MonoBehaviour
             AdjustMusicLines(uniqueInfluencers);
         }
 
-        hasUnsavedChanges = successfulRemoval;
+        hasUnsavedChanges |= successfulRemoval;
         return successfulRemoval;
     }
 
@@ -1408,7 +1408,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }
@@ -1555,7 +1555,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }
@@ -3719,7 +3719,7 @@ public class CustomLevel : MonoBehaviour
 
                                         // otherwise, secondary influencers are present, so attempt to find any available speed boosters that may influence its speed
                                         influencersWithin = (from obs in betweenInfluencers
-                                                             where !influencerTag.Contains("Board") && influencerTag != "BoostForward"
+                                                             where !obs.transform.GetChild(0).tag.Contains("Board") && obs.transform.GetChild(0).tag != "BoostForward"
                                                              orderby obs.transform.position.x
                                                              select obs).ToList();
 
@@ -3934,7 +3934,7 @@ public class CustomLevel : MonoBehaviour
                     {
                         // delete the obstacle
                         levelObstacles.RemoveAt(index);
-                        Destroy(obj);
+                        Destroy(obj.gameObject);
                     }
                 }
             }

@@ -142,6 +142,95 @@ public class MusicLinePlaytestTests : GameTest
     }
 
     [Fact]
+    public void ObstaclesPastTheEdgeLeaveTheSceneWhenAShorterSongShrinksTheGrid()
+    {
+        Run("scene \"Level Editor\"", "frames 2", "call NewLevelButton Press", "type NameField Long", "call Song1 Press", "call CreateButton Press", "frames 3");
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(200f, 3f, 0f));
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(100f, 3f, 0f));
+
+        Run("call SongMenuButton Press", "call Song0 Press", "call GenerateLinesButton Press", "frames 2");
+        Assert.Equal(150f, Level.GetBoundaries()[2], 0);
+        Assert.Single(Level.GetLevelObstacles(), o => o.name == "Block(Clone)");
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Block(Clone)");
+    }
+
+    [Fact]
+    public void ObstaclesPastTheEdgeLeaveTheSceneWhenASpeedGateMoveShrinksTheGrid()
+    {
+        CreateLevelWithLines(600, 600);
+        // the gate (speed 2) carries the last line, at 20 s, past the song's end: the grid grows to reach it
+        Obstacle gate = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(2.66f, 1.9f, 0f));
+        float edge = Level.GetBoundaries()[2];
+        Assert.True(edge > 190f);
+        Place(ObstacleCategoryKey.Platforms, 0, new Vector3(edge - 2f, 3f, 0f));
+
+        // the gate 5 units on brings the line 5 units back, and the grid shrinks past the block
+        Run("call EditModeButton Press");
+        Level.GetLevelController().SelectASingleObstacle(gate);
+        Run("keys LeftControl LeftShift D", "frames 1");
+        Assert.True(Level.GetBoundaries()[2] < edge - 4f);
+        Assert.DoesNotContain(Level.GetLevelObstacles(), o => o.name == "Block(Clone)");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Block(Clone)");
+    }
+
+    [Fact]
+    public void AFlashTriggerTouchedWhileItsGroupFlashesKeepsItFlashing()
+    {
+        CreateLevelWithLines(120, 120);
+        Obstacle block = Place(ObstacleCategoryKey.Platforms, 0, new Vector3(12f, 3f, 0f));
+        block.SetGroups(new List<int> { 3 });
+        // on the bottom row in the runner's way, flashing its group from the start every quarter second
+        Obstacle trigger = Place(ObstacleCategoryKey.Triggers, 2, new Vector3(5f, 0.38f, 0f));
+        trigger.GetTrigger().SetGroupID(3);
+        trigger.GetTrigger().SetDuration(0.25f);
+        trigger.GetTrigger().SetStartActivationFlag(true);
+
+        Run("call PlayButton Press", "frames 90");
+        Assert.True(GameObject.Find("EditorPlayer").transform.position.x > trigger.transform.position.x + 1f);
+        List<float> alphas = new List<float>();
+        for (int i = 0; i < 4; i++) { Run("frames 15"); alphas.Add(block.GetAlpha()); }
+        Assert.Equal(new[] { 0.5f, 1f }, alphas.Distinct().OrderBy(a => a).ToArray());
+    }
+
+    [Fact]
+    public void ARotateTriggerTouchedByTheRunnerTurnsOnlyTheRotatableObstaclesOfItsGroup()
+    {
+        CreateLevelWithLines(120, 120);
+        Obstacle block = Place(ObstacleCategoryKey.Platforms, 0, new Vector3(12f, 3f, 0f));
+        Obstacle key = Level.GetLevelObstacles().First(o => o.name == "NormalKey(Clone)");
+        Assert.False(key.CanBeRotated());
+        block.SetGroups(new List<int> { 3 });
+        key.SetGroups(new List<int> { 3 });
+        // on the bottom row in the runner's way: each turns about itself for a second
+        Trigger trigger = Place(ObstacleCategoryKey.Triggers, 1, new Vector3(4.5f, 0.38f, 0f)).GetTrigger();
+        trigger.SetGroupID(3);
+        trigger.SetCenterGroupID(3);
+        trigger.SetSpeed(1f);
+        trigger.SetDuration(1f);
+
+        Run("call PlayButton Press", "frames 90");
+        Assert.True(GameObject.Find("EditorPlayer").transform.position.x > trigger.transform.position.x + 1f);
+        Assert.NotEqual(0f, block.transform.eulerAngles.z, 1);
+        Assert.Equal(0f, key.transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void AGateAfterAForwardBoostSetsTheSpeedFromTheBoostsImpulseOn()
+    {
+        CreateLevelWithLines(120, 120);
+        // a forward boost (speed 2: 0.6 units of impulse) and then a gate (speed 2), both before line 2
+        Obstacle boost = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(2.66f, 1.9f, 0f));
+        boost.transform.GetChild(0).tag = "BoostForward";
+        Obstacle gate = Place(ObstacleCategoryKey.PowerUps, 0, new Vector3(6.46f, 1.9f, 0f));
+
+        // to the boost at speed 1, 0.3 s of impulse, and from its end on at the gate's speed 2
+        MusicLine line = Level.GetMusicLines()[1];
+        float impulseEnd = boost.transform.position.x + 0.6f;
+        float reached = boost.transform.position.x / 5f + 0.3f + (gate.transform.position.x - impulseEnd) / 10f;
+        Assert.Equal(gate.transform.position.x + 10f * (line.GetTimeSpawned() - reached), line.transform.position.x, 3);
+    }
+
+    [Fact]
     public void ExtraOptionsAreKeptForTheSaveAndGiveThePlaytestItsSpikes()
     {
         CreateLevelWithLines(120);
