@@ -185,10 +185,16 @@ public class Trigger : MonoBehaviour
     {
         groupObstacles = new List<Obstacle>();
         // Playtest events are hooked only while the Level Editor scene is loaded. Outside it,
-        // OnPlay and StopTrigger are not subscribed here.
+        // OnPlay and StopTrigger are not subscribed in OnEnable.
         inLevelEditor = SceneManager.GetSceneByName("Level Editor").isLoaded;
         // Shows the default group number before any SetGroupID or CreateFromData call.
         letterText.text = groupID.ToString();
+    }
+
+    private void OnEnable()
+    {
+        // Added on each enable, as OnDisable removes them: an obstacle hidden and shown again
+        // still follows the playtest.
         if (inLevelEditor)
         {
             LevelManager.OnPlaytestStart += OnPlay;
@@ -198,7 +204,7 @@ public class Trigger : MonoBehaviour
 
     private void OnDisable()
     {
-        // Uses the same scene check as Awake, so handlers are removed exactly when they were
+        // Uses the same scene check as OnEnable, so handlers are removed exactly when they were
         // added.
         if (inLevelEditor)
         {

@@ -161,7 +161,7 @@ public class ObstacleEditingTests : GameTest
 
         Run("keys LeftControl Y", "frames 1", "call RedoButton Press", "frames 1");
         Near(Cell(5, 3) + new Vector3(1f, 0f, 0f), Placed("Block").Single().transform.position);
-        // a fresh edit after undoing keeps the redo stack: redo still replays the rotation
+        // redo replays the rotation, then the removal
         Run("call RedoButton Press", "frames 1", "call RedoButton Press", "frames 1");
         Assert.Empty(Placed("Block"));
         Assert.False(Find<CanvasGroup>("RedoButton").interactable);
