@@ -30,7 +30,7 @@ public class EmailTests : GameTest
     }
 
     [Fact]
-    public void ActivationMailReachesTheServerWithTheVerificationLink()
+    public void ActivationMailReachesTheServerWithTheVerificationLinkOneSendAtATime()
     {
         using SmtpStandIn server = new SmtpStandIn(Path.Combine(dataDir, "mail"));
         Assert.Equal("0", SendActivation(server.Port));
@@ -40,25 +40,18 @@ public class EmailTests : GameTest
         string body = Regex.Replace(mail.Replace("=\r\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         Assert.Matches("<a href=http://www\\.game\\.example/verify\\.php\\?id=42&hash=[0-9a-f]{32}>", body);
         Assert.Contains("&hash=" + hash + ">", body);
-    }
 
-    [Fact]
-    public void ASecondSendWhileTheFirstIsPendingFailsAndEachSendGetsItsOwnResult()
-    {
-        using SmtpStandIn server = new SmtpStandIn(Path.Combine(dataDir, "mail"));
-        Environment.SetEnvironmentVariable("GAME_SMTP_HOST", "127.0.0.1");
-        Environment.SetEnvironmentVariable("GAME_SMTP_PORT", server.Port.ToString());
-        Run("scene \"Account Emails\"", "frames 1");
+        // A second send while the first is pending fails at once; each send gets its own result.
         EmailSystem emails = Find<EmailSystem>("EmailSystem");
         string first = null, second = null, third = null;
-        emails.SendActivationEmail("bob", 42, "bob@example.test", result => first = result);
-        emails.SendActivationEmail("carol", 43, "carol@example.test", result => second = result);
+        emails.SendActivationEmail("carol", 43, "carol@example.test", result => first = result);
+        emails.SendActivationEmail("dave", 44, "dave@example.test", result => second = result);
         RunUntil(() => first != null);
         Assert.Equal(("0", "3"), (first, second));
-        emails.SendActivationEmail("dave", 44, "dave@example.test", result => third = result);
+        emails.SendActivationEmail("erin", 45, "erin@example.test", result => third = result);
         RunUntil(() => third != null);
         Assert.Equal("0", third);
-        Assert.Equal(2, server.Mails().Length);
+        Assert.Equal(3, server.Mails().Length);
     }
 
     [Fact]
