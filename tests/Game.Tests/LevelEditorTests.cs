@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,16 +21,6 @@ public class LevelEditorTests : GameTest
     static CustomLevel Level { get { return Object.FindObjectOfType<CustomLevel>(); } }
 
     static string Notification { get { return Find<Text>("Notification").text; } }
-
-    /// <summary>The screen point "X Y" of a grid cell's centre, through the main camera.</summary>
-    static string At(int column, int row)
-    {
-        Vector2 centre = Find<LevelGrid>("Grid").GetPositionOnGrid(new Vector3((column + 0.5f) * 0.76f, (row + 0.5f) * 0.76f, 0f));
-        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(centre.x, centre.y, 0f));
-        return p.x.ToString("0.###", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.###", CultureInfo.InvariantCulture);
-    }
-
-    static Obstacle[] Blocks { get { return Level.GetLevelObstacles().Where(o => o.GetOriginalPrefab().name == "Block").OrderBy(o => o.GetID()).ToArray(); } }
 
     public override void Dispose()
     {
@@ -162,27 +151,6 @@ public class LevelEditorTests : GameTest
         Run("call ExitButton Press", "frames 1");
         Assert.Equal("NewMainMenu", SceneManager.GetActiveScene().name);
         Assert.False(SceneManager.GetSceneByName("DialogBox").isLoaded);
-    }
-
-    [Fact]
-    public void AFreshEditAfterAnUndoDropsTheUndoneEditsFromRedo()
-    {
-        CreateLevel("Redo", 1);
-        Run("call PlatformsTab Press", "call Block Press", "click " + At(5, 3), "frames 2", "call UndoButton Press", "frames 1");
-        Assert.Empty(Blocks);
-        Assert.True(Find<CanvasGroup>("RedoButton").interactable);
-
-        Run("click " + At(9, 3), "frames 2");
-        Assert.False(Find<CanvasGroup>("RedoButton").interactable);
-        Run("call RedoButton Press", "frames 1");
-        Obstacle block = Blocks.Single();
-        Assert.Equal(Find<LevelGrid>("Grid").GetPositionOnGrid(new Vector3(9.5f * 0.76f, 3.5f * 0.76f, 0f)).x, block.transform.position.x, 3);
-
-        // undo and redo still step through the edits made since
-        Run("call UndoButton Press", "frames 1");
-        Assert.Empty(Blocks);
-        Run("call RedoButton Press", "frames 1");
-        Assert.Single(Blocks);
     }
 
     [Fact]

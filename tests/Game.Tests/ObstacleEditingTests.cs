@@ -168,6 +168,27 @@ public class ObstacleEditingTests : GameTest
     }
 
     [Fact]
+    public void AFreshEditAfterAnUndoDropsTheUndoneEditsFromRedo()
+    {
+        CreateLevel("Redo");
+        Place("Platforms", "Block", Cell(5, 3));
+        Run("call UndoButton Press", "frames 1");
+        Assert.Empty(Placed("Block"));
+        Assert.True(Find<CanvasGroup>("RedoButton").interactable);
+
+        Run("click " + At(Cell(9, 3)), "frames 2");
+        Assert.False(Find<CanvasGroup>("RedoButton").interactable);
+        Run("call RedoButton Press", "frames 1");
+        Near(Cell(9, 3), Placed("Block").Single().transform.position);
+
+        // undo and redo still step through the edits made since
+        Run("call UndoButton Press", "frames 1");
+        Assert.Empty(Placed("Block"));
+        Run("call RedoButton Press", "frames 1");
+        Assert.Single(Placed("Block"));
+    }
+
+    [Fact]
     public void CopiesArePastedAtTheSelectedCellWithNewIdsAndUndoneTogether()
     {
         CreateLevel();
