@@ -14,7 +14,7 @@ using UnityEngine.SceneManagement;
 public class Obstacle : MonoBehaviour
 {
     //Static Members------------------------------------------------------------------------------------
-    private static readonly Color Color = Color.blue;
+    private static readonly Color GizmoColor = Color.blue;
 
     //Public Members--------------------------------------------------------------------------------------
     public int ID;
@@ -203,7 +203,7 @@ public class Obstacle : MonoBehaviour
     //Unity's OnDrawGizmosSelected function that is called when an object is clicked
     private void OnDrawGizmosSelected()
     {
-        Gizmos.color = Color;
+        Gizmos.color = GizmoColor;
         Gizmos.DrawWireCube((Vector2)transform.position + GetOffset(), GetSize());
     }
 
@@ -216,16 +216,12 @@ public class Obstacle : MonoBehaviour
     {
         // offset is in grid cells, so it is scaled by localScale and then GridSize. For example,
         // offset (1,0), scale 2 and GridSize 0.5 give (1,0).
-        Vector2 currentOffset = Vector2.Scale(Vector2.Scale(offset, transform.localScale), CustomLevel.GridSize);
-
-        return currentOffset;
+        return Vector2.Scale(Vector2.Scale(offset, transform.localScale), CustomLevel.GridSize);
     }
 
     public Vector2 GetSize()
     {
-        Vector2 currentSize = Vector2.Scale(size, transform.localScale);
-
-        return currentSize;
+        return Vector2.Scale(size, transform.localScale);
     }
 
     public void ResetToOriginalPosition()
@@ -368,10 +364,10 @@ public class Obstacle : MonoBehaviour
         // teleporter.
         int otherTeleporterID = teleporter == null ? -1 : teleporter.GetOtherTeleporterID();
         bool isEntrance = teleporter == null ? false : teleporter.GetEntranceFlag();
-        bool isTeleporterBelow = teleporter == null ? false : teleporter.GetAboveOtherTeleporterFlag();
+        bool isAboveOtherTeleporter = teleporter == null ? false : teleporter.GetAboveOtherTeleporterFlag();
 
         // Only localScale.x is stored for scale.
-        return new ObstacleData(transform.position, transform.localScale.x, transform.rotation, GetColor(), (int)obstacleCategory, prefabIndex, ID, groups, triggerData, otherTeleporterID, isEntrance, isTeleporterBelow);
+        return new ObstacleData(transform.position, transform.localScale.x, transform.rotation, GetColor(), (int)obstacleCategory, prefabIndex, ID, groups, triggerData, otherTeleporterID, isEntrance, isAboveOtherTeleporter);
     }
 
     public void CreateFromData(Obstacle prefab, ObstacleData data)
