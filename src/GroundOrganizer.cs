@@ -24,7 +24,7 @@ public class GroundOrganizer : ScriptableObject
     /// Searches grounds and returns -1 when the sprite is absent. The same index selects the
     /// ground's entry in names.
     /// </summary>
-    public int GetIndexOfBackground(Sprite ground)
+    public int GetIndexOfGround(Sprite ground)
     {
         return grounds.ToList().IndexOf(ground);
     }
