@@ -188,8 +188,7 @@ public class UIEditorMode : MonoBehaviour
         // becomes black so list positions still match slot numbers.
         for (int i = 0; i < 7; ++i)
         {
-            int temp = i;
-            string colorslot = string.Format("ColorSlot{0}", temp);
+            string colorslot = string.Format("ColorSlot{0}", i);
             string color = PlayerPrefs.GetString(colorslot);
             if (!string.IsNullOrEmpty(color))
             {
@@ -259,7 +258,7 @@ public class UIEditorMode : MonoBehaviour
     void SetLevelController()
     {
         currentLevel = ManagerBehaviour<LevelManager>.Instance.GetActiveCreatedLevel();
-        levelController = (currentLevel.gameObject).GetComponent<LevelController>();
+        levelController = currentLevel.gameObject.GetComponent<LevelController>();
 
         levelController.SetActiveObstacleColor(decorationColors[currentColorIndex]);
         currentLevel.SetGrid(grid);
@@ -341,7 +340,7 @@ public class UIEditorMode : MonoBehaviour
     /// Runs when verification ends. It hides the verification controls and brings back
     /// play/pause/stop.
     /// </summary>
-    private void ShowPlaytestButtonPanel(bool dummy = true, bool dummy2 = true)
+    private void ShowPlaytestButtonPanel(bool madeItToGoal = true, bool bothKeysCollected = true)
     {
         verificationButtonCanvas.SetActive(false);
         playtestButtonPanel.SetActive(true);
@@ -351,7 +350,7 @@ public class UIEditorMode : MonoBehaviour
     /// Runs when verification starts. It re-enables the verification stop button, which
     /// DisablePlaytestButtons may have greyed out.
     /// </summary>
-    private void HidePlaytestButtonPanel(bool dummy = true, bool dummy2 = true)
+    private void HidePlaytestButtonPanel(bool madeItToGoal = true, bool bothKeysCollected = true)
     {
         playtestButtonPanel.SetActive(false);
 
@@ -652,9 +651,9 @@ public class UIEditorMode : MonoBehaviour
         Image image = mobileCameraToggleButton.transform.GetChild(0).GetComponent<Image>();
         // The icon holds the state: the on-icon means swipe is currently on, so the flag is
         // flipped. The icon is then set from the controller's actual flag.
-        bool turnOn= image.overrideSprite == cameraPanelOnIcon;
+        bool isSwipeOn= image.overrideSprite == cameraPanelOnIcon;
 
-        levelController.ToggleCameraSwipe(!turnOn);
+        levelController.ToggleCameraSwipe(!isSwipeOn);
 
         image.overrideSprite = levelController.IsCameraSwipeEnabled() ? cameraPanelOnIcon : cameraPanelOffIcon;
     }
