@@ -158,9 +158,8 @@ public class UIPreEditor : MonoBehaviour
 		int totalPopulatedEntries = 0;
 		// IDs run from 1 to LevelsCreated with gaps where levels were deleted, so each key is
 		// checked before it is read.
-		for(int i = 1; i <= levelsCreated; i++)
+		for(int id = 1; id <= levelsCreated; id++)
 		{
-			int id = i;
 			string levelKey = $"LevelData{id}";
 			if(PlayerPrefs.HasKey(levelKey))
 			{
@@ -316,9 +315,9 @@ public class UIPreEditor : MonoBehaviour
 			// Detaching first matters. Destroy only takes effect at the end of the frame, so
 			// without SetParent(null) the child count would not drop and this loop would never
 			// end.
-			Transform g_child = viewGridLayout.transform.GetChild(0);
-			g_child.transform.SetParent(null);
-			Destroy(g_child.gameObject);
+			Transform child = viewGridLayout.transform.GetChild(0);
+			child.transform.SetParent(null);
+			Destroy(child.gameObject);
 		}
 
 		// direction is expected to be -1 or +1. Stepping past either end wraps around, so left on
@@ -348,14 +347,13 @@ public class UIPreEditor : MonoBehaviour
 							numLevelsPerPage :
 							newVersionData.Count - startIndex;
 		int endIndex = startIndex + populateCount;
-		// The index is shifted to 1-based here and shifted back with id - 1 below. Both sides must
+		// The index is shifted to 1-based here and shifted back with i - 1 below. Both sides must
 		// change together.
 		startIndex += 1;
 		for(int i = startIndex; i <= endIndex; i++)
 		{
-			int id = i;
 			//New version
-			LevelData loadedLevelData = newVersionData[id - 1].Value;
+			LevelData loadedLevelData = newVersionData[i - 1].Value;
 			string levelKey = $"LevelData{loadedLevelData.GetLocalID()}";
 			// Entries whose saved key is gone produce no row, so a page can show fewer rows than
 			// populateCount.
@@ -886,9 +884,9 @@ public class UIPreEditor : MonoBehaviour
 		while(viewGridLayout.transform.childCount > 0)
 		{
 			// Same detach-then-destroy as in GoToViewPage, so childCount shrinks inside the loop.
-			Transform g_child = viewGridLayout.transform.GetChild(0);
-			g_child.transform.SetParent(null);
-			Destroy(g_child.gameObject);
+			Transform child = viewGridLayout.transform.GetChild(0);
+			child.transform.SetParent(null);
+			Destroy(child.gameObject);
 		}
 
 		//Reset pages
