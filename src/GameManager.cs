@@ -43,7 +43,7 @@ public class GameManager : ManagerBehaviour<GameManager>
 	/// </summary>
 	void Awake()
 	{
-		if (ManagerBehaviour<GameManager>.Instance != this)
+		if (Instance != this)
 		{
 			Destroy(gameObject);
 			return;

@@ -114,7 +114,7 @@ public class ProgressBarScript : MonoBehaviour
 			slider.maxValue = 87f;
 			totalZ = 87f;
 		}
-		StartCoroutine(StartLevel1Progress());
+		StartCoroutine(CalculateProgress());
 	}
 
 	/// <summary>
@@ -122,18 +122,18 @@ public class ProgressBarScript : MonoBehaviour
 	/// 49.4, truncated). The text stops changing at 100, so it holds the last value below that. The
 	/// slider is set before the wait, so it trails the counter by one tick.
 	/// </summary>
-	private IEnumerator StartLevel1Progress()
+	private IEnumerator CalculateProgress()
 	{
 		while (true)
 		{
-			slider.value = this.counter;
+			slider.value = counter;
 			yield return new WaitForSeconds(1f);
-			this.counter++;
-			this.percentFloat = this.counter / this.totalZ * 100f;
-			ProgressBarScript.percentComplete = (int)this.percentFloat;
-			if (ProgressBarScript.percentComplete < 100)
+			counter++;
+			percentFloat = counter / totalZ * 100f;
+			percentComplete = (int)percentFloat;
+			if (percentComplete < 100)
 			{
-				this.txt.text = ProgressBarScript.percentComplete + "%";
+				txt.text = percentComplete + "%";
 			}
 		}
 	}
