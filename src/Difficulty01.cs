@@ -14,10 +14,9 @@ public class Difficulty01 : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		bool True = true;
 		// Level 2 matches here and again below, so level 2 ends on sprite02. Other levels leave
 		// the sprite unchanged.
-		if (Level1Script.Level1Bool == True | Level2Script.Level2Bool == True)
+		if (Level1Script.Level1Bool | Level2Script.Level2Bool)
 		{
 			imageRenderer.sprite = sprite01;
 
