@@ -4,13 +4,13 @@ using UnityEngine.SceneManagement;
 public class EndlessCongratsText : MonoBehaviour
 {
     public Text txt;       // Assign the Text object here in the inspector
-    int integer;
+    int messageIndex;
     // Use this for initialization
     void Start()
     {
         // The integer overload excludes the maximum, so this picks one of five messages, 0 to 4.
-        integer = UnityEngine.Random.Range(0, 5);
-        if (integer == 0)
+        messageIndex = UnityEngine.Random.Range(0, 5);
+        if (messageIndex == 0)
         {
 
 
@@ -70,7 +70,7 @@ public class EndlessCongratsText : MonoBehaviour
         }
         // Each message block lists the same ten language indices in the same order. Adding a
         // language means adding a branch to all five blocks.
-        if (integer == 1)
+        if (messageIndex == 1)
         {
 
             if (PlayerPrefs.GetInt("English") == 0)
@@ -125,7 +125,7 @@ public class EndlessCongratsText : MonoBehaviour
         }
         // Indices 1 and 6 are separate branches with their own wording, even where the strings
         // match.
-        if (integer == 2)
+        if (messageIndex == 2)
         {
 
             if (PlayerPrefs.GetInt("English") == 0)
@@ -180,7 +180,7 @@ public class EndlessCongratsText : MonoBehaviour
         }
         // Every branch assigns the text, so the text placed in the scene shows only for indices
         // outside 0 to 9.
-        if (integer == 3)
+        if (messageIndex == 3)
         {
 
             if (PlayerPrefs.GetInt("English") == 0)
@@ -235,7 +235,7 @@ public class EndlessCongratsText : MonoBehaviour
         }
         // The upper bound in Random.Range must grow with any new message block, or that block is
         // never chosen.
-        if (integer == 4)
+        if (messageIndex == 4)
         {
 
             if (PlayerPrefs.GetInt("English") == 0)
