@@ -196,7 +196,7 @@ public class TSPlayer : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
 	{
-		base.transform.localPosition += base.transform.right * currentSpeed;
+		transform.localPosition += transform.right * currentSpeed;
 		amountToMove.y -= gravity * Time.fixedDeltaTime;
 		playerPhysics.Move(amountToMove * Time.fixedDeltaTime, 1f);
 	}
