@@ -118,7 +118,7 @@ public class Commands
             output.WriteLine("[scene " + scene.name + "]");
             foreach (GameObject root in scene.GetRootGameObjects()) Show(root.transform, 1);
         }
-        GameObject[] kept = Engine.RootObjects().Where(g => g.sceneOf.name == "DontDestroyOnLoad").ToArray();
+        GameObject[] kept = Engine.RootObjects().Where(g => g.scene.name == "DontDestroyOnLoad").ToArray();
         if (kept.Length > 0) output.WriteLine("[DontDestroyOnLoad]");
         foreach (GameObject root in kept) Show(root.transform, 1);
     }

@@ -10,7 +10,7 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool prefab;
-        internal Scene scene;
+        public Scene scene { get; internal set; }
         Transform transformComponent;
 
         public GameObject() : this("New Game Object") { }
@@ -46,7 +46,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public Scene sceneOf { get { return scene; } }
         public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
