@@ -112,7 +112,7 @@ public class DisplayLevelEnd : MonoBehaviour
 	{
 		// Each character appears 0.1s after the last, in scaled time. A 30-character credit takes
 		// 3s.
-		foreach (char c in (story))
+		foreach (char c in story)
 		{
 			txt.text += c;
 
