@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             if (Enum.TryParse(name, true, out KeyCode k)) nextKeys.Add(k); else nextButtons.Add(name);
         }
-        /// <summary>Holds a key down from the next frame until ReleaseKey.</summary>
+        /// <summary>Holds a key down from the next frame (down true), or lets it go (down false).</summary>
         public static void HoldKey(KeyCode k, bool down) { if (down) held.Add(k); else held.Remove(k); }
         public static void HoldMouse(int button, bool down) { if (down) heldMouse.Add(button); else heldMouse.Remove(button); }
         public static void SetMousePosition(Vector3 position) { nextMousePosition = position; }
