@@ -164,9 +164,9 @@ public class LevelProfile : MonoBehaviour
 
             // Convert.ToInt32 returns 0 for a null string and throws FormatException for
             // non-numeric text, so all three strings must be numeric or null.
-            int lvDowloads = Convert.ToInt32(downloads);
+            int lvDownloads = Convert.ToInt32(downloads);
             int lvLoves = Convert.ToInt32(loves);
-            int lvDemons = Convert.ToInt32(version);
+            int lvVersion = Convert.ToInt32(version);
 
             /* Cache level search result */
             this.levelSearchResult = levelSearchResult;
@@ -190,7 +190,7 @@ public class LevelProfile : MonoBehaviour
             }
             if (levelData.GetDownloads() != Convert.ToInt32(downloads))
             {
-                levelData.SetDownloads(lvDowloads);
+                levelData.SetDownloads(lvDownloads);
                 newEdits = true;
             }
             if (levelData.GetLoves() != lvLoves)
@@ -198,9 +198,9 @@ public class LevelProfile : MonoBehaviour
                 levelData.SetLoves(lvLoves);
                 newEdits = true;
             }
-            if (levelData.GetVersion() != lvDemons)
+            if (levelData.GetVersion() != lvVersion)
             {
-                levelData.SetVersion(lvDemons);
+                levelData.SetVersion(lvVersion);
                 newEdits = true;
             }
             if (levelData.GetSongName() != songName)
@@ -281,9 +281,9 @@ public class LevelProfile : MonoBehaviour
                     featuredIcon.SetActive(false);
                 }
 
-                foreach (GameObject obj in spotlightObjects)
+                foreach (GameObject spotlightObject in spotlightObjects)
                 {
-                    obj.SetActive(true);
+                    spotlightObject.SetActive(true);
                 }
             }
             else if (featuredIcon != null)
@@ -363,8 +363,7 @@ public class LevelProfile : MonoBehaviour
             // hides all of them.
             for (int i = 0; i < difficultyIcons.Count; i++)
             {
-                int j = i;
-                difficultyIcons[i].SetActive((j == rating));
+                difficultyIcons[i].SetActive(i == rating);
             }
 
             /* If the level has already been downloaded
