@@ -406,10 +406,10 @@ public class DownloadedLevel : MonoBehaviour
 
         //spawn obstacles w/ prefab and data
         List<ObstacleData> obsDataList = levelData.GetObstacleData();
-        ObstacleCategorizer categoriaer = scriptableObjController.GetObstacleCategorizer();
+        ObstacleCategorizer categorizer = scriptableObjController.GetObstacleCategorizer();
         foreach (var obsData in obsDataList)
         {
-            Obstacle prefabObstacle = categoriaer.GetSpecificPrefab((ObstacleCategoryKey)obsData.GetCategoryID(), obsData.GetPrefabID());
+            Obstacle prefabObstacle = categorizer.GetSpecificPrefab((ObstacleCategoryKey)obsData.GetCategoryID(), obsData.GetPrefabID());
 
             Obstacle obstacle = Instantiate(prefabObstacle);
 
