@@ -206,7 +206,7 @@ public class DownloadedLevelCompleteScript : MonoBehaviour
 
                 int levelsToAdd;
                 int rating = levelData.GetRating();
-                int ratingsCompleted = PlayerPrefs.GetInt("GhostLevelsCompleted");
+                int ghostLevelsCompleted = PlayerPrefs.GetInt("GhostLevelsCompleted");
                 
                 // The rating decides how much is added to the "Level" value. Ratings 0 to 3 add 2,
                 // 4, 6 or 8, rating 4 adds 10, rating 5 adds 15, and any other value adds 20. Only
@@ -228,23 +228,23 @@ public class DownloadedLevelCompleteScript : MonoBehaviour
                         break;
                     case 4: //easy
                         levelsToAdd = 10;
-                        ratingsCompleted++;
-                        PlayerPrefs.SetInt("GhostLevelsCompleted", ratingsCompleted);
+                        ghostLevelsCompleted++;
+                        PlayerPrefs.SetInt("GhostLevelsCompleted", ghostLevelsCompleted);
                         break;
                     case 5: //medium
                         levelsToAdd = 15;
-                        ratingsCompleted++;
-                        PlayerPrefs.SetInt("GhostLevelsCompleted", ratingsCompleted);
+                        ghostLevelsCompleted++;
+                        PlayerPrefs.SetInt("GhostLevelsCompleted", ghostLevelsCompleted);
                         break;
                     default: //hard
                         levelsToAdd = 20;
-                        ratingsCompleted++;
-                        PlayerPrefs.SetInt("GhostLevelsCompleted", ratingsCompleted);
+                        ghostLevelsCompleted++;
+                        PlayerPrefs.SetInt("GhostLevelsCompleted", ghostLevelsCompleted);
                         break;
                 }
 
-                int levelPercentage = PlayerPrefs.GetInt("Level") + levelsToAdd;
-                PlayerPrefs.SetInt("Level", levelPercentage);
+                int level = PlayerPrefs.GetInt("Level") + levelsToAdd;
+                PlayerPrefs.SetInt("Level", level);
             }
             unlocks[2] = 1;
 
