@@ -103,8 +103,8 @@ public class EmailSystem : MonoBehaviour {
     private string CreateHash()
     {
         string hash = Path.GetRandomFileName() + Path.GetRandomFileName();
-        string[] t = hash.Split(new char[] { '.' });
-        hash = string.Join(string.Empty, t);
+        string[] parts = hash.Split(new char[] { '.' });
+        hash = string.Join(string.Empty, parts);
         hash = AS_Methods.Hash(hash);
         hash = hash.ToLower();
         hash = hash.Substring(0, 32);
