@@ -99,8 +99,8 @@ public class FeaturedMainMenu : MonoBehaviour
 
         // The return flag is set when leaving a level's results for its profile. In that case the
         // cached page is restored; otherwise paging starts at 1.
-        bool userLevelsFlag = ManagerBehaviour<GameManager>.Instance.GetLevelProfileReturnFlag();
-        if (userLevelsFlag == false)
+        bool levelProfileReturnFlag = ManagerBehaviour<GameManager>.Instance.GetLevelProfileReturnFlag();
+        if (levelProfileReturnFlag == false)
         {
 			currentFeaturedLevel = 1;
 			// A fresh visit reopens no user's level, whatever profile was left open before.
