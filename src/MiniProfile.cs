@@ -293,14 +293,14 @@ public class MiniProfile : MonoBehaviour
 
                 GameObject searchLevelGO = Instantiate(levelSearchResultPrefab);
 
-                SearchResultLevel newSERL = searchLevelGO.GetComponent<SearchResultLevel>();
+                SearchResultLevel resultLevel = searchLevelGO.GetComponent<SearchResultLevel>();
 
                 // if this is a download page, set the ischecked to true
                 bool isChecked = ManagerBehaviour<GameManager>.Instance.HasDownloadedLevel(levelData.ID);
 
                 // Rating is used directly as an index, so it must lie within difficultyIcons.
-                newSERL.SetResultData(levelData.ID, levelData.Name, levelData.Username, levelData.Length, levelData.Rating, difficultyIcons[levelData.Rating], levelData.Description, levelData.LevelData, levelData.Downloads, levelData.Likes, levelData.Version, (levelData.CurrentlyFeatured || levelData.PreviouslyFeatured || levelData.CurrentlyInSpotlight || levelData.PreviouslyInSpotlight), levelData.SongName, isChecked);
-                newSERL.SetMiniProfileReference(this);
+                resultLevel.SetResultData(levelData.ID, levelData.Name, levelData.Username, levelData.Length, levelData.Rating, difficultyIcons[levelData.Rating], levelData.Description, levelData.LevelData, levelData.Downloads, levelData.Likes, levelData.Version, (levelData.CurrentlyFeatured || levelData.PreviouslyFeatured || levelData.CurrentlyInSpotlight || levelData.PreviouslyInSpotlight), levelData.SongName, isChecked);
+                resultLevel.SetMiniProfileReference(this);
 
                 searchLevelGO.transform.SetParent(userLevelsSectionGrid.transform);
                 searchLevelGO.transform.localScale = Vector3.one;
@@ -354,29 +354,29 @@ public class MiniProfile : MonoBehaviour
         int resultIndex = (currentResultPage - 1) * numResultsPerPage;
 
         // gets the total number of data to display in a single page of search results - this will always be numResultsPerPage except for the last page
-        int resultIndexEnd = resultIndex + numResultsPerPage <= levelResults.Count ? numResultsPerPage : levelResults.Count - resultIndex;
+        int numResultsToShow = resultIndex + numResultsPerPage <= levelResults.Count ? numResultsPerPage : levelResults.Count - resultIndex;
 
         // display
-        for (int i = resultIndex + resultIndexEnd, n = resultIndex; n < i; n++)
+        for (int endIndex = resultIndex + numResultsToShow, n = resultIndex; n < endIndex; n++)
         {
             KeyValuePair<int, ServerManager.ServerLevelData> kvp = levelResults[n];
             ServerManager.ServerLevelData levelData = kvp.Value;
 
             GameObject searchLevelGO = Instantiate(levelSearchResultPrefab);
 
-            SearchResultLevel newSERL = searchLevelGO.GetComponent<SearchResultLevel>();
+            SearchResultLevel resultLevel = searchLevelGO.GetComponent<SearchResultLevel>();
 
             // if this is a download page, set the ischecked to true
             bool isChecked = ManagerBehaviour<GameManager>.Instance.HasDownloadedLevel(levelData.ID);
 
-            newSERL.SetResultData(levelData.ID, levelData.Name, levelData.Username, levelData.Length, levelData.Rating, difficultyIcons[levelData.Rating], levelData.Description, levelData.LevelData, levelData.Downloads, levelData.Likes, levelData.Version, (levelData.CurrentlyFeatured || levelData.PreviouslyFeatured || levelData.CurrentlyInSpotlight || levelData.PreviouslyInSpotlight), levelData.SongName, isChecked);
-            newSERL.SetMiniProfileReference(this);
+            resultLevel.SetResultData(levelData.ID, levelData.Name, levelData.Username, levelData.Length, levelData.Rating, difficultyIcons[levelData.Rating], levelData.Description, levelData.LevelData, levelData.Downloads, levelData.Likes, levelData.Version, (levelData.CurrentlyFeatured || levelData.PreviouslyFeatured || levelData.CurrentlyInSpotlight || levelData.PreviouslyInSpotlight), levelData.SongName, isChecked);
+            resultLevel.SetMiniProfileReference(this);
 
             // Only set during ResetUserLevelsDisplay. The first entry whose ID matches is kept, so
             // the reopened level profile is tied to its grid entry.
             if(gettingChosenLevelEntry && chosenLevelID == levelData.ID)
             {
-                chosenLevelEntry = newSERL;
+                chosenLevelEntry = resultLevel;
                 gettingChosenLevelEntry = false;
             }
 

@@ -60,7 +60,7 @@ public class RecentlyDownloadedMainMenu : MonoBehaviour
         int levelIndex = downloadedLevels.Count - 1;
         int levelEndIndex = downloadedLevels.Count >= numResultsPerPage ? downloadedLevels.Count - numResultsPerPage : 0;
 
-        SearchResultLevel levelResult = null;
+        SearchResultLevel chosenLevelEntry = null;
         bool shouldProfileBeOpen = ManagerBehaviour<GameManager>.Instance.GetProfileFromRDCanvasFlag();
         bool playingUserLevel = ManagerBehaviour<LevelManager>.Instance.GetPlayingOtherUserLevelFlag();
         LevelData currentLevel = !playingUserLevel ? ManagerBehaviour<LevelManager>.Instance.GetActiveDownloadedLevelData() : ManagerBehaviour<LevelManager>.Instance.GetActiveOtherDownloadedLevelData();
@@ -71,15 +71,15 @@ public class RecentlyDownloadedMainMenu : MonoBehaviour
 
             GameObject searchLevelGO = Instantiate(levelSearchResultPrefab);
 
-            SearchResultLevel newSERL = searchLevelGO.GetComponent<SearchResultLevel>();
+            SearchResultLevel resultLevel = searchLevelGO.GetComponent<SearchResultLevel>();
 
             // Every entry here is already downloaded, so isChecked is always true. A version below
             // 1 is shown as 1.
-            newSERL.SetResultData(lvlData.GetServerID(), lvlData.GetName(), lvlData.GetUsername(), lvlData.GetLength(), lvlData.GetRating(), difficultyIcons[lvlData.GetRating()], lvlData.GetDescription(), downloadedLevels[i].Value, lvlData.GetDownloads(), lvlData.GetLoves(), Mathf.Max(lvlData.GetVersion(), 1), lvlData.GetFeaturedFlag(), lvlData.GetSongName(), true);
-            newSERL.SetRecentlyDownloadedMenuReference(this);
+            resultLevel.SetResultData(lvlData.GetServerID(), lvlData.GetName(), lvlData.GetUsername(), lvlData.GetLength(), lvlData.GetRating(), difficultyIcons[lvlData.GetRating()], lvlData.GetDescription(), downloadedLevels[i].Value, lvlData.GetDownloads(), lvlData.GetLoves(), Mathf.Max(lvlData.GetVersion(), 1), lvlData.GetFeaturedFlag(), lvlData.GetSongName(), true);
+            resultLevel.SetRecentlyDownloadedMenuReference(this);
             // Entries link back to the mini profile only when the level was reached through a
             // user's level list.
-            newSERL.SetMiniProfileReference(ManagerBehaviour<GameManager>.Instance.GetProfileFromUserLevelsFlag() ? miniProfile.GetComponent<MiniProfile>() : null);
+            resultLevel.SetMiniProfileReference(ManagerBehaviour<GameManager>.Instance.GetProfileFromUserLevelsFlag() ? miniProfile.GetComponent<MiniProfile>() : null);
 
             searchLevelGO.transform.SetParent(levelGrid.transform);
             searchLevelGO.transform.localScale = Vector3.one;
@@ -88,7 +88,7 @@ public class RecentlyDownloadedMainMenu : MonoBehaviour
             // found through the mini profile's restored page instead.
             if(shouldProfileBeOpen && !playingUserLevel && currentLevel != null && currentLevel.GetServerID() == lvlData.GetServerID())
             {
-                levelResult = newSERL;
+                chosenLevelEntry = resultLevel;
             }
         }
 
@@ -101,11 +101,11 @@ public class RecentlyDownloadedMainMenu : MonoBehaviour
             // reset the user levels DB to fit the levels sected
             if (playingUserLevel)
             {
-                levelResult = miniProfile.GetComponent<MiniProfile>().ResetUserLevelsDisplay(serverID);
+                chosenLevelEntry = miniProfile.GetComponent<MiniProfile>().ResetUserLevelsDisplay(serverID);
                 miniProfile.GetComponent<MiniProfile>().ResetUserLevelsDisplay(serverID);
             }
 
-            OpenLevelProfile(currentLevel.GetServerID(), currentLevel.GetName(), currentLevel.GetUsername(), currentLevel.GetLength(), currentLevel.GetRating(), currentLevel.GetDescription(), currentLevel.GetSongName(), currentLevel.GetDownloads().ToString(), currentLevel.GetLoves().ToString(), currentLevel.GetVersion().ToString(), currentLevel.GetFeaturedFlag(), currentLevel, levelResult);
+            OpenLevelProfile(currentLevel.GetServerID(), currentLevel.GetName(), currentLevel.GetUsername(), currentLevel.GetLength(), currentLevel.GetRating(), currentLevel.GetDescription(), currentLevel.GetSongName(), currentLevel.GetDownloads().ToString(), currentLevel.GetLoves().ToString(), currentLevel.GetVersion().ToString(), currentLevel.GetFeaturedFlag(), currentLevel, chosenLevelEntry);
         }
 
         // Both flags are cleared so the next time this canvas opens it shows the plain list.
@@ -129,8 +129,8 @@ public class RecentlyDownloadedMainMenu : MonoBehaviour
     {
         Destroy(MAINCANVASgameObject);
 
-        GameObject prefab_mainmenu = Resources.Load("leveleditormainmenu") as GameObject;
-        Instantiate(prefab_mainmenu, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
+        GameObject levelEditorMainMenu = Resources.Load("leveleditormainmenu") as GameObject;
+        Instantiate(levelEditorMainMenu, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
     }
 
     public void OpenLevelProfile(int ID, string title, string username, int length, int rating, string description, string songName, string downloads, string likes, string version, bool featured, LevelData levelData, SearchResultLevel levelSearchResult)
