@@ -174,8 +174,8 @@ public class SearchMainMenu : MonoBehaviour {
     /// </summary>
     public void NoLengthSelected() {
         selectedMiniTwice = selectedShortTwice = selectedNormTwice = selectedLongTwice = false;
-        foreach (GameObject GO in timeHighlights) {
-            GO.SetActive(false);
+        foreach (GameObject highlight in timeHighlights) {
+            highlight.SetActive(false);
         }
     }
 
@@ -215,8 +215,8 @@ public class SearchMainMenu : MonoBehaviour {
     /// </summary>
     public void NoDifficultySelected() {
         selectedEasyTwice = selectedNormalTwice = selectedHardTwice = selectedVeryHardTwice = selectedEasyGhostTwice = selectedMediumGhostTwice = selectedExtremeGhostTwice = false;
-        foreach (GameObject GO in difficultyHighlights) {
-            GO.SetActive(false);
+        foreach (GameObject highlight in difficultyHighlights) {
+            highlight.SetActive(false);
         }
     }
 
@@ -312,14 +312,12 @@ public class SearchMainMenu : MonoBehaviour {
         // give "0|2|". With nothing selected the string stays empty.
         for (int i = 0; i < difficultyFilters.Length; ++i) {
             if (difficultyFilters[i] == 1) {
-                int j = i;
-                selectedDifficulties += j.ToString() + "|";
+                selectedDifficulties += i.ToString() + "|";
             }
         }
         for (int i = 0; i < timeFilters.Length; ++i) {
             if (timeFilters[i] == 1) {
-                int j = i;
-                selectedLengths += j.ToString() + "|";
+                selectedLengths += i.ToString() + "|";
             }
         }
         if (isID) {
@@ -645,9 +643,9 @@ public class SearchMainMenu : MonoBehaviour {
     /// Expects [current page, page count], the pair stored by CacheSearchPageValues.
     /// </summary>
     public void RestoreSearchPageValues() {
-        int[] results = ManagerBehaviour<ServerManager>.Instance.GetSearchPageValues();
-        currentResultPage = results[0];
-        numResultsPages = results[1];
+        int[] pageValues = ManagerBehaviour<ServerManager>.Instance.GetSearchPageValues();
+        currentResultPage = pageValues[0];
+        numResultsPages = pageValues[1];
         leftButton.SetActive(numResultsPages > 1);
         rightButton.SetActive(numResultsPages > 1);
     }
