@@ -32,25 +32,25 @@ public class SpriteDrawer : MonoBehaviour
 
     private void Awake()
     {
-        this.meshRenderer = base.GetComponent<MeshRenderer>();
+        meshRenderer = GetComponent<MeshRenderer>();
         // Paints a copy, so the texture asset the material came from stays untouched.
-        this.DrawingTexture = (Object.Instantiate(this.meshRenderer.material.mainTexture) as Texture2D);
+        DrawingTexture = Object.Instantiate(meshRenderer.material.mainTexture) as Texture2D;
         // Later reads of mainTexture return this same copy, so those reads and DrawingTexture
         // refer to one object.
-        this.meshRenderer.material.mainTexture = this.DrawingTexture;
+        meshRenderer.material.mainTexture = DrawingTexture;
         // Pushes the inspector value into the static Drawing setting before any Paint call.
-        Drawing.NumSamples = this.samples;
+        Drawing.NumSamples = samples;
     }
 
     private void Update()
     {
-        switch (this.colorInput)
+        switch (colorInput)
         {
             case ColorInput.Draw:
-                this.DrawListener();
+                DrawListener();
                 break;
             case ColorInput.PaintBucket:
-                this.PaintBucketListener();
+                PaintBucketListener();
                 break;
         }
     }
@@ -64,34 +64,34 @@ public class SpriteDrawer : MonoBehaviour
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit))
             {
                 print(raycastHit.textureCoord);
-                this.startPoint = raycastHit.textureCoord;
+                startPoint = raycastHit.textureCoord;
                 // Converts UV (0..1) into pixels. For example, u = 0.5 on a 256-wide texture gives
                 // x = 128, and the +1 below makes it 129.
-                this.startPoint.x *= this.meshRenderer.material.mainTexture.width;
-                this.startPoint.y *= this.meshRenderer.material.mainTexture.height;
-                this.startPoint.x += 1f;
+                startPoint.x *= meshRenderer.material.mainTexture.width;
+                startPoint.y *= meshRenderer.material.mainTexture.height;
+                startPoint.x += 1f;
                 // No Apply here. GetMouseButton is also true on this frame, so the block below
                 // uploads it.
-                Drawing.Paint(this.startPoint, this.brushRadius, this.colorToUse, 2147483647f, this.DrawingTexture);
+                Drawing.Paint(startPoint, brushRadius, colorToUse, 2147483647f, DrawingTexture);
             }
         }
         if (Input.GetMouseButton(0))
         {
-            RaycastHit raycastHit2;
-            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit2))
+            RaycastHit raycastHit;
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit))
             {
-                Vector2 vector = raycastHit2.textureCoord;
-                vector.x *= this.meshRenderer.material.mainTexture.width;
-                vector.x += 1f;
-                vector.y *= this.meshRenderer.material.mainTexture.height;
-                Texture2D texture2D = this.meshRenderer.material.mainTexture as Texture2D;
-                Drawing.Paint(vector, this.brushRadius, this.colorToUse, 2147483647f, this.DrawingTexture);
+                Vector2 point = raycastHit.textureCoord;
+                point.x *= meshRenderer.material.mainTexture.width;
+                point.x += 1f;
+                point.y *= meshRenderer.material.mainTexture.height;
+                Texture2D texture2D = meshRenderer.material.mainTexture as Texture2D;
+                Drawing.Paint(point, brushRadius, colorToUse, 2147483647f, DrawingTexture);
                 // Joins the previous frame's point to this one, so fast strokes leave no gaps
                 // between samples.
-                Drawing.PaintLine(this.startPoint, vector, this.brushRadius, this.colorToUse, 2147483647f, this.DrawingTexture);
+                Drawing.PaintLine(startPoint, point, brushRadius, colorToUse, 2147483647f, DrawingTexture);
                 texture2D.Apply();
                 // The next frame's segment starts where this one ended.
-                this.startPoint = vector;
+                startPoint = point;
             }
         }
     }
@@ -104,13 +104,13 @@ public class SpriteDrawer : MonoBehaviour
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit))
             {
                 // Unlike drawing, this point gets no +1 x offset.
-                this.startPoint = raycastHit.textureCoord;
-                this.startPoint.x *= this.meshRenderer.material.mainTexture.width;
-                this.startPoint.y *= this.meshRenderer.material.mainTexture.height;
-                Texture2D texture2D = this.meshRenderer.material.mainTexture as Texture2D;
+                startPoint = raycastHit.textureCoord;
+                startPoint.x *= meshRenderer.material.mainTexture.width;
+                startPoint.y *= meshRenderer.material.mainTexture.height;
+                Texture2D texture2D = meshRenderer.material.mainTexture as Texture2D;
                 // fillColor is the colour being replaced, not the one painted.
-                this.colorSaved = texture2D.GetPixel((int)this.startPoint.x, (int)this.startPoint.y);
-                StartCoroutine(this.PaintBucket(this.colorSaved, this.startPoint, texture2D));
+                colorSaved = texture2D.GetPixel((int)startPoint.x, (int)startPoint.y);
+                StartCoroutine(PaintBucket(colorSaved, startPoint, texture2D));
             }
         }
     }
@@ -127,7 +127,7 @@ public class SpriteDrawer : MonoBehaviour
         {
             Vector2 currentPixel = pixelsToColor.Dequeue();
             // The start pixel is always painted, even when the colours match.
-            texture.SetPixel((int)currentPixel.x, (int)currentPixel.y, this.colorToUse);
+            texture.SetPixel((int)currentPixel.x, (int)currentPixel.y, colorToUse);
             Vector2 up = new Vector2(currentPixel.x, currentPixel.y + 1f);
             Vector2 down = new Vector2(currentPixel.x, currentPixel.y - 1f);
             Vector2 left = new Vector2(currentPixel.x - 1f, currentPixel.y);
@@ -135,19 +135,19 @@ public class SpriteDrawer : MonoBehaviour
             // Without the fillColor != colorToUse guard, painted pixels would still match and be
             // queued forever. Contains stops duplicate queue entries but is linear in queue
             // length.
-            if (!pixelsToColor.Contains(up) && this.IsVectorValid(up) && this.GetPixelColor(up) == fillColor && fillColor != this.colorToUse)
+            if (!pixelsToColor.Contains(up) && IsVectorValid(up) && GetPixelColor(up) == fillColor && fillColor != colorToUse)
             {
                 pixelsToColor.Enqueue(up);
             }
-            if (!pixelsToColor.Contains(down) && this.IsVectorValid(down) && this.GetPixelColor(down) == fillColor && fillColor != this.colorToUse)
+            if (!pixelsToColor.Contains(down) && IsVectorValid(down) && GetPixelColor(down) == fillColor && fillColor != colorToUse)
             {
                 pixelsToColor.Enqueue(down);
             }
-            if (!pixelsToColor.Contains(left) && this.IsVectorValid(left) && this.GetPixelColor(left) == fillColor && fillColor != this.colorToUse)
+            if (!pixelsToColor.Contains(left) && IsVectorValid(left) && GetPixelColor(left) == fillColor && fillColor != colorToUse)
             {
                 pixelsToColor.Enqueue(left);
             }
-            if (!pixelsToColor.Contains(right) && this.IsVectorValid(right) && this.GetPixelColor(right) == fillColor && fillColor != this.colorToUse)
+            if (!pixelsToColor.Contains(right) && IsVectorValid(right) && GetPixelColor(right) == fillColor && fillColor != colorToUse)
             {
                 pixelsToColor.Enqueue(right);
             }
@@ -160,58 +160,58 @@ public class SpriteDrawer : MonoBehaviour
 
     private Color GetPixelColor(Vector2 point)
     {
-        Texture2D texture2D = this.meshRenderer.material.mainTexture as Texture2D;
+        Texture2D texture2D = meshRenderer.material.mainTexture as Texture2D;
         return texture2D.GetPixel((int)point.x, (int)point.y);
     }
 
     private bool IsVectorValid(Vector2 pixel)
     {
         // Half-open bounds: valid x is 0..width-1 and valid y is 0..height-1.
-        return pixel.x >= 0f && pixel.x < (float)this.DrawingTexture.width && pixel.y >= 0f && pixel.y < (float)this.DrawingTexture.height;
+        return pixel.x >= 0f && pixel.x < DrawingTexture.width && pixel.y >= 0f && pixel.y < DrawingTexture.height;
     }
 
     public void SetColor(Color c)
     {
-        this.colorToUse = c;
+        colorToUse = c;
     }
 
     public void ActivatePencil()
     {
-        this.colorInput = ColorInput.Draw;
+        colorInput = ColorInput.Draw;
     }
 
     public void ActivatePaintBucket()
     {
-        this.colorInput = ColorInput.PaintBucket;
+        colorInput = ColorInput.PaintBucket;
     }
 
 
     public void SaveTexture()
     {
-        GameObject saveModalObj = Instantiate(this.loadSaveModalPrefab, this.screenSpaceCanvas.transform);
+        GameObject saveModalObj = Instantiate(loadSaveModalPrefab, screenSpaceCanvas.transform);
         saveModalObj.transform.localPosition = Vector3.zero;
         saveModalObj.transform.localScale = Vector3.one;
         SpriteSaveLoadModal modal = saveModalObj.GetComponent<SpriteSaveLoadModal>();
-        modal.Initialize(this.DrawingTexture, true);
+        modal.Initialize(DrawingTexture, true);
     }
 
     public void LoadTexture()
     {
-        GameObject saveModalObj = Instantiate(this.loadSaveModalPrefab, this.screenSpaceCanvas.transform);
+        GameObject saveModalObj = Instantiate(loadSaveModalPrefab, screenSpaceCanvas.transform);
         saveModalObj.transform.localPosition = Vector3.zero;
         saveModalObj.transform.localScale = Vector3.one;
         SpriteSaveLoadModal modal = saveModalObj.GetComponent<SpriteSaveLoadModal>();
-        modal.Initialize(this.DrawingTexture, false);
+        modal.Initialize(DrawingTexture, false);
     }
 
     public void SubmitTexture()
     {
-        GameObject submitModalObj = Instantiate(this.submitModalPrefab, this.screenSpaceCanvas.transform);
+        GameObject submitModalObj = Instantiate(submitModalPrefab, screenSpaceCanvas.transform);
         submitModalObj.transform.localPosition = Vector3.zero;
         submitModalObj.transform.localScale = Vector3.one;
         SpriteSubmissionModal modal = submitModalObj.GetComponent<SpriteSubmissionModal>();
         // The two text fields are passed as empty strings.
-        modal.SubmitTexture(string.Empty, string.Empty, this.DrawingTexture);
+        modal.SubmitTexture(string.Empty, string.Empty, DrawingTexture);
     }
 
     public void ClearTexture()
@@ -230,6 +230,6 @@ public class SpriteDrawer : MonoBehaviour
 
     public void SetBrushRadius(float radius)
     {
-        this.brushRadius = radius;
+        brushRadius = radius;
     }
 }

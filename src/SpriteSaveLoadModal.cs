@@ -108,9 +108,9 @@ public class SpriteSaveLoadModal : MonoBehaviour
                 fileNames.Add(f.Name);
             }
 
-            foreach (string fN in fileNames)
+            foreach (string pngFileName in fileNames)
             {
-                byte[] textureBytes = File.ReadAllBytes(basePathForFiles + "/" + fN);
+                byte[] textureBytes = File.ReadAllBytes(basePathForFiles + "/" + pngFileName);
                 // The starting size does not matter, because LoadImage resizes the texture to the
                 // image.
                 Texture2D newTexture = new Texture2D(returnedTexture.width, returnedTexture.height);
@@ -123,7 +123,7 @@ public class SpriteSaveLoadModal : MonoBehaviour
                 newFileDisplay.transform.GetChild(0).GetComponent<Image>().sprite = newSprite;
                 // Only the ".png" is dropped. For example, "a.b.png" becomes "a.b", so choosing it
                 // looks for "a.b.png".
-                string fileNameNoExtension = Path.GetFileNameWithoutExtension(fN);
+                string fileNameNoExtension = Path.GetFileNameWithoutExtension(pngFileName);
                 // Clicking a thumbnail only fills in the name field. The action button still has
                 // to be pressed.
                 newFileDisplay.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => { fileName.text = fileNameNoExtension; });
