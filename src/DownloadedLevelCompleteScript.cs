@@ -145,7 +145,7 @@ public class DownloadedLevelCompleteScript : MonoBehaviour
         GameObject unlocks = Resources.Load("Unlocks/Unlock74") as GameObject;
         // SetParent with worldPositionStays false keeps this position as a local offset inside
         // LEVELCOMPLETEgameObject.
-        GameObject newUnlock = (GameObject)Instantiate(unlocks, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
+        GameObject newUnlock = Instantiate(unlocks, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
         newUnlock.transform.SetParent(LEVELCOMPLETEgameObject.transform, false);
         PlayerPrefs.SetInt("Unlock74", 1);
         PlayerPrefs.SetInt("CharactersUnlocked", PlayerPrefs.GetInt("CharactersUnlocked") + 2);
@@ -425,7 +425,7 @@ public class DownloadedLevelCompleteScript : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         AUDIOgameObject.GetComponent<PlayAudioDash>().PlayPowerUp();
         GameObject unlocks = Resources.Load("Unlocks/Unlock28") as GameObject;
-        GameObject newUnlock = (GameObject)Instantiate(unlocks, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
+        GameObject newUnlock = Instantiate(unlocks, new Vector3(0f, 1.1f, -3.9f), transform.rotation);
         newUnlock.transform.SetParent(LEVELCOMPLETEgameObject.transform, false);
         PlayerPrefs.SetInt("Unlock28", 1);
         PlayerPrefs.SetInt("CharactersUnlocked", PlayerPrefs.GetInt("CharactersUnlocked") + 1);
