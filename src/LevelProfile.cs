@@ -188,7 +188,7 @@ public class LevelProfile : MonoBehaviour
                 levelData.SetUsername(username);
                 newEdits = true;
             }
-            if (levelData.GetDownloads() != Convert.ToInt32(downloads))
+            if (levelData.GetDownloads() != lvDownloads)
             {
                 levelData.SetDownloads(lvDownloads);
                 newEdits = true;
