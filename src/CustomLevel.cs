@@ -1260,7 +1260,7 @@ public class CustomLevel : MonoBehaviour
         }
 
         // rotate the container via the z-axis
-        container.transform.Rotate(Vector3.forward, (float)degrees);
+        container.transform.Rotate(Vector3.forward, degrees);
 
         // reparent unparented children
         foreach (Obstacle obj in unparentedObjects)
