@@ -1749,10 +1749,9 @@ public class CustomLevel : MonoBehaviour
                     float sliderX = FloatUtility.ConvertFloatBetweenRanges(musicLines[count].transform.position.x, minX, maxX, cameraSlideArea.rect.xMin, cameraSlideArea.rect.xMax);
                     // Slider markers are matched to lines by index; a line with no marker at its
                     // index is left without one.
-                    int countIndex = count;
-                    Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(countIndex).localPosition;
+                    Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(count).localPosition;
                     changedMarkerPosition.x = sliderX;
-                    cameraSliderLineContainer.transform.GetChild(countIndex).localPosition = changedMarkerPosition;
+                    cameraSliderLineContainer.transform.GetChild(count).localPosition = changedMarkerPosition;
                 }
             }
 
@@ -2322,7 +2321,7 @@ public class CustomLevel : MonoBehaviour
         // keep the timer active
         if (rhythmTool.currentFrame >= 0 && rhythmTool.currentFrame <= rhythmTool.totalFrames)
         {
-            musicLineSlider.value = (float)rhythmTool.currentFrame / (float)rhythmTool.totalFrames;
+            musicLineSlider.value = (float)rhythmTool.currentFrame / rhythmTool.totalFrames;
         }
     }
 
@@ -3315,10 +3314,9 @@ public class CustomLevel : MonoBehaviour
             {
                 // adjust the position of the slider to match the song time
                 float sliderX = FloatUtility.ConvertFloatBetweenRanges(musicLines[count].transform.position.x, minX, maxX, cameraSlideArea.rect.xMin, cameraSlideArea.rect.xMax);
-                int countIndex = count;
-                Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(countIndex).localPosition;
+                Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(count).localPosition;
                 changedMarkerPosition.x = sliderX;
-                cameraSliderLineContainer.transform.GetChild(countIndex).localPosition = changedMarkerPosition;
+                cameraSliderLineContainer.transform.GetChild(count).localPosition = changedMarkerPosition;
             }
         }
 
