@@ -22,8 +22,8 @@ public class LevelController : MonoBehaviour
     [Tooltip("Canvas for level editing UI"), SerializeField] private ParticleColorOrganizer particleColorOrganizer;
 
     private CustomLevel level;
-    private LevelController.Mode currentEditorSpecificMode;
-    private LevelController.Mode currentMode;
+    private Mode currentEditorSpecificMode;
+    private Mode currentMode;
 
     private List<Object> objects;
 
@@ -98,7 +98,7 @@ public class LevelController : MonoBehaviour
     private void Update()
     {
         // If we are in edit mode
-        if (currentMode == LevelController.Mode.Edit)
+        if (currentMode == Mode.Edit)
         {
             // While the camera is being swiped, clicks neither select nor update the edit buttons.
             if (!cameraSwipeActive)
@@ -116,13 +116,13 @@ public class LevelController : MonoBehaviour
                     clickedWithinGrid = false;
                     isSelecting = false;
 
-                    Point2 p1 = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(currentMousePosition));
-                    Point2 p2 = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+                    Point2 pressPoint = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(currentMousePosition));
+                    Point2 releasePoint = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
                     // A press and release in the same cell counts as a click, not a box. When
                     // music lines are being added it places a line and returns before any
                     // selection. Otherwise it marks the cell and still runs the box query below.
-                    if (p1 == p2)
+                    if (pressPoint == releasePoint)
                     {
                         if (addingMusicLines)
                         {
@@ -203,7 +203,7 @@ public class LevelController : MonoBehaviour
         else
         {
             isSelecting = false;
-            if (currentMode == LevelController.Mode.Build)
+            if (currentMode == Mode.Build)
             {
                 // Dragging current selected obstacle (single)
                 if (Input.GetMouseButton(0) && clickedWithinGrid && currentObstacleChoice != null)
@@ -389,7 +389,7 @@ public class LevelController : MonoBehaviour
         // Writes the placed position back into the caller's TransformInfo, so the recreation data
         // below and any stored undo entry hold the position the level actually used, at z = 0.
         transformInfo.Position = new Vector3(newObstacle.transform.position.x, newObstacle.transform.position.y, 0);
-        newObstacle.MoveSingleSelector(currentMode == LevelController.Mode.Edit);
+        newObstacle.MoveSingleSelector(currentMode == Mode.Edit);
 
         Trigger trigger = newObstacle.GetTrigger();
         if (triggerData != null && trigger != null)
@@ -571,7 +571,7 @@ public class LevelController : MonoBehaviour
             {
                 Obstacle newObstacle;
                 level.Add(data, isUndo, isRedo, out newObstacle);
-                newObstacle.MoveSingleSelector(currentMode == LevelController.Mode.Edit);
+                newObstacle.MoveSingleSelector(currentMode == Mode.Edit);
 
                 // Copy Trigger Data
                 Trigger trigger = newObstacle.GetTrigger();
@@ -1688,7 +1688,7 @@ public class LevelController : MonoBehaviour
     /// Resets drag state and the selection before switching. Selectors on every obstacle are shown
     /// only in edit mode.
     /// </summary>
-    public void SetMode(LevelController.Mode mode)
+    public void SetMode(Mode mode)
     {
         clickedWithinGrid = false;
         isSelecting = false;
@@ -1704,7 +1704,7 @@ public class LevelController : MonoBehaviour
         {
             if (o != null)
             {
-                o.MoveSingleSelector(mode == LevelController.Mode.Edit); // if in edit mode, peek into the items, if not then hide
+                o.MoveSingleSelector(mode == Mode.Edit); // if in edit mode, peek into the items, if not then hide
                  o.SetSelectionFlag(false);
             }
         }
@@ -1988,7 +1988,7 @@ public class LevelController : MonoBehaviour
     {
         // Only build and edit modes are remembered, so leaving music-line or playtest mode returns
         // to the last of those.
-        if (currentMode != LevelController.Mode.MusicLine && currentMode != LevelController.Mode.Playtest)
+        if (currentMode != Mode.MusicLine && currentMode != Mode.Playtest)
         {
             currentEditorSpecificMode = currentMode;
         }
@@ -2149,7 +2149,7 @@ public class LevelController : MonoBehaviour
         colorModButton.image.color = Color.white;
         colorModButton.transform.GetChild(0).GetComponent<Text>().color = unselectedTextColor;
         // The pool buttons are shown again only in edit mode.
-        if (currentMode == LevelController.Mode.Edit)
+        if (currentMode == Mode.Edit)
         {
             foreach (GameObject button in poolInteractables)
             {
