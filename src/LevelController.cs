@@ -854,7 +854,6 @@ public class LevelController : MonoBehaviour
     public bool Remove(bool isUndo, bool isRedo, ObstacleRecreationData data, Point2 point)
     {
         Obstacle obstacle = data.originalPrefab;
-        Point2 p = point;
         TransformInfo transformInfo = data.originalTransform;
         int id = data.originalID;
         Color color = data.originalColor;
@@ -910,7 +909,7 @@ public class LevelController : MonoBehaviour
                     { "Obstacle", obstacle },
                     { "IsUndo", false },
                     { "IsRedo", true },
-                    { "Point", p },
+                    { "Point", point },
                     { "OriginalTransform", transformInfo },
                     { "MultiAdd", false },
                     { "OriginalID", id },
@@ -928,7 +927,7 @@ public class LevelController : MonoBehaviour
                     { "Obstacle", obstacle },
                     { "IsUndo", true },
                     { "IsRedo", false },
-                    { "Point", p },
+                    { "Point", point },
                     { "OriginalTransform", transformInfo },
                     { "MultiAdd", false },
                     { "OriginalID", id },
@@ -1004,7 +1003,7 @@ public class LevelController : MonoBehaviour
         if (activeObstacles.Count > 0)
         {
             List<ObstacleRecreationData> recreationData = new List<ObstacleRecreationData>();
-            List<int> tpPipeOtherTPPipeID = new List<int>();
+            List<int> otherTeleporterIDs = new List<int>();
 
             // for undo ops, create recreation data for obstacles
             foreach (Obstacle activeObs in activeObstacles)
@@ -1039,12 +1038,12 @@ public class LevelController : MonoBehaviour
                         // Both halves are recorded when the first one is met. The ID list stops
                         // the second half from recording the pair again. The partner's flags are
                         // stored as the inverse of this half's.
-                        if (!tpPipeOtherTPPipeID.Contains(id))
+                        if (!otherTeleporterIDs.Contains(id))
                         {
                             otherID = teleporter.GetOtherTeleporterID();
 
-                            tpPipeOtherTPPipeID.Add(id);
-                            tpPipeOtherTPPipeID.Add(otherID);
+                            otherTeleporterIDs.Add(id);
+                            otherTeleporterIDs.Add(otherID);
 
                             entranceFlag = teleporter.GetEntranceFlag();
                             aboveFlag = teleporter.GetAboveOtherTeleporterFlag();
@@ -1235,7 +1234,7 @@ public class LevelController : MonoBehaviour
         Vector3 newPosition = selectionContainer.transform.position;
 
         List<int> indices = new List<int>();
-        bool hasResetVelocity = false;
+        bool hasSpeedObstacle = false;
         foreach (Obstacle obs in activeObstacles)
         {
             if (obs != null)
@@ -1251,7 +1250,7 @@ public class LevelController : MonoBehaviour
                     // Speed obstacles require the music lines to be adjusted
                     if (obs.name.Contains("Speed") || obs.name.Contains("Forward"))
                     {
-                        hasResetVelocity = true;
+                        hasSpeedObstacle = true;
                     }
 
                     // Snapping is done with the obstacle detached so SnapToGrid works on its world
@@ -1284,14 +1283,14 @@ public class LevelController : MonoBehaviour
         {
             // DeselectObstacles clears activeObstacles in place, so the selection is copied first
             // and restored afterwards.
-            List<Obstacle> temp = new List<Obstacle>(activeObstacles);
+            List<Obstacle> selection = new List<Obstacle>(activeObstacles);
             DeselectObstacles();
-            activeObstacles = temp;
+            activeObstacles = selection;
             CreateSelectionContainer();
         }
 
 
-        if (hasResetVelocity)
+        if (hasSpeedObstacle)
         {
             // Every speed-affecting obstacle in the level is passed, not just the moved ones, so
             // the lines are rebuilt from the complete set.
@@ -1426,10 +1425,10 @@ public class LevelController : MonoBehaviour
         if (scaled)
         {
             // Unparent explicitly to avoid transform nested children mess
-            List<Obstacle> temp = new List<Obstacle>(activeObstacles);
+            List<Obstacle> selection = new List<Obstacle>(activeObstacles);
             DeselectObstacles();
-            temp[0].transform.SetParent(null);
-            activeObstacles = temp;
+            selection[0].transform.SetParent(null);
+            activeObstacles = selection;
             CreateSelectionContainer(newScale);
             selectionContainer.GetComponent<BoxCollider2D>().size = activeObstacles[0].GetActualBounds().size;
             
@@ -1582,7 +1581,7 @@ public class LevelController : MonoBehaviour
 
             // Move new selection container if the rotation change allows it
             Vector3 newContainerPosition = selectionContainer.transform.position;
-            Vector2 newBounds = selectionContainer.GetComponent<SelectionBox>().GetSize() / 2;
+            Vector2 halfSize = selectionContainer.GetComponent<SelectionBox>().GetSize() / 2;
 
             float adjustedLeftBound, adjustedRightBound, adjustedBottomBound, adjustedTopBound;
             // A half-size is kept from the grid edges on each axis. At 90 or 270 degrees the box's
@@ -1590,17 +1589,17 @@ public class LevelController : MonoBehaviour
             // degrees: the centre x is clamped to [1, 19].
             if (Mathf.Round(selectionContainer.transform.rotation.eulerAngles.z / 90f) % 2 == 0)
             {
-                adjustedLeftBound = leftBound + newBounds.x;
-                adjustedRightBound = rightBound - newBounds.x;
-                adjustedBottomBound = bottomBound + newBounds.y;
-                adjustedTopBound = topBound - newBounds.y;
+                adjustedLeftBound = leftBound + halfSize.x;
+                adjustedRightBound = rightBound - halfSize.x;
+                adjustedBottomBound = bottomBound + halfSize.y;
+                adjustedTopBound = topBound - halfSize.y;
             }
             else
             {
-                adjustedLeftBound = leftBound + newBounds.y;
-                adjustedRightBound = rightBound - newBounds.y;
-                adjustedBottomBound = bottomBound + newBounds.x;
-                adjustedTopBound = topBound - newBounds.x;
+                adjustedLeftBound = leftBound + halfSize.y;
+                adjustedRightBound = rightBound - halfSize.y;
+                adjustedBottomBound = bottomBound + halfSize.x;
+                adjustedTopBound = topBound - halfSize.x;
             }
 
             newContainerPosition.x = Mathf.Clamp(newContainerPosition.x, adjustedLeftBound, adjustedRightBound);
