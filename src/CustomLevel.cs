@@ -2903,7 +2903,7 @@ public class CustomLevel : MonoBehaviour
         // An unknown design pair, reported as -1, is stored as 0; the bottom ID always equals the
         // top.
         if (topDesignID == -1) { topDesignID = 0; }
-        int bottomDesignID = bottomDesignID = topDesignID;
+        int bottomDesignID = topDesignID;
 
         // convert the UI's vehicle and ground choice to an id, to be handled by the CustomLevel
         int vehicleID = uiEditorMode.GetVehicleChoice();
