@@ -1695,7 +1695,7 @@ public class CustomLevel : MonoBehaviour
         rhythmTool.Play();
     }
 
-    public bool GenerateMusicLine(UnityEngine.Vector3 position)
+    public bool GenerateMusicLine(Vector3 position)
     {
         // The count is capped near one line per second of song: with 90.4 s, counts 0 to 90 pass,
         // allowing 91 lines; with exactly 90 s, 90 lines.
