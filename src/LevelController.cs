@@ -886,13 +886,13 @@ public class LevelController : MonoBehaviour
             // the undo entry restores the state at removal time. If no obstacle, or more than one,
             // has the ID, Single throws, nothing is removed and no entry is pushed.
             List<Obstacle> existingObstacles = level.GetLevelObstacles();
-            Obstacle repeatedObstacle = existingObstacles.Single(o => o.GetID() == data.originalID);
+            Obstacle existingObstacle = existingObstacles.Single(o => o.GetID() == data.originalID);
 
-            Trigger trigger = repeatedObstacle.GetTrigger();
+            Trigger trigger = existingObstacle.GetTrigger();
             triggerData = trigger == null ? null : new TriggerData(trigger.GetData());
 
-            groups = new List<int>(repeatedObstacle.GetGroups());
-            removed = level.Remove(repeatedObstacle);
+            groups = new List<int>(existingObstacle.GetGroups());
+            removed = level.Remove(existingObstacle);
         }
         catch (System.Exception e)
         {
