@@ -1260,7 +1260,7 @@ public class CustomLevel : MonoBehaviour
         }
 
         // rotate the container via the z-axis
-        container.transform.Rotate(Vector3.forward, (float)degrees);
+        container.transform.Rotate(Vector3.forward, degrees);
 
         // reparent unparented children
         foreach (Obstacle obj in unparentedObjects)
@@ -1695,7 +1695,7 @@ public class CustomLevel : MonoBehaviour
         rhythmTool.Play();
     }
 
-    public bool GenerateMusicLine(UnityEngine.Vector3 position)
+    public bool GenerateMusicLine(Vector3 position)
     {
         // The count is capped near one line per second of song: with 90.4 s, counts 0 to 90 pass,
         // allowing 91 lines; with exactly 90 s, 90 lines.
@@ -1749,10 +1749,9 @@ public class CustomLevel : MonoBehaviour
                     float sliderX = FloatUtility.ConvertFloatBetweenRanges(musicLines[count].transform.position.x, minX, maxX, cameraSlideArea.rect.xMin, cameraSlideArea.rect.xMax);
                     // Slider markers are matched to lines by index; a line with no marker at its
                     // index is left without one.
-                    int countIndex = count;
-                    Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(countIndex).localPosition;
+                    Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(count).localPosition;
                     changedMarkerPosition.x = sliderX;
-                    cameraSliderLineContainer.transform.GetChild(countIndex).localPosition = changedMarkerPosition;
+                    cameraSliderLineContainer.transform.GetChild(count).localPosition = changedMarkerPosition;
                 }
             }
 
@@ -2322,7 +2321,7 @@ public class CustomLevel : MonoBehaviour
         // keep the timer active
         if (rhythmTool.currentFrame >= 0 && rhythmTool.currentFrame <= rhythmTool.totalFrames)
         {
-            musicLineSlider.value = (float)rhythmTool.currentFrame / (float)rhythmTool.totalFrames;
+            musicLineSlider.value = (float)rhythmTool.currentFrame / rhythmTool.totalFrames;
         }
     }
 
@@ -2904,7 +2903,7 @@ public class CustomLevel : MonoBehaviour
         // An unknown design pair, reported as -1, is stored as 0; the bottom ID always equals the
         // top.
         if (topDesignID == -1) { topDesignID = 0; }
-        int bottomDesignID = bottomDesignID = topDesignID;
+        int bottomDesignID = topDesignID;
 
         // convert the UI's vehicle and ground choice to an id, to be handled by the CustomLevel
         int vehicleID = uiEditorMode.GetVehicleChoice();
@@ -3315,10 +3314,9 @@ public class CustomLevel : MonoBehaviour
             {
                 // adjust the position of the slider to match the song time
                 float sliderX = FloatUtility.ConvertFloatBetweenRanges(musicLines[count].transform.position.x, minX, maxX, cameraSlideArea.rect.xMin, cameraSlideArea.rect.xMax);
-                int countIndex = count;
-                Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(countIndex).localPosition;
+                Vector3 changedMarkerPosition = cameraSliderLineContainer.transform.GetChild(count).localPosition;
                 changedMarkerPosition.x = sliderX;
-                cameraSliderLineContainer.transform.GetChild(countIndex).localPosition = changedMarkerPosition;
+                cameraSliderLineContainer.transform.GetChild(count).localPosition = changedMarkerPosition;
             }
         }
 

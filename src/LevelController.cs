@@ -22,8 +22,8 @@ public class LevelController : MonoBehaviour
     [Tooltip("Canvas for level editing UI"), SerializeField] private ParticleColorOrganizer particleColorOrganizer;
 
     private CustomLevel level;
-    private LevelController.Mode currentEditorSpecificMode;
-    private LevelController.Mode currentMode;
+    private Mode currentEditorSpecificMode;
+    private Mode currentMode;
 
     private List<Object> objects;
 
@@ -98,7 +98,7 @@ public class LevelController : MonoBehaviour
     private void Update()
     {
         // If we are in edit mode
-        if (currentMode == LevelController.Mode.Edit)
+        if (currentMode == Mode.Edit)
         {
             // While the camera is being swiped, clicks neither select nor update the edit buttons.
             if (!cameraSwipeActive)
@@ -116,13 +116,13 @@ public class LevelController : MonoBehaviour
                     clickedWithinGrid = false;
                     isSelecting = false;
 
-                    Point2 p1 = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(currentMousePosition));
-                    Point2 p2 = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+                    Point2 pressPoint = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(currentMousePosition));
+                    Point2 releasePoint = level.ConvertPositionToPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
                     // A press and release in the same cell counts as a click, not a box. When
                     // music lines are being added it places a line and returns before any
                     // selection. Otherwise it marks the cell and still runs the box query below.
-                    if (p1 == p2)
+                    if (pressPoint == releasePoint)
                     {
                         if (addingMusicLines)
                         {
@@ -203,7 +203,7 @@ public class LevelController : MonoBehaviour
         else
         {
             isSelecting = false;
-            if (currentMode == LevelController.Mode.Build)
+            if (currentMode == Mode.Build)
             {
                 // Dragging current selected obstacle (single)
                 if (Input.GetMouseButton(0) && clickedWithinGrid && currentObstacleChoice != null)
@@ -389,7 +389,7 @@ public class LevelController : MonoBehaviour
         // Writes the placed position back into the caller's TransformInfo, so the recreation data
         // below and any stored undo entry hold the position the level actually used, at z = 0.
         transformInfo.Position = new Vector3(newObstacle.transform.position.x, newObstacle.transform.position.y, 0);
-        newObstacle.MoveSingleSelector(currentMode == LevelController.Mode.Edit);
+        newObstacle.MoveSingleSelector(currentMode == Mode.Edit);
 
         Trigger trigger = newObstacle.GetTrigger();
         if (triggerData != null && trigger != null)
@@ -571,7 +571,7 @@ public class LevelController : MonoBehaviour
             {
                 Obstacle newObstacle;
                 level.Add(data, isUndo, isRedo, out newObstacle);
-                newObstacle.MoveSingleSelector(currentMode == LevelController.Mode.Edit);
+                newObstacle.MoveSingleSelector(currentMode == Mode.Edit);
 
                 // Copy Trigger Data
                 Trigger trigger = newObstacle.GetTrigger();
@@ -854,7 +854,6 @@ public class LevelController : MonoBehaviour
     public bool Remove(bool isUndo, bool isRedo, ObstacleRecreationData data, Point2 point)
     {
         Obstacle obstacle = data.originalPrefab;
-        Point2 p = point;
         TransformInfo transformInfo = data.originalTransform;
         int id = data.originalID;
         Color color = data.originalColor;
@@ -887,13 +886,13 @@ public class LevelController : MonoBehaviour
             // the undo entry restores the state at removal time. If no obstacle, or more than one,
             // has the ID, Single throws, nothing is removed and no entry is pushed.
             List<Obstacle> existingObstacles = level.GetLevelObstacles();
-            Obstacle repeatedObstacle = existingObstacles.Single(o => o.GetID() == data.originalID);
+            Obstacle existingObstacle = existingObstacles.Single(o => o.GetID() == data.originalID);
 
-            Trigger trigger = repeatedObstacle.GetTrigger();
+            Trigger trigger = existingObstacle.GetTrigger();
             triggerData = trigger == null ? null : new TriggerData(trigger.GetData());
 
-            groups = new List<int>(repeatedObstacle.GetGroups());
-            removed = level.Remove(repeatedObstacle);
+            groups = new List<int>(existingObstacle.GetGroups());
+            removed = level.Remove(existingObstacle);
         }
         catch (System.Exception e)
         {
@@ -910,7 +909,7 @@ public class LevelController : MonoBehaviour
                     { "Obstacle", obstacle },
                     { "IsUndo", false },
                     { "IsRedo", true },
-                    { "Point", p },
+                    { "Point", point },
                     { "OriginalTransform", transformInfo },
                     { "MultiAdd", false },
                     { "OriginalID", id },
@@ -928,7 +927,7 @@ public class LevelController : MonoBehaviour
                     { "Obstacle", obstacle },
                     { "IsUndo", true },
                     { "IsRedo", false },
-                    { "Point", p },
+                    { "Point", point },
                     { "OriginalTransform", transformInfo },
                     { "MultiAdd", false },
                     { "OriginalID", id },
@@ -1004,7 +1003,7 @@ public class LevelController : MonoBehaviour
         if (activeObstacles.Count > 0)
         {
             List<ObstacleRecreationData> recreationData = new List<ObstacleRecreationData>();
-            List<int> tpPipeOtherTPPipeID = new List<int>();
+            List<int> otherTeleporterIDs = new List<int>();
 
             // for undo ops, create recreation data for obstacles
             foreach (Obstacle activeObs in activeObstacles)
@@ -1039,12 +1038,12 @@ public class LevelController : MonoBehaviour
                         // Both halves are recorded when the first one is met. The ID list stops
                         // the second half from recording the pair again. The partner's flags are
                         // stored as the inverse of this half's.
-                        if (!tpPipeOtherTPPipeID.Contains(id))
+                        if (!otherTeleporterIDs.Contains(id))
                         {
                             otherID = teleporter.GetOtherTeleporterID();
 
-                            tpPipeOtherTPPipeID.Add(id);
-                            tpPipeOtherTPPipeID.Add(otherID);
+                            otherTeleporterIDs.Add(id);
+                            otherTeleporterIDs.Add(otherID);
 
                             entranceFlag = teleporter.GetEntranceFlag();
                             aboveFlag = teleporter.GetAboveOtherTeleporterFlag();
@@ -1235,7 +1234,7 @@ public class LevelController : MonoBehaviour
         Vector3 newPosition = selectionContainer.transform.position;
 
         List<int> indices = new List<int>();
-        bool hasResetVelocity = false;
+        bool hasSpeedObstacle = false;
         foreach (Obstacle obs in activeObstacles)
         {
             if (obs != null)
@@ -1251,7 +1250,7 @@ public class LevelController : MonoBehaviour
                     // Speed obstacles require the music lines to be adjusted
                     if (obs.name.Contains("Speed") || obs.name.Contains("Forward"))
                     {
-                        hasResetVelocity = true;
+                        hasSpeedObstacle = true;
                     }
 
                     // Snapping is done with the obstacle detached so SnapToGrid works on its world
@@ -1284,14 +1283,14 @@ public class LevelController : MonoBehaviour
         {
             // DeselectObstacles clears activeObstacles in place, so the selection is copied first
             // and restored afterwards.
-            List<Obstacle> temp = new List<Obstacle>(activeObstacles);
+            List<Obstacle> selection = new List<Obstacle>(activeObstacles);
             DeselectObstacles();
-            activeObstacles = temp;
+            activeObstacles = selection;
             CreateSelectionContainer();
         }
 
 
-        if (hasResetVelocity)
+        if (hasSpeedObstacle)
         {
             // Every speed-affecting obstacle in the level is passed, not just the moved ones, so
             // the lines are rebuilt from the complete set.
@@ -1426,10 +1425,10 @@ public class LevelController : MonoBehaviour
         if (scaled)
         {
             // Unparent explicitly to avoid transform nested children mess
-            List<Obstacle> temp = new List<Obstacle>(activeObstacles);
+            List<Obstacle> selection = new List<Obstacle>(activeObstacles);
             DeselectObstacles();
-            temp[0].transform.SetParent(null);
-            activeObstacles = temp;
+            selection[0].transform.SetParent(null);
+            activeObstacles = selection;
             CreateSelectionContainer(newScale);
             selectionContainer.GetComponent<BoxCollider2D>().size = activeObstacles[0].GetActualBounds().size;
             
@@ -1582,7 +1581,7 @@ public class LevelController : MonoBehaviour
 
             // Move new selection container if the rotation change allows it
             Vector3 newContainerPosition = selectionContainer.transform.position;
-            Vector2 newBounds = selectionContainer.GetComponent<SelectionBox>().GetSize() / 2;
+            Vector2 halfSize = selectionContainer.GetComponent<SelectionBox>().GetSize() / 2;
 
             float adjustedLeftBound, adjustedRightBound, adjustedBottomBound, adjustedTopBound;
             // A half-size is kept from the grid edges on each axis. At 90 or 270 degrees the box's
@@ -1590,17 +1589,17 @@ public class LevelController : MonoBehaviour
             // degrees: the centre x is clamped to [1, 19].
             if (Mathf.Round(selectionContainer.transform.rotation.eulerAngles.z / 90f) % 2 == 0)
             {
-                adjustedLeftBound = leftBound + newBounds.x;
-                adjustedRightBound = rightBound - newBounds.x;
-                adjustedBottomBound = bottomBound + newBounds.y;
-                adjustedTopBound = topBound - newBounds.y;
+                adjustedLeftBound = leftBound + halfSize.x;
+                adjustedRightBound = rightBound - halfSize.x;
+                adjustedBottomBound = bottomBound + halfSize.y;
+                adjustedTopBound = topBound - halfSize.y;
             }
             else
             {
-                adjustedLeftBound = leftBound + newBounds.y;
-                adjustedRightBound = rightBound - newBounds.y;
-                adjustedBottomBound = bottomBound + newBounds.x;
-                adjustedTopBound = topBound - newBounds.x;
+                adjustedLeftBound = leftBound + halfSize.y;
+                adjustedRightBound = rightBound - halfSize.y;
+                adjustedBottomBound = bottomBound + halfSize.x;
+                adjustedTopBound = topBound - halfSize.x;
             }
 
             newContainerPosition.x = Mathf.Clamp(newContainerPosition.x, adjustedLeftBound, adjustedRightBound);
@@ -1688,7 +1687,7 @@ public class LevelController : MonoBehaviour
     /// Resets drag state and the selection before switching. Selectors on every obstacle are shown
     /// only in edit mode.
     /// </summary>
-    public void SetMode(LevelController.Mode mode)
+    public void SetMode(Mode mode)
     {
         clickedWithinGrid = false;
         isSelecting = false;
@@ -1704,7 +1703,7 @@ public class LevelController : MonoBehaviour
         {
             if (o != null)
             {
-                o.MoveSingleSelector(mode == LevelController.Mode.Edit); // if in edit mode, peek into the items, if not then hide
+                o.MoveSingleSelector(mode == Mode.Edit); // if in edit mode, peek into the items, if not then hide
                  o.SetSelectionFlag(false);
             }
         }
@@ -1988,7 +1987,7 @@ public class LevelController : MonoBehaviour
     {
         // Only build and edit modes are remembered, so leaving music-line or playtest mode returns
         // to the last of those.
-        if (currentMode != LevelController.Mode.MusicLine && currentMode != LevelController.Mode.Playtest)
+        if (currentMode != Mode.MusicLine && currentMode != Mode.Playtest)
         {
             currentEditorSpecificMode = currentMode;
         }
@@ -2149,7 +2148,7 @@ public class LevelController : MonoBehaviour
         colorModButton.image.color = Color.white;
         colorModButton.transform.GetChild(0).GetComponent<Text>().color = unselectedTextColor;
         // The pool buttons are shown again only in edit mode.
-        if (currentMode == LevelController.Mode.Edit)
+        if (currentMode == Mode.Edit)
         {
             foreach (GameObject button in poolInteractables)
             {
